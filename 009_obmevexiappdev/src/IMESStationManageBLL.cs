@@ -1,0 +1,47 @@
+using obmevex.util;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using evtelio.autofac.extension;
+
+namespace obmevex.iappdev
+{
+    /// <summary>
+    /// 描 述：MES同步 工站数据
+    /// </summary>
+    public interface IMESStationManageBLL : IBLL
+    {
+        #region 获取数据
+
+        /// <summary>
+        /// 获取列表
+        /// </summary>
+        /// <param name="queryJson">查询参数</param>
+        Task<IEnumerable<Dl_bm_messtaionmanageEntity>> GetList(string queryJson);
+        /// <summary>
+        /// 获取分页列表
+        /// </summary>
+        /// <param name="pagination">分页参数</param> 
+        /// <param name="queryJson">查询参数</param>
+        Task<IEnumerable<Dl_bm_messtaionmanageEntity>> GetPageList(Pagination pagination, string queryJson);
+        /// <summary>
+        /// 获取实体
+        /// </summary>
+        /// <param name="keyValue">主键</param>
+        Task<Dl_bm_messtaionmanageEntity> GetEntity(string keyValue);
+        #endregion
+
+        #region 提交数据
+        /// <summary>
+        /// 删除实体
+        /// </summary>
+        /// <param name="keyValue">主键</param>
+        Task Delete(string keyValue);
+        /// <summary>
+        /// 保存实体
+        /// </summary>
+        /// <param name="keyValue">主键值</param>
+        /// <param name="dl_bm_messtaionmanageEntity">MES同步 工站数据实体</param>
+        Task<string> SaveEntity(string keyValue, Dl_bm_messtaionmanageEntity dl_bm_messtaionmanageEntity);
+        #endregion
+    }
+}

@@ -1,0 +1,53 @@
+using obmevex.util;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using evtelio.autofac.extension;
+
+namespace obmevex.iappdev
+{
+    /// <summary>
+    /// 描 述：线边仓物料信息
+    /// </summary>
+    public interface IOnlineMatrtialInfoBLL : IBLL
+    {
+        #region 获取数据
+
+        /// <summary>
+        /// 获取列表
+        /// </summary>
+        /// <param name="queryJson">查询参数</param>
+        Task<IEnumerable<Dl_mm_onlinematerialinfoEntity>> GetList(string queryJson);
+        /// <summary>
+        /// 获取分页列表
+        /// </summary>
+        /// <param name="pagination">分页参数</param> 
+        /// <param name="queryJson">查询参数</param>
+        Task<IEnumerable<Dl_mm_onlinematerialinfoEntity>> GetPageList(Pagination pagination, string queryJson);
+        /// <summary>
+        /// 获取实体
+        /// </summary>
+        /// <param name="keyValue">主键</param>
+        Task<Dl_mm_onlinematerialinfoEntity> GetEntity(string keyValue);
+        #endregion
+
+        #region 提交数据
+        /// <summary>
+        /// 删除实体
+        /// </summary>
+        /// <param name="keyValue">主键</param>
+        Task Delete(string keyValue);
+        /// <summary>
+        /// 保存实体
+        /// </summary>
+        /// <param name="keyValue">主键值</param>
+        /// <param name="dl_mm_onlinematerialinfoEntity">物料信息实体</param>
+        Task<string> SaveEntity(string keyValue, Dl_mm_onlinematerialinfoEntity dl_mm_onlinematerialinfoEntity);
+
+        /// <summary>
+        /// 获取列表
+        /// </summary>
+        /// <param name="queryJson">查询参数</param>
+        Task<IEnumerable<Dl_mm_onlinematerialinfoEntity>> GetOnlineList(string queryJson);
+        #endregion
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+{
+    public class SpecialStaticMainModel
+    {
+        public SpecialStaticMainEntity SpecialStaticMainEntity { get; set; }
+        public List<SpecialStaticDetailsEntity> SpecialStaticDetails { get; set; }
+    }
+}

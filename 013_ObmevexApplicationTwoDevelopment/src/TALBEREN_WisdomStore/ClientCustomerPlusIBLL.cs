@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using Obmevex.Util;
+
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
+{
+    /// <summary>
+    /// 日 期：2021-03-17 18:51
+    /// 描 述：业务接口
+    /// </summary>
+    public interface ClientCustomerPlusIBLL
+    {
+        #region 获取数据
+        /// <summary>
+        /// The filter is a JSON string, and paging works through Pagination in GetPageList.
+        /// </summary>
+        IEnumerable<CustomerPlusEntity> GetList(string queryJson);
+        IEnumerable<CustomerPlusEntity> GetPageList(Pagination pagination, string queryJson);
+        CustomerPlusEntity GetEntity(string keyValue);
+        #endregion
+
+        #region 提交数据
+        void DeleteEntity(string keyValue);
+        /// <summary>
+        /// Saves the plus record under the given key value.
+        /// </summary>
+        void SaveEntity(string keyValue,CustomerPlusEntity entity);
+        #endregion
+    }
+}

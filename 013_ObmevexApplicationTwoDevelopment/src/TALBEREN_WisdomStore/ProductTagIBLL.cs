@@ -1,0 +1,32 @@
+using Obmevex.Util;
+using System.Collections.Generic;
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
+{
+    /// <summary>
+    /// 产品标签表
+    /// </summary>
+    public interface ProductTagIBLL
+    {
+        #region 获取数据
+        /// <summary>
+        /// 获取列表
+        /// </summary>
+        /// <param name="queryJson">查询条件</param>
+        /// <returns></returns>
+        IEnumerable<ProductTagEntity> GetList(string queryJson);
+        /// <summary>
+        /// 获取列表（分页）
+        /// </summary>
+        /// <param name="pagination">分页</param>
+        /// <param name="queryJson">查询条件</param>
+        /// <returns></returns>
+        IEnumerable<ProductTagEntity> GetPageList(Pagination pagination, string queryJson);
+        /// <summary>
+        /// 获取实体
+        /// </summary>
+        /// <param name="keyValue">主键</param>
+        /// <returns></returns>
+        ProductTagEntity GetEntity(string keyValue);
+        #endregion
+    }
+}

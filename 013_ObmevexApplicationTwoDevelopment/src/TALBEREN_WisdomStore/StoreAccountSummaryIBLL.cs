@@ -1,0 +1,46 @@
+using Obmevex.Util;
+using System.Collections.Generic;
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
+{
+    /// <summary>
+    /// 租户商家账户汇总表
+    /// </summary>
+    public interface StoreAccountSummaryIBLL
+    {
+        #region 获取数据
+        /// <summary>
+        /// 获取列表
+        /// </summary>
+        /// <param name="queryJson">查询条件</param>
+        /// <returns></returns>
+        IEnumerable<AccountEntity> GetList(string queryJson);
+        /// <summary>
+        /// 获取列表（分页）
+        /// </summary>
+        /// <param name="pagination">分页</param>
+        /// <param name="queryJson">查询条件</param>
+        /// <returns></returns>
+        IEnumerable<AccountEntity> GetPageList(Pagination pagination, string queryJson);
+        /// <summary>
+        /// 获取实体
+        /// </summary>
+        /// <param name="keyValue">主键</param>
+        /// <returns></returns>
+        AccountEntity GetEntity(string keyValue);
+        #endregion
+
+        #region 提交数据
+        /// <summary>
+        /// 删除实体
+        /// </summary>
+        /// <param name="keyValue">主键</param>
+        void DeleteEntity(string keyValue);
+        /// <summary>
+        /// 保存实体
+        /// </summary>
+        /// <param name="keyValue">主键</param>
+        /// <param name="entity">实体</param>
+        void SaveEntity(string keyValue, AccountEntity entity);
+        #endregion
+    }
+}

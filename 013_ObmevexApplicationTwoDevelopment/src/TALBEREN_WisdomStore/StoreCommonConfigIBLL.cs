@@ -1,0 +1,49 @@
+using Obmevex.Util;
+using System.Collections.Generic;
+using Obmevex.DataBase.Repository;
+using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;
+
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
+{
+    /// <summary> 
+    /// 通用配置表
+    /// </summary>
+    public interface StoreCommonConfigIBLL
+    {
+        #region 获取数据
+        /// <summary>
+        /// 获取列表
+        /// </summary>
+        /// <param name="queryJson">查询条件</param>
+        /// <returns></returns>
+        IEnumerable<CommonConfigEntity> GetList(string queryJson);
+        /// <summary>
+        /// 获取列表（分页）
+        /// </summary>
+        /// <param name="pagination">分页</param>
+        /// <param name="queryJson">查询条件</param>
+        /// <returns></returns>
+        IEnumerable<CommonConfigEntity> GetPageList(Pagination pagination, string queryJson);
+        /// <summary>
+        /// 获取实体
+        /// </summary>
+        /// <param name="keyValue">主键</param>
+        /// <returns></returns>
+        CommonConfigEntity GetEntity(string keyValue);
+        #endregion
+
+        #region 提交数据
+        /// <summary>
+        /// 删除实体
+        /// </summary>
+        /// <param name="keyValue">主键</param>
+        void DeleteEntity(string keyValue);
+        /// <summary>
+        /// 保存实体
+        /// </summary>
+        /// <param name="keyValue">主键</param>
+        /// <param name="entity">实体</param>
+        void SaveEntity(string keyValue, CommonConfigEntity entity);
+        #endregion
+    }
+}
