@@ -81,7 +81,8 @@ namespace evtelio.autofac.extension
             // repeat calls.
             if (_referenceAssembly == null)
             {
-                _referenceAssembly = new List<Assembly>();
+                // The list is published only when full, so a concurrent caller never scans a
+                // half-built one.
                 List<Assembly> assemblies = new List<Assembly>();
                 string[] filterAssemblies = GetFilterAssemblies(Microsoft.Extensions.DependencyModel.DependencyContext.Default.GetDefaultAssemblyNames().Select((AssemblyName p) => p.Name).ToArray());
                 foreach (string name in filterAssemblies)
@@ -91,7 +92,7 @@ namespace evtelio.autofac.extension
                     assemblies.Add(Assembly.Load(name));
                 }
 
-                _referenceAssembly.AddRange(assemblies);
+                _referenceAssembly = assemblies;
                 return _referenceAssembly;
             }
 

@@ -49,6 +49,13 @@ namespace Obmevex.Application.Scheduler
             {
                 // Only rows whose RunStatus equals "running" exactly, including case, are kept.
                 List<JobInfo> jobInfos = datares.Where(t => t.RunStatus == "running").Select(t => new JobInfo() { JobName = t.JobName, JobGroup = t.JobGroup, CromExpress = t.CromExpress, TaskClass = t.TaskClass }).ToList();
+                // Each running row becomes a DumbJob that runs its TaskClass on its cron expression.
+                foreach (JobInfo job in jobInfos)
+                {
+                    IJobDetail jobDetail = JobBuilder.Create<DumbJob>().WithIdentity(job.JobName, job.JobGroup).UsingJobData("taskClass", job.TaskClass).Build();
+                    ITrigger trigger = TriggerBuilder.Create().WithIdentity(job.JobName, job.JobGroup).WithCronSchedule(job.CromExpress).Build();
+                    scheduler.ScheduleJob(jobDetail, trigger).Wait();
+                }
             }
             #endregion
         }

@@ -9,6 +9,7 @@ using SqlSugar;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Data;
+using System.Threading.Tasks;
 
 namespace Obmevex.Application.Scheduler
 {
@@ -22,12 +23,21 @@ namespace Obmevex.Application.Scheduler
     /// JobDataMap 由给定的 JobDetail 为 Job 保留的JobDataMap
     /// Job中的Key
     /// </summary>
-    public class DumbJob
+    public class DumbJob : IJob
     {
         /// <summary>
         /// 定时任务日志
         /// </summary>
         private Log log = LogFactory.GetLogger("DumbJob");
+
+        /// <summary>
+        /// Quartz 调用入口
+        /// </summary>
+        Task IJob.Execute(IJobExecutionContext context)
+        {
+            Execute(context);
+            return Task.CompletedTask;
+        }
 
         /// <summary>
         /// 执行任务

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Data;
 using System.Text.RegularExpressions;
 using System.Runtime.CompilerServices;
@@ -130,8 +131,13 @@ namespace obmevex.database
 
         public static object ConvertToDic(object param)
         {
-            // Non-anonymous objects are converted to a dictionary. Anonymous objects and null are
-            // returned as they are.
+            // Dapper's DynamicParameters carry their values in no property, so their names and
+            // values are read out. Other non-anonymous objects are converted to a dictionary.
+            // Anonymous objects and null are returned as they are.
+            if (param is Dapper.DynamicParameters dp)
+            {
+                return dp.ParameterNames.ToDictionary(n => n, n => ((Dapper.SqlMapper.IParameterLookup)dp)[n]);
+            }
             if (param != null && !CheckIfAnonymousType(param.GetType()))
             {
                 return param.ToObject<Dictionary<string, object>>();

@@ -538,10 +538,17 @@ namespace obmevex.database
         {
             try
             {
-                var res = await this._orm.Insertable<T>(entity)
-                                        .EnableDiffLogEventIF(_isEnableDiffLog)
-                                        .ExecuteCommandAsync();
-                return res;
+                var insertable = this._orm.Insertable<T>(entity)
+                                        .EnableDiffLogEventIF(_isEnableDiffLog);
+                // A table with an IDENTITY column gives back the new IDENTITY value (callers keep it
+                // as the new key); any other gives the rows written.
+                var identity = typeof(T).GetProperties().FirstOrDefault(p => p.GetCustomAttributes(true).Any(a => a is Column c && c.IsIdentity));
+                if (identity == null)
+                {
+                    return await insertable.ExecuteCommandAsync();
+                }
+                await insertable.ExecuteCommandIdentityIntoEntityAsync();
+                return Convert.ToInt32(identity.GetValue(entity));
             }
             catch (Exception ex)
             {
@@ -1543,6 +1550,19 @@ namespace obmevex.database
             {
                 throw ex;
             }
+        }
+
+        /// <summary>
+        /// 数据源: the server named by the connection string
+        /// </summary>
+        public string GetDataSource()
+        {
+            var builder = new System.Data.Common.DbConnectionStringBuilder { ConnectionString = this._connString };
+            foreach (var name in new[] { "server", "data source", "host" })
+            {
+                if (builder.TryGetValue(name, out object value)) return value.ToString();
+            }
+            return null;
         }
 
         /// <summary>

@@ -217,6 +217,14 @@ namespace obmevex.database
         Task<int> Delete<T>(Expression<Func<T, bool>> exp, bool isNotEnableDiffLog = false) where T : class, new();
 
         /// <summary>
+        /// 按条件对象删除: each property of dp names a column that must equal its value
+        /// </summary>
+        Task<int> DeleteAny<T>(object dp) where T : class, new();
+        /// <summary>
+        /// 按条件对象查询: each property of dp names a column that must equal its value
+        /// </summary>
+        Task<IEnumerable<T>> FindList<T>(object dp) where T : class;
+        /// <summary>
         /// 根据主键查找对象
         /// </summary>
         /// <typeparam name="T"></typeparam>
@@ -243,7 +251,7 @@ namespace obmevex.database
         /// <typeparam name="T"></typeparam>
         /// <param name="sql"></param>
         /// <returns></returns>
-        Task<IEnumerable<T>> FindList<T>(string sql, object param = null) where T : class;
+        Task<IEnumerable<T>> FindList<T>(string sql, object dp = null) where T : class;
         /// <summary>
         /// 查询列表
         /// </summary>
@@ -258,7 +266,7 @@ namespace obmevex.database
         /// <param name="sql">sql分页需要带上排序</param>
         /// <param name="pagination">里面有排序跟分页码这个必须有值，因为会根据查询的字段进行分页</param>
         /// <returns></returns>
-        Task<IEnumerable<T>> FindList<T>(string sql, object param, Pagination pagination, string whereSql = null, object whereParam = null) where T : class, new();
+        Task<IEnumerable<T>> FindList<T>(string sql, object dp, Pagination pagination, string whereSql = null, object whereParam = null) where T : class, new();
 
         /// <summary>
         /// Pages over all rows of T. filter is optional here but required on IDataBase.

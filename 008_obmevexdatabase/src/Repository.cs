@@ -4,7 +4,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Linq.Expressions;
+using System.Reflection;
 using System.Threading.Tasks;
 
 namespace obmevex.database
@@ -45,7 +47,7 @@ namespace obmevex.database
         /// <summary>
         /// 数据库类型
         /// </summary>
-        public DbType DataType
+        public SqlSugar.DbType DataType
         {
             get
             {
@@ -343,6 +345,31 @@ namespace obmevex.database
         public Task<int> Delete<T>(Expression<Func<T, bool>> exp, bool isNotEnableDiffLog = false) where T : class, new()
         {
             return this.db.Delete<T>(exp, isNotEnableDiffLog);
+        }
+        #endregion
+
+        #region 条件对象
+        /// <summary>
+        /// 按条件对象删除: DELETE FROM the entity's table WHERE column = @column for each property of dp
+        /// </summary>
+        public Task<int> DeleteAny<T>(object dp) where T : class, new()
+        {
+            return this.db.ExecuteSql($"DELETE FROM {GetTableName<T>()} WHERE {GetWhere(dp)}", dp);
+        }
+        /// <summary>
+        /// 按条件对象查询: the entity's rows WHERE column = @column for each property of dp
+        /// </summary>
+        public Task<IEnumerable<T>> FindList<T>(object dp) where T : class
+        {
+            return this.db.FindList<T>($"SELECT * FROM {GetTableName<T>()} WHERE {GetWhere(dp)}", dp);
+        }
+        private static string GetTableName<T>()
+        {
+            return typeof(T).GetCustomAttribute<MyTableAttribute>(true)?.Name ?? typeof(T).Name;
+        }
+        private static string GetWhere(object dp)
+        {
+            return string.Join(" AND ", dp.GetType().GetProperties().Select(p => $"{p.Name} = @{p.Name}"));
         }
         #endregion
 

@@ -141,7 +141,7 @@ namespace obmevex.webapi.Controllers
             string ProductType = "HMF075-02";
 
             // 1.从工单列表查询本次过站的产品型号
-            var param = new { sql = " 1=1 and t.ProductCode=@ProductCode", param = new { ProductCode = gSEntity.ProductCode } };
+            var param = new { searchWhere = " 1=1 and t.ProductCode=@ProductCode", searchParams = new { ProductCode = gSEntity.ProductCode } };
             var orderPlan = (await _orderPlanBLL.GetList(JsonConvert.SerializeObject(param))).FirstOrDefault();
 
             // 2.获取该产品的生产BOM并与定义的工站工序匹配
@@ -180,7 +180,7 @@ namespace obmevex.webapi.Controllers
             }
 
             // 1.从工单列表查询本次过站的产品型号
-            var param = new { sql = " 1=1 and t.ProductCode=@ProductCode", param = new { ProductCode = ProductCode } };
+            var param = new { searchWhere = " 1=1 and t.ProductCode=@ProductCode", searchParams = new { ProductCode = ProductCode } };
             var orderPlan = (await _orderPlanBLL.GetList(JsonConvert.SerializeObject(param))).FirstOrDefault();
             if (orderPlan == null) {
                 return Success(ProductType);
@@ -265,9 +265,9 @@ namespace obmevex.webapi.Controllers
         {
             var Stationbom = new List<string>();
             //关联工站物料清册
-            var param = new { sql = " 1=1 and t.m_operationIdFK=@m_operationIdFK", param = new { m_operationIdFK = input.stationName } };
+            var param = new { searchWhere = " 1=1 and t.m_operationIdFK=@m_operationIdFK", searchParams = new { m_operationIdFK = input.stationName } };
             var mESStationManageEntity = (await _mESStationManageBLL.GetList(JsonConvert.SerializeObject(param))).FirstOrDefault();
-            var param1 = new { sql = " 1=1 and t.productcode=@productcode and t.operationCode=@operationCode", param = new { productcode = input.productCode, operationCode = mESStationManageEntity.m_operationCodeFk } };
+            var param1 = new { searchWhere = " 1=1 and t.productcode=@productcode and t.operationCode=@operationCode", searchParams = new { productcode = input.productCode, operationCode = mESStationManageEntity.m_operationCodeFk } };
             var productBOMInfoEntity = await _productBOMInfoBLL.GetList(JsonConvert.SerializeObject(param1));
             Stationbom = productBOMInfoEntity.Select(x => x.materialCode).ToList();//本工位需要的物料
             return Stationbom;
@@ -276,7 +276,7 @@ namespace obmevex.webapi.Controllers
         private async Task<List<Dl_bm_productbominfoEntity>> GetStationBomList(GetAllCurrentAllMaterialInputDto input, Dl_om_orderplanmanageEntity orderPlan)
         {
             //关联工站物料清册
-            var param = new { sql = " 1=1 and t.m_operationIdFK=@m_operationIdFK", param = new { m_operationIdFK = input.DeviceName } };
+            var param = new { searchWhere = " 1=1 and t.m_operationIdFK=@m_operationIdFK", searchParams = new { m_operationIdFK = input.DeviceName } };
             var mESStationManageEntity = (await _mESStationManageBLL.GetList(JsonConvert.SerializeObject(param))).FirstOrDefault();
             string operationCode = "";
             if (input.DeviceName.Contains("ZP40") && orderPlan.ProductType.Contains("B"))
@@ -287,7 +287,7 @@ namespace obmevex.webapi.Controllers
             {
                 operationCode = mESStationManageEntity.m_operationCodeFk;
             }
-            var param1 = new { sql = " 1=1 and t.ProductCode=@ProductCode and t.operationCode=@operationCode", param = new { ProductCode = orderPlan.ProductCode, operationCode = operationCode } };
+            var param1 = new { searchWhere = " 1=1 and t.ProductCode=@ProductCode and t.operationCode=@operationCode", searchParams = new { ProductCode = orderPlan.ProductCode, operationCode = operationCode } };
             var productBOMInfoEntity = await _productBOMInfoBLL.GetList1(JsonConvert.SerializeObject(param1));
             return productBOMInfoEntity.ToList();//本工位需要的物料
         }

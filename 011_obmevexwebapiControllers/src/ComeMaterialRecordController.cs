@@ -10,7 +10,6 @@ using obmevex.iapplication;
 using obmevex.operat;
 using obmevex.util;
 using obmevex.webapi.Controllers.Other;
-using obmevex.workflow;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;

@@ -1,6 +1,4 @@
-using obmevex.iapplication.ViewModel;
 using obmevex.iappdev;
-using obmevex.iappdev.util;
 using obmevex.util;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;

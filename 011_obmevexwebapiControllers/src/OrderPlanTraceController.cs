@@ -536,8 +536,8 @@ namespace obmevex.webapi.Controllers
                     list.Add(qi);
                 }
             }
-            var quality = ConfigHelper.GetConfig().QualityInspectionUrl;
-            var MesToken = ConfigHelper.GetConfig().MesToken;
+            var quality = ConfigHelper.Configuration["MesServer:QualityInspectionUrl"];
+            var MesToken = ConfigHelper.Configuration["MesServer:Token"];
             var date =await HttpPostWithBack(quality, JsonConvert.SerializeObject(list), MesToken);
 
             return Success(date);

@@ -9,17 +9,18 @@ using System.Web;
 using System.Web.Http;
 using System.Web.Http.Controllers;
 
-namespace Obmevex.Application.Web
+namespace Obmevex.Util
 {
     /// <summary>
     /// Checks Web API requests for either a live session login or a token login.
     /// base.OnAuthorization is never called, so Users and Roles set on this attribute are not
     /// consulted.
     /// </summary>
+    [System.AttributeUsage(System.AttributeTargets.Class | System.AttributeTargets.Method, AllowMultiple = false)]
     public class HandlerApiLoginAttribute : AuthorizeAttribute
     {
         private FilterMode _customMode;
-        public HandlerApiLoginAttribute(FilterMode Mode)
+        public HandlerApiLoginAttribute(FilterMode Mode = FilterMode.Enforce)
         {
             this._customMode = Mode;
         }
@@ -58,7 +59,7 @@ namespace Obmevex.Application.Web
             actionContext.Response = actionContext.Response ?? new HttpResponseMessage();
             var resultMessage = actionContext.Response;
             resultMessage.StatusCode = HttpStatusCode.OK;
-            string strResult = new ResParameter { code = ResponseCode.登录状态异常, info = "登录过期或者未登录"}.ToJson();
+            string strResult = new ResParameter { code = ResponseCode.nologin, info = "登录过期或者未登录"}.ToJson();
             resultMessage.Content = new StringContent(strResult);
         }
     }

@@ -5,13 +5,7 @@ using System.Text;
 using Obmevex.Util;
 using Obmevex.Util.SqlSugar;
 using SqlSugar;
-using Obmevex.Application.Organization;
-using Obmevex.Application.Base.SystemModule;
-using Obmevex.Workflow.Engine.BLL;
 using Newtonsoft.Json;
-using Obmevex.Application.Base.DataItemModule;
-using Obmevex.Application.Base.AreaModule;
-using Obmevex.Application.Message;
 
 namespace Obmevex.Application.WorkFlow
 {

@@ -6,14 +6,14 @@ namespace Obmevex.Application.WorkFlow
     /// <summary>
     /// 描 述：不同专业申报表
     /// </summary>
+    [SugarTable("SELREREX_BIMCD_CapitalRaising")]
     public class SELREREX_BIMCD_CapitalRaisingEntity
     {
         #region 实体成员
         /// <summary>
-        /// Record id, set by Create as a new GUID string or by Modify from the given key. No
-        /// IsPrimaryKey flag is set on this attribute.
+        /// Record id, set by Create as a new GUID string or by Modify from the given key.
         /// </summary>
-        [SugarColumn(ColumnName = "CAPITALRAISINGID")]
+        [SugarColumn(ColumnName = "CAPITALRAISINGID", IsPrimaryKey = true)]
         public string CapitalRaisingID { get; set; }
         /// <summary>
         /// 工作流实例主键

@@ -1,5 +1,4 @@
 using evtelio.autofac.extension;
-using evtelio.autofac.extension.core;
 using obmevex.iapplication;
 using obmevex.util;
 using System;

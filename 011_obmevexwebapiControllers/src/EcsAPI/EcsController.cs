@@ -96,8 +96,8 @@ namespace obmevex.webapi.Controllers.EcsAPI
             }
             var query = new
             {
-                search = " 1=1 and t.m_operationIdFK=@m_operationIdFK",
-                parameters = new { m_operationIdFK = input.DeviceName }
+                searchWhere = " 1=1 and t.m_operationIdFK=@m_operationIdFK",
+                searchParams = new { m_operationIdFK = input.DeviceName }
             };
             var stationMangeEnt = (await _mESStationManageBLL.GetList(JsonConvert.SerializeObject(query))).FirstOrDefault();
             var stationCode = "";
@@ -219,8 +219,8 @@ namespace obmevex.webapi.Controllers.EcsAPI
             //存储用
             var querySample = new
             {
-                search = " 1=1 and t.ProductCode=@ProductCode",
-                parameters = new { ProductCode = productCode }
+                searchWhere = " 1=1 and t.ProductCode=@ProductCode",
+                searchParams = new { ProductCode = productCode }
             };
             var historyList = (await _historyBLL.GetList(JsonConvert.SerializeObject(querySample)));
             if (historyList.FirstOrDefault() == null)
@@ -251,8 +251,8 @@ namespace obmevex.webapi.Controllers.EcsAPI
         {
             var query = new
             {
-                search = " 1=1 and t.ProductCode=@ProductCode",
-                parameters = new { ProductCode = gSEntity.productCode }
+                searchWhere = " 1=1 and t.ProductCode=@ProductCode",
+                searchParams = new { ProductCode = gSEntity.productCode }
             };
             var orderPlan = (await _orderPlanBLL.GetList(JsonConvert.SerializeObject(query))).FirstOrDefault();
             var realDatas = await GetStationBomList(gSEntity, orderPlan);
@@ -284,8 +284,8 @@ namespace obmevex.webapi.Controllers.EcsAPI
             }
             var query = new
             {
-                search = " 1=1 and t.ProductCode=@ProductCode",
-                parameters = new { ProductCode = input.productCode }
+                searchWhere = " 1=1 and t.ProductCode=@ProductCode",
+                searchParams = new { ProductCode = input.productCode }
             };
             var orderPlan = (await _orderPlanBLL.GetList(JsonConvert.SerializeObject(query))).FirstOrDefault();
             if (orderPlan == null)
@@ -431,8 +431,8 @@ namespace obmevex.webapi.Controllers.EcsAPI
         {
             var query = new
             {
-                search = " 1=1 and t.m_operationIdFK=@m_operationIdFK",
-                parameters = new { m_operationIdFK = input.stationName }
+                searchWhere = " 1=1 and t.m_operationIdFK=@m_operationIdFK",
+                searchParams = new { m_operationIdFK = input.stationName }
             };
             var stationMangeEnt = (await _mESStationManageBLL.GetList(JsonConvert.SerializeObject(query))).FirstOrDefault();
             var stationCode = "";
@@ -446,8 +446,8 @@ namespace obmevex.webapi.Controllers.EcsAPI
             }
             var query1 = new
             {
-                search = " 1=1 and t.ProductCode=@ProductCode and t.operationCode=@operationCode",
-                parameters = new { ProductCode = orderPlan.ProductCode, operationCode = stationCode }
+                searchWhere = " 1=1 and t.ProductCode=@ProductCode and t.operationCode=@operationCode",
+                searchParams = new { ProductCode = orderPlan.ProductCode, operationCode = stationCode }
             };
             var realDatas = (await _productBOMInfoBLL.GetList1(JsonConvert.SerializeObject(query1)));
             return realDatas.ToList();
@@ -457,8 +457,8 @@ namespace obmevex.webapi.Controllers.EcsAPI
         {
             var query1 = new
             {
-                search = " 1=1 and t.ProductCode=@ProductCode and t.materialCode in @materialCode",
-                parameters = new { ProductCode = orderPlan.ProductCode, materialCode = sqlin }
+                searchWhere = " 1=1 and t.ProductCode=@ProductCode and t.materialCode in @materialCode",
+                searchParams = new { ProductCode = orderPlan.ProductCode, materialCode = sqlin }
             };
             var realDatas = (await _productBOMInfoBLL.GetList1(JsonConvert.SerializeObject(query1)));
             return realDatas.ToList();
@@ -511,8 +511,8 @@ namespace obmevex.webapi.Controllers.EcsAPI
         {
             var querySample = new
             {
-                search = " 1=1 and t.ProductCode=@ProductCode",
-                parameters = new { ProductCode = dto.ProductCode }
+                searchWhere = " 1=1 and t.ProductCode=@ProductCode",
+                searchParams = new { ProductCode = dto.ProductCode }
             };
             var historyenity = (await _historyBLL.GetList(JsonConvert.SerializeObject(querySample))).FirstOrDefault();
             var entity = new ibll.Cw_historyEntity()
@@ -637,8 +637,8 @@ namespace obmevex.webapi.Controllers.EcsAPI
 
                 var endRoom = (await _mESStationManageBLL.GetList(JsonConvert.SerializeObject(new
                 {
-                    search = " 1=1 and t.m_operationIdFK=@m_operationIdFK ",
-                    parameters = new { m_operationIdFK = input.StationName }
+                    searchWhere = " 1=1 and t.m_operationIdFK=@m_operationIdFK ",
+                    searchParams = new { m_operationIdFK = input.StationName }
                 }))).FirstOrDefault();
 
                 var stationCode = "";
@@ -652,8 +652,8 @@ namespace obmevex.webapi.Controllers.EcsAPI
                 }
                 var query1 = new
                 {
-                    search = " 1=1 and t.productcode=@productcode and t.operationCode=@operationCode and t.materialCode=@materialCode",
-                    parameters = new { ProductCode = input.ProductCode, materialCode = materialCode, operationCode = stationCode }
+                    searchWhere = " 1=1 and t.productcode=@productcode and t.operationCode=@operationCode and t.materialCode=@materialCode",
+                    searchParams = new { ProductCode = input.ProductCode, materialCode = materialCode, operationCode = stationCode }
                 };
                 var entity = (await _productBOMInfoBLL.GetList1(JsonConvert.SerializeObject(query1)))?.FirstOrDefault();
 

@@ -92,9 +92,9 @@ namespace Obmevex.Application.Web.AppApi
                 {
                     if (FileDownHelper.FileExists(File))
                     {
-                        // The folder prefix and one backslash are stripped, so callers get bare
-                        // names that can be passed back to DrawingConfigFileDownFile.
-                        list.Add(File.Replace(AbsolutePath + "\\", ""));
+                        // Only the file name is kept, whatever the path separator, so callers get
+                        // bare names that can be passed back to DrawingConfigFileDownFile.
+                        list.Add(Path.GetFileName(File));
                     }
                 }
             }

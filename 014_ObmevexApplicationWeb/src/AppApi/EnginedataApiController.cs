@@ -3,7 +3,6 @@ using Obmevex.Util;
 using Obmevex.Util.SqlSugar;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
-using Swashbuckle.Swagger.Annotations;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

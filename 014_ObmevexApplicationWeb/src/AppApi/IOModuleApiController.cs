@@ -1,5 +1,4 @@
 using Obmevex.Application.TwoDevelopment.DORVADOR;
-using Obmevex.Application.Web.Code;
 using Obmevex.Util;
 using System;
 using System.Linq;

@@ -44,6 +44,7 @@ namespace Obmevex.Application.Web.AppApi
         /// <param name="password"></param>
         /// <returns></returns>
         [HttpGet]
+        [HandlerApiLogin(FilterMode.Ignore)]
         public IHttpActionResult CheckLogin(string username, string password)
         {
             try
@@ -57,7 +58,7 @@ namespace Obmevex.Application.Web.AppApi
                     sb.Append(result[i].ToString("x2"));
                 }
 
-                UserEntity userEntity = userBll.CheckLogin(username, password);
+                UserEntity userEntity = userBll.CheckLogin(username, sb.ToString());
                 LogEntity logEntity = new LogEntity();
                 logEntity.F_CategoryId = 1;
                 logEntity.F_OperateTypeId = ((int)OperationType.Login).ToString();

@@ -3,7 +3,7 @@ using Obmevex.Util;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.Http;
-using static Obmevex.Application.TwoDevelopment.DORVADOR.ec_lookup;
+using Obmevex.Application.TwoDevelopment.DORVADOR.ec_lookup;
 
 namespace Obmevex.Application.Web.AppApi
 {

@@ -4,7 +4,6 @@ namespace Obmevex.Application.Web.AppApi
     using Obmevex.Application.TwoDevelopment.DORVADOR;
     using Obmevex.Util;
     using Obmevex.Util.SqlSugar;
-    using Swashbuckle.Swagger.Annotations;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;

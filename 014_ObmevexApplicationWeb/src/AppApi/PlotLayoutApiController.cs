@@ -6,7 +6,6 @@ using System.Web;
 using System.Web.Http;
 using Obmevex.Application.Base.SystemModule;
 using Obmevex.Application.Organization;
-using Obmevex.Application.TwoDevelopment.BIM_DZ;
 using Obmevex.Application.TwoDevelopment.DORVADOR;
 using Obmevex.Application.WorkFlow;
 using Obmevex.Util;

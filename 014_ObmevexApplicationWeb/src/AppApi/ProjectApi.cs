@@ -7,12 +7,6 @@ using System.Web.Http;
 
 namespace Obmevex.Application.Web.AppApi
 {
-    public class FrameList
-    {
-        public string Num { get; set; }
-        public double Value { get; set; }
-    }
-
     /// <summary>
     /// 项目相关Api
     /// </summary>

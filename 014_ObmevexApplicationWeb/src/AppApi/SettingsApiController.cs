@@ -2,12 +2,10 @@ using Obmevex.Application.Organization;
 using Obmevex.Application.TwoDevelopment.DORVADOR;
 using Obmevex.Cache.Factory;
 using Obmevex.Util;
-using Microsoft.AspNet.SignalR.Messaging;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.Http;
 using System.Web.Http.Description;
-using Obmevex.Application.AppMagager;
 
 namespace Obmevex.Application.Web.AppApi
 {

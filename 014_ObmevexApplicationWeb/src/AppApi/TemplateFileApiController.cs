@@ -2,14 +2,12 @@ using Obmevex.Application.Organization;
 using Obmevex.Application.TwoDevelopment.DORVADOR;
 using Obmevex.Cache.Factory;
 using Obmevex.Util;
-using Microsoft.AspNet.SignalR.Messaging;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Http;
 using System.Web.Http.Description;
-using Obmevex.Application.AppMagager;
 using Obmevex.Application.Base.SystemModule;
 
 namespace Obmevex.Application.Web.AppApi

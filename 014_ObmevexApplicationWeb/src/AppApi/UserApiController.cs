@@ -1,12 +1,10 @@
 using Obmevex.Application.Organization;
 using Obmevex.Util;
-using Microsoft.AspNet.SignalR.Messaging;
 using System;
 using System.Linq;
 using System.Web;
 using System.Web.Http;
 using System.Web.Http.Description;
-using Obmevex.Application.AppMagager;
 
 namespace Obmevex.Application.Web.AppApi
 {

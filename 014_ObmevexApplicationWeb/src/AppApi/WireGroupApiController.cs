@@ -3,7 +3,6 @@ using Obmevex.Application.TwoDevelopment.DORVADOR;
 using Obmevex.Application.WorkFlow;
 using Obmevex.Loger;
 using Obmevex.Util;
-using Swashbuckle.Swagger.Annotations;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -233,7 +232,7 @@ namespace Obmevex.Application.Web.AppApi
             else
             {
                 var bll = new ec_Wire_GroupBLL();
-                resultBytes = bll.ExportSignals(projectId, delete, version, reportEntity.FolderId, "", "");
+                resultBytes = bll.ExportSignals(projectId, delete, (int)(version == 1 ? ExportMode.Report1642 : ExportMode.Report8600), reportEntity.FolderId, "", "");
             }
 
             var stream = new MemoryStream(resultBytes);

@@ -13,6 +13,11 @@ namespace Obmevex.Util
         /// <summary>
         /// 404 (NotFound)
         /// </summary>
-        Ignore = 1
+        Ignore = 1,
+
+        /// <summary>
+        /// 须登录，同 Enforce
+        /// </summary>
+        Login = Enforce
     }
 }

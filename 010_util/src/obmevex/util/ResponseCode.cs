@@ -8,6 +8,7 @@ namespace Obmevex.Util
         success = 200,
         fail = 400,
         exception = 500,
-        nologin = 410
+        nologin = 410,
+        登录状态异常 = nologin
     }
 }

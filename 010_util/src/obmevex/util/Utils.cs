@@ -1,4 +1,5 @@
 using Obmevex.Cache.Redis;
+using LitJson2 = LitJson;
 using Newtonsoft.Json.Converters;
 using System;
 using System.Collections.Generic;

@@ -4,12 +4,9 @@ using System;
 using System.Web.Mvc;
 using System.Collections.Generic;
 using Obmevex.Util.Operat;
-using Obmevex.Application.Base.DataDictionaryModule;
-using Obmevex.Application.TwoDevelopment.OrganizationProject;
 using Obmevex.Application.Organization;
 using System.IO;
 using Obmevex.Application.Base.SystemModule;
-using Obmevex.Application.Base.Entitys;
 using Obmevex.Util.SqlSugar;
 
 namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
@@ -96,6 +93,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
         /// <returns></returns>
         [HttpGet]
         [AjaxOnly]
+        [WithPagination(false)]
         public ActionResult GetPageList(string queryJson)
         {
             try
@@ -116,6 +114,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
         /// <returns></returns>
         [HttpGet]
         [AjaxOnly]
+        [WithPagination(true)]
         public ActionResult GetPageList(string pagination, string queryJson)
         {
             var paginationobj = pagination.ToObject<Pagination>();
@@ -335,5 +334,13 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
 
         }
         #endregion
+        /// <summary>Tells the two GetPageList actions apart by whether the request carries a pagination value.</summary>
+        private class WithPaginationAttribute : ActionMethodSelectorAttribute
+        {
+            private readonly bool with;
+            public WithPaginationAttribute(bool with) { this.with = with; }
+            public override bool IsValidForRequest(ControllerContext controllerContext, System.Reflection.MethodInfo methodInfo)
+                => (controllerContext.HttpContext.Request["pagination"] != null) == with;
+        }
 	}
 }

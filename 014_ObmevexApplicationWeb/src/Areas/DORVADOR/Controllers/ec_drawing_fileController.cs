@@ -1,8 +1,5 @@
-using Obmevex.Application.Base.ProjectModule;
 using Obmevex.Application.TwoDevelopment.DORVADOR;
-using Obmevex.Application.Web.Models;
 using Obmevex.Util;
-using Obmevex.Util.Extension;
 using Obmevex.Util.SqlSugar;
 using Microsoft.CSharp.RuntimeBinder;
 using NPOI.XSSF.UserModel;

@@ -51,9 +51,9 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
         }
         [HttpGet]
         [AjaxOnly]
-        public ActionResult GetFormData(string keyValue)
+        public ActionResult GetFormData(string keyValue, string ProjectId)
         {
-            var data = ec_enginedata_propertyhisIBLL.GetEntity(keyValue);
+            var data = ec_enginedata_propertyhisIBLL.GetEntity(keyValue, ProjectId);
             var JsonData = new
             {
                 entity = data,

@@ -7,25 +7,13 @@ using Obmevex.Util;
 using Obmevex.Application.Base.AuthorizeModule;
 using Obmevex.Application.TwoDevelopment.DORVADOR;
 using Obmevex.Application.Organization;
-using ObmeVex.Utilities;
-using Obmevex.Application.Message;
-using Obmevex.Application.TwoDevelopment.GYLX_User;
 using Obmevex.Util.SqlSugar;
 using System.IO;
-using WorkFlow;
 using System.IO.Compression;
 using Newtonsoft.Json;
-using Obmevex.Application.Workflow;
 using Newtonsoft.Json.Linq;
-using Obmevex.Workflow.BLL.flowli;
-using Obmevex.Util.Components.RabbitMQ;
 using System.Data;
-using O2S.Components.PDFRender4NET;
 using System.Drawing.Imaging;
-using Obmevex.Workflow.BLL.common;
-using Obmevex.Workflow.Tools;
-using Obmevex.Application.TwoDevelopment.GALRABEX_PDM;
-using Obmevex.Application.Base.DataItemModule;
 
 namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
 {
@@ -281,7 +269,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
         [AjaxOnly]
         public ActionResult SynData(string ProjectIndex, string strData, string ProjectId)
         {
-            string tableName = ProjectSugar.TableName<ec_enginedataEntity>(ProjectIndex);
+            string tableName = ProjectSugar.TableName<ec_enginedataEntity>(ProjectId);
 
             var totalCount = SqlSugarHelper.Db.Queryable<ec_enginedataEntity>().AS(tableName).Count();
             if (totalCount > 0)

@@ -133,7 +133,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
 
                     SqliteHelper.SaveChange();
 
-                    ZipOutputStream ZipOut = new ZipOutputStream(File.Create(ZipFilesPath));
+                    ZipOutputStream ZipOut = new ZipOutputStream(System.IO.File.Create(ZipFilesPath));
                     //设置压缩级别
                     ZipOut.SetLevel(0);
                     byte[] buff = new byte[4096];
@@ -230,7 +230,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
             byte[] data = new byte[2048];
             int size = 2048;
             ZipEntry entry = null;
-            using (ZipInputStream s = new ZipInputStream(File.OpenRead(zipFilePath)))
+            using (ZipInputStream s = new ZipInputStream(System.IO.File.OpenRead(zipFilePath)))
             {
                 while ((entry = s.GetNextEntry()) != null)
                 {
@@ -249,8 +249,8 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
                     {
                         if (!string.IsNullOrEmpty(entry.Name))
                         {
-                            string path = unZipDir + entry.Name;
-                            path = path.Replace('/', '\\');
+                            string path = unZipDir + "/" + entry.Name;
+                            path = path.Replace('\\', '/').Replace('/', Path.DirectorySeparatorChar);
                             if (!IsInsideFolder(unZipDir, path))
                             {
                                 continue;
@@ -259,7 +259,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
                             {
                                 Directory.CreateDirectory(Path.GetDirectoryName(path));
                             }
-                            using (FileStream fileStreams = File.Create(path))
+                            using (FileStream fileStreams = System.IO.File.Create(path))
                             {
                                 while (true)
                                 {
@@ -281,8 +281,8 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
             //恢复备份
             //获取表
             List<string> list_tblName = BackupTable.GetBackupTableList();
-            var dbPath = unZipDir + "\\dbbackup\\sqlitebackup.db";
-            var filePath = unZipDir + "\\filebackup";
+            var dbPath = Path.Combine(unZipDir, "dbbackup", "sqlitebackup.db");
+            var filePath = Path.Combine(unZipDir, "filebackup");
             ec_project_bakupIBLL.RestoreBySqlite(list_tblName, dbPath, filePath, ProjectIndex);
         }
         /// <summary>

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
-using O2S.Components.PDFRender4NET;
 namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
 {
     public class ec_propertyController : MvcControllerBase

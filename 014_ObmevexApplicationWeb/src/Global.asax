@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="Obmevex.Application.Web.MvcApplication" Language="C#" %>

@@ -1,0 +1,12 @@
+using System;
+
+namespace Obmevex.DataBase.Sqlsugar.Model
+{
+    /// <summary>
+    /// ClientAddPriceFees
+    /// </summary>
+    public class ClientAddPriceFees
+    {
+        public string ClientAddPriceGoldId { get; set; }
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using MySqlConnector;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using static ProgramB.Tests.Dorvador3Tests;
+
+namespace ProgramB.Tests
+{
+    /// <summary>DORVADOR panels, strips, channels, terminals, signals and cables on a running program B.</summary>
+    [Collection("ProgramB")]
+    public class Dorvador4Tests
+    {
+        private readonly ProgramBFixture fx;
+        public Dorvador4Tests(ProgramBFixture fx) { this.fx = fx; }
+
+        private string NewPanel(HttpClient client, string p, string tag)
+        {
+            Assert.Equal(200, (int)PostJson(client, "api/IOModuleApi/SavePanel?projId=" + p, new { EngineerDataID = tag, systempanel = "Panel" })["code"]);
+            return (string)fx.GetJson(client, "DORVADOR/ec_panel/GetList?queryJson=" + Q(new { ProjectId = p }))["data"].Single(x => (string)x["EngineerDataID"] == tag)["PanelID"];
+        }
+
+        private JObject NewStrip(HttpClient client, string p, string panelId)
+        {
+            var strip = new { PanelID = panelId, StripName = "DI-1", Panel_Strip_Seq = 1, Channels = new[] { new { ChannelName = "CH1", Channel_Seq = 1, Terms = new[] { new { Term_No = "1", Term_Seq = 1 }, new { Term_No = "2", Term_Seq = 2 } } } } };
+            JObject saved = PostJson(client, "api/IOModuleApi/SavePanelStrip?projId=" + p, strip);
+            Assert.True((int)saved["code"] == 200, saved.ToString());
+            return (JObject)saved["data"];
+        }
+
+        [Fact]
+        public void Panel_holds_strips_with_channels_and_terminals()
+        {
+            HttpClient client = fx.LoggedInClient();
+            string p = NewProject(fx, client), panel = NewPanel(client, p, "P1"), other = NewPanel(client, p, "P2");
+            JObject strip = NewStrip(client, p, panel);
+            string stripId = (string)strip["StripID"], channelId = (string)strip["Channels"].Single()["ChannelID"];
+            Assert.Equal(new[] { "1", "2" }, strip["Channels"].Single()["Terms"].Select(t => (string)t["Term_No"]));
+            JToken got = fx.GetJson(client, "api/IOModuleApi/GetPanel?PanelID=" + panel + "&projId=" + p)["data"];
+            Assert.Equal("DI-1", (string)got["Strips"].Single()["StripName"]);
+
+            // a deleted channel leaves its terminals on the strip
+            Assert.Equal(200, (int)fx.PostForm(client, "DORVADOR/ec_PanelChannel/Form", "DORVADOR/ec_PanelChannel/DeleteForm", new Dictionary<string, string> { { "keyValue", channelId }, { "ProjectId", p } })["code"]);
+            JToken terms = fx.GetJson(client, "DORVADOR/ec_PanelStripTerm/GetList?queryJson=" + Q(new { ProjectId = p, StripID = stripId }))["data"];
+            Assert.Equal(2, terms.Count());
+            Assert.All(terms, t => Assert.Equal("", (string)t["ChannelID"]));
+
+            Assert.Equal(200, (int)PostJson(client, "api/IOModuleApi/SwitchPanelStrip?StripID=" + stripId + "&PanelID=" + other + "&ProjectId=" + p, null)["code"]);
+            Assert.Empty(fx.GetJson(client, "api/IOModuleApi/GetPanel?PanelID=" + panel + "&projId=" + p)["data"]["Strips"]);
+            Assert.Single(fx.GetJson(client, "api/IOModuleApi/GetPanel?PanelID=" + other + "&projId=" + p)["data"]["Strips"]);
+        }
+
+        [Fact]
+        public void Signal_from_a_template_keeps_its_history_and_tells_the_other_department()
+        {
+            HttpClient client = fx.LoggedInClient();
+            string p = NewProject(fx, client), name = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Assert.Equal(200, (int)fx.PostForm(client, "DORVADOR/ec_Wire_Group_Template/Form", "DORVADOR/ec_Wire_Group_Template/SaveForm", new Dictionary<string, string>
+                { { "keyValue", "" }, { "ProjectId", "" }, { "strEntity", "{\"TemplateName\":\"" + name + "\"}" } })["code"]);
+            string template = (string)fx.GetJson(client, "api/WireGroupTemplateApi/GetList")["data"].Single(x => (string)x["TemplateName"] == name)["WireGroupTemplateID"];
+            Assert.Equal(200, (int)fx.PostForm(client, "DORVADOR/ec_Wire_Group/Form", "DORVADOR/ec_Wire_Group/SaveForm", new Dictionary<string, string>
+                { { "keyValue", "" }, { "ProjectId", "" }, { "strEntity", "{\"Group_Name\":\"" + name + "-AL\",\"Group_Desc\":\"高温报警\",\"WireGroupTemplateID\":\"" + template + "\"}" } })["code"]);
+
+            Assert.Equal(200, (int)PostJson(client, "api/WireGroupTemplateApi/InitProjectWireGroupTemplate?WireGroupTemplateID=" + template + "&projId=" + p, null)["code"]);
+            JToken signal = fx.GetJson(client, "api/WireGroupApi/GetSignals?projId=" + p)["data"].Single();
+            string id = (string)signal["Wire_Group_ID"];
+            Assert.Equal(2, (int)signal["Status"]); // New
+
+            HttpResponseMessage status = client.PostAsync("DORVADOR/ec_Wire_Group/SaveStatus", new FormUrlEncodedContent(new Dictionary<string, string> { { "ProjectId", p }, { "keyValue", id }, { "status", "4" } })).Result;
+            Assert.Equal("修改成功！", (string)JObject.Parse(status.Content.ReadAsStringAsync().Result)["info"]);
+            JToken his = fx.GetJson(client, "api/WireGroupApi/GetSignalPropertyhis?projId=" + p + "&wireGroupIds=" + id)["data"].Single();
+            Assert.Equal(new[] { "状态", "新增的", "已审核" }, new[] { (string)his["PropertyNameDec"], (string)his["OldPropertyValue"], (string)his["NewPropertyValue"] });
+
+            // the seeded user's company is not 轮机, so the notice goes to the machinery side (0) and not to the user
+            List<string> notices = new List<string>();
+            using (var db = new MySqlConnection("Server=127.0.0.1;Database=obmevex_web;Uid=obmevex;Pwd=obmevex"))
+            {
+                db.Open();
+                var index = new MySqlCommand("SELECT ProjectIndex FROM ec_project WHERE ProjectId = @p", db) { Parameters = { new MySqlParameter("@p", p) } }.ExecuteScalar();
+                using (var r = new MySqlCommand("SELECT WireGroupNoticeID, CompanyID FROM ec_wire_group_notice_" + index, db).ExecuteReader())
+                    while (r.Read()) { Assert.Equal(0, r.GetInt32(1)); notices.Add(r.GetString(0)); }
+            }
+            Assert.Single(notices);
+            Assert.Empty(fx.GetJson(client, "api/WireGroupApi/GetNotification?projId=" + p)["data"]);
+            Assert.True((bool)PostJson(client, "api/WireGroupApi/ReadNotification?projId=" + p, notices)["data"].Single()["CheckFLG"]);
+
+            // a signal on a channel cannot be deleted
+            signal = fx.GetJson(client, "api/WireGroupApi/GetSignals?projId=" + p)["data"].Single();
+            signal["ChannelID"] = "ch-1";
+            Assert.Equal(200, (int)PostJson(client, "api/WireGroupApi/SaveSignals?projId=" + p, new { Signals = new[] { signal } })["code"]);
+            Assert.Contains("已分配到通道", (string)PostJson(client, "api/WireGroupApi/CanDeleteSignals?projId=" + p + "&WireGroupID=" + id, null)["info"]);
+            Assert.Empty(fx.GetJson(client, "api/WireGroupApi/GetSignals?projId=" + p + "&Assigned=false")["data"]);
+        }
+
+        [Fact]
+        public void Cable_wire_is_connected_to_a_terminal()
+        {
+            HttpClient client = fx.LoggedInClient();
+            string p = NewProject(fx, client), cable = Guid.NewGuid().ToString();
+            string term = (string)NewStrip(client, p, NewPanel(client, p, "P1"))["Channels"].Single()["Terms"].First()["TermID"];
+            var profile = new { CableID = cable, EngineerDataID = "W1", Sets = new[] { new { CableSetName = "1", Wires = new[] { new { Wire_Tag = "1", Polarity = "+" }, new { Wire_Tag = "2", Polarity = "-" } } } } };
+            Assert.Equal(200, (int)PostJson(client, "api/IOModuleApi/SaveCable?projId=" + p, profile)["code"]);
+            JToken wires = fx.GetJson(client, "api/IOModuleApi/GetCableByEngID?EngineerDataID=W1&projId=" + p)["data"]["Sets"].Single()["Wires"];
+            Assert.Equal(new[] { "+", "-" }, wires.Select(w => (string)w["Polarity"]));
+
+            JObject conns = PostJson(client, "api/IOModuleApi/SaveConnections?projId=" + p, new { Conns = new[] { new { TermID = term, WireID = (string)wires[0]["WireID"] } } });
+            JToken conn = conns["data"].Single();
+            Assert.Equal(cable, (string)conn["CableID"]);
+            Assert.Equal(term, (string)fx.GetJson(client, "api/IOModuleApi/GetConnections?projId=" + p + "&ID=" + (string)conn["WireTerminalID"])["data"]["TermID"]);
+
+            Assert.Equal(200, (int)PostJson(client, "api/IOModuleApi/DeleteCableProfile?CableID=" + cable + "&ProjectId=" + p, null)["code"]);
+            Assert.Equal(JTokenType.Null, fx.GetJson(client, "api/IOModuleApi/GetConnections?projId=" + p + "&ID=" + (string)conn["WireTerminalID"])["data"].Type);
+        }
+    }
+}
