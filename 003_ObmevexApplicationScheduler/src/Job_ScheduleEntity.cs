@@ -8,7 +8,7 @@ namespace Obmevex.Application.Scheduler
     /// 实体类：Job_Schedule
     /// 日 期：2018-06-14 14:52
     /// </summary>
-    [SugarTable("JOB_SCHEDULE")]
+    [SugarTable("Job_Schedule")]
     public class Job_ScheduleEntity
     {
         #region 实体成员

@@ -10,6 +10,7 @@ using System.Linq.Expressions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Data.SqlClient;
+using DbType = System.Data.DbType;
 
 namespace Obmevex.Application.Scheduler
 {

@@ -3,481 +3,149 @@
 -- made LIKE the base table (ec_projectBLL.SynDataToProject); ec_business_table lists those tables and
 -- IsCopyData = 1 marks the ones whose base rows (the template data below) are copied in.
 
-CREATE TABLE IF NOT EXISTS `ec_case` (
-  `CaseID` varchar(50) NOT NULL,
-  `CaseName` varchar(255),
-  `CaseNameEN` varchar(255),
-  `OrderID` int,
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `CreateUserName` varchar(255),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  PRIMARY KEY (`CaseID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_RefCircuitBreaker` (
-  `ID` varchar(50) NOT NULL,
-  `Name` varchar(255),
-  `breakerType` varchar(255),
-  `Maker` varchar(255),
-  `Capacity_Min` varchar(255),
-  `Capacity_Max` varchar(255),
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  PRIMARY KEY (`ID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_access` (
-  `AccessID` varchar(50) NOT NULL,
-  `EntityTableID` varchar(50),
-  `AccessType` varchar(255),
-  `ObjectType` varchar(255),
-  `ObjectID` varchar(50),
-  `ObjectName` varchar(255),
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  PRIMARY KEY (`AccessID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_business_table` (
-  `BusinessTableID` varchar(50) NOT NULL,
-  `BusinessTableCode` varchar(255),
-  `BusinessTableName` varchar(255),
-  `IsCopyData` int,
-  `OrderID` int,
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  PRIMARY KEY (`BusinessTableID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_synrel_table` (
-  `SynRelTableID` varchar(50) NOT NULL,
-  `MainBusinessTableID` varchar(50),
-  `MainBusinessTableCode` varchar(255),
-  `RelBusinessTableID` varchar(50),
-  `RelBusinessTableCode` varchar(255),
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  PRIMARY KEY (`SynRelTableID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_dataitem` (
-  `DataItemID` varchar(50) NOT NULL,
-  `UpDataItemID` varchar(50),
-  `DataItemCode` varchar(255),
-  `DataItemName` varchar(255),
-  `IsAllowEdit` int,
-  `IsEnabled` int,
-  `OrderID` int,
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `CreateUserName` varchar(255),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  `UpdateUserName` varchar(255),
-  PRIMARY KEY (`DataItemID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_dataitemdetail` (
-  `DataItemDetailID` varchar(50) NOT NULL,
-  `DataItemID` varchar(50),
-  `UpDataItemDetailID` varchar(50),
-  `DataItemCode` varchar(255),
-  `DataItemName` varchar(255),
-  `DataItemNameEN` varchar(255),
-  `IsEnabled` int,
-  `OrderID` int,
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `CreateUserName` varchar(255),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  `UpdateUserName` varchar(255),
-  PRIMARY KEY (`DataItemDetailID`),
-  KEY `ix_DataItemID` (`DataItemID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_REFLOOKUPTABLE` (
-  `SP_ID` varchar(50) NOT NULL,
-  `Name` varchar(255),
-  `ObjectTypeId` varchar(50),
-  `DefaultFlag` int,
-  PRIMARY KEY (`SP_ID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_REFLOOKUPTABLEAttr` (
-  `SP_ID` varchar(50) NOT NULL,
-  `lookupTableID` varchar(50),
-  `PropertyID` varchar(50),
-  `PropertyName` varchar(255),
-  `inOutFlag` int,
-  `orderId` int,
-  `overwriteFlag` int,
-  PRIMARY KEY (`SP_ID`),
-  KEY `ix_lookupTableID` (`lookupTableID`),
-  KEY `ix_PropertyID` (`PropertyID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_REFLOOKUPTABLEData` (
-  `SP_ID` varchar(50) NOT NULL,
-  `lookupTableAttrId` varchar(50),
-  `lookupValue` text,
-  `recordNumber` int NOT NULL DEFAULT 0,
-  PRIMARY KEY (`SP_ID`),
-  KEY `ix_lookupTableAttrId` (`lookupTableAttrId`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_measuring_unittype` (
-  `MeasuringUnitTypeID` varchar(50) NOT NULL,
-  `MeasuringUnitTypeCode` varchar(255),
-  `MeasuringUnitTypeName` varchar(255),
-  `OrderID` int,
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  PRIMARY KEY (`MeasuringUnitTypeID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_measuring_unit` (
-  `MeasuringUnitID` varchar(50) NOT NULL,
-  `MeasuringUnitTypeID` varchar(50),
-  `MeasuringUnitCode` varchar(255),
-  `MeasuringUnitName` varchar(255),
-  `OrderID` int,
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  PRIMARY KEY (`MeasuringUnitID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_notification` (
-  `NotificationID` varchar(50) NOT NULL,
-  `SenderUserID` varchar(50),
-  `RetrieveUserID` varchar(50),
-  `DrawingSynID` varchar(50),
-  `CheckFLG` int,
-  `CheckTime` datetime,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  PRIMARY KEY (`NotificationID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_operate_log` (
-  `OperateLogID` varchar(50) NOT NULL,
-  `OwnerID` varchar(50),
-  `OperateType` varchar(255),
-  `OperateContent` text,
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `CreateUserName` varchar(255),
-  PRIMARY KEY (`OperateLogID`),
-  KEY `ix_OwnerID` (`OwnerID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_project` (
-  `ProjectId` varchar(50) NOT NULL,
-  `ProjectIndex` int NOT NULL DEFAULT 0,
-  `ProjectCode` varchar(255),
-  `ProjectName` varchar(255),
-  `ShipNameCN` varchar(255),
-  `ShipNameEN` varchar(255),
-  `ShipOwner` varchar(255),
-  `IMONumber` varchar(255),
-  `ShipTypeCNName` varchar(255),
-  `ShipTypeENName` varchar(255),
-  `ShipSocietyName` varchar(255),
-  `FlagStateName` varchar(255),
-  `Describe1` varchar(255),
-  `Describe2` varchar(255),
-  `Describe3` varchar(255),
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `CreateUserName` varchar(255),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  `UpdateUserName` varchar(255),
-  PRIMARY KEY (`ProjectId`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_projectSettings` (
-  `SettingID` varchar(50) NOT NULL,
-  `SettingName` varchar(255),
-  `SettingValue` text,
-  `OrderID` int,
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  PRIMARY KEY (`SettingID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_project_bakup` (
-  `ProjectBakupID` varchar(50) NOT NULL,
-  `ProjectId` varchar(50),
-  `ProjectName` varchar(255),
-  `BakupName` varchar(255),
-  `FolderId` varchar(50),
-  `FileSize` bigint,
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `CreateUserName` varchar(255),
-  PRIMARY KEY (`ProjectBakupID`),
-  KEY `ix_ProjectId` (`ProjectId`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_reltype` (
-  `RelTypeID` varchar(50) NOT NULL,
-  `RelTypeName` varchar(255),
-  `RelType` varchar(255),
-  `ObjectTypeID1` varchar(255),
-  `ObjectTypeID2` varchar(255),
-  `OrderID` int,
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  PRIMARY KEY (`RelTypeID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_CircuitBreaker` (
-  `EngineerDataID` varchar(50) NOT NULL,
-  `PDBId` varchar(50),
-  `CableID` varchar(50),
-  `Name` varchar(255),
-  `breakerType` varchar(255),
-  `Capacity` varchar(255),
-  `RefCBID` varchar(50),
-  `OrderID` int,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  PRIMARY KEY (`EngineerDataID`),
-  KEY `ix_PDBId` (`PDBId`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_enginedata` (
-  `EngineDataID` varchar(50) NOT NULL,
-  `TagNumber` varchar(255),
-  `ObjectTypeID` varchar(50),
-  `SerialNumber` int,
-  `DataStatus` varchar(255),
-  `CaseID` varchar(50),
-  `Locked` varchar(255),
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `CreateUserName` varchar(255),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  `UpdateUserName` varchar(255),
-  PRIMARY KEY (`EngineDataID`),
-  KEY `ix_TagNumber` (`TagNumber`),
-  KEY `ix_ObjectTypeID` (`ObjectTypeID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_enginedata_pixel` (
-  `EngineDataPixelID` varchar(50) NOT NULL,
-  `EngineDataID` varchar(50),
-  `DrawingFileID` varchar(50),
-  `LibraryFileID` varchar(50),
-  `PixelCode` varchar(255),
-  `MinPointX` varchar(255),
-  `MinPointY` varchar(255),
-  `MaxPointX` varchar(255),
-  `MaxPointY` varchar(255),
-  `DeleteFlg` int,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  PRIMARY KEY (`EngineDataPixelID`),
-  KEY `ix_EngineDataID` (`EngineDataID`),
-  KEY `ix_DrawingFileID` (`DrawingFileID`),
-  KEY `ix_PixelCode` (`PixelCode`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_enginedata_property` (
-  `EngineDataPropertyID` varchar(50) NOT NULL,
-  `EngineDataID` varchar(50),
-  `PropertyName` varchar(255),
-  `PropertyValue` text,
-  `MeasuringUnit` varchar(255),
-  `CaseID` varchar(50),
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  PRIMARY KEY (`EngineDataPropertyID`),
-  KEY `ix_EngineDataID` (`EngineDataID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_enginedata_rel` (
-  `EngineDataRelID` varchar(50) NOT NULL,
-  `RelTypeID` varchar(50),
-  `RelEngineData1ID` varchar(50),
-  `RelEngineData2ID` varchar(50),
-  `OPCPixel` varchar(255),
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  PRIMARY KEY (`EngineDataRelID`),
-  KEY `ix_RelEngineData1ID` (`RelEngineData1ID`),
-  KEY `ix_RelEngineData2ID` (`RelEngineData2ID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_enginedata_propertyhis` (
-  `EngineDataPropertyHisID` varchar(50) NOT NULL,
-  `EngineDataID` varchar(50),
-  `TagNumber` varchar(255),
-  `PropertyName` varchar(255),
-  `OldPropertyValue` text,
-  `NewPropertyValue` text,
-  `CaseID` varchar(50),
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `CreateUserName` varchar(255),
-  PRIMARY KEY (`EngineDataPropertyHisID`),
-  KEY `ix_EngineDataID` (`EngineDataID`),
-  KEY `ix_TagNumber` (`TagNumber`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_objTypeLayoutFilter` (
-  `SP_ID` varchar(50) NOT NULL,
-  `Name` varchar(255),
-  `ObjectTypeId` varchar(50),
-  `LayoutLibFileID` varchar(50),
-  `Operator` varchar(255),
-  PRIMARY KEY (`SP_ID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_objTypeLayoutFilterP` (
-  `SP_ID` varchar(50) NOT NULL,
-  `FilterID` varchar(50),
-  `PropertyID` varchar(50),
-  `PropertyName` varchar(255),
-  `Value` varchar(255),
-  PRIMARY KEY (`SP_ID`),
-  KEY `ix_FilterID` (`FilterID`),
-  KEY `ix_PropertyID` (`PropertyID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_objecttype` (
-  `ObjectTypeID` varchar(50) NOT NULL,
-  `UpObjectTypeID` varchar(50),
-  `ObjectTypeName` varchar(255),
-  `ObjectTypeNameEN` varchar(255),
-  `FullPath` text,
-  `FullPathCN` text,
-  `DefaultLayoutLibFileID` varchar(50),
-  `IsSerialNumber` int,
-  `OrderID` int,
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `CreateUserName` varchar(255),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  `UpdateUserName` varchar(255),
-  PRIMARY KEY (`ObjectTypeID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_objecttypep` (
-  `ObjectTypePID` varchar(50) NOT NULL,
-  `ObjectTypeID` varchar(50),
-  `PropertyID` varchar(50),
-  `IsRequired` int,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  PRIMARY KEY (`ObjectTypePID`),
-  KEY `ix_ObjectTypeID` (`ObjectTypeID`),
-  KEY `ix_PropertyID` (`PropertyID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_objecttypelib` (
-  `ObjectTypeLibID` varchar(50) NOT NULL,
-  `ObjectTypeID` varchar(50),
-  `LibraryFileID` varchar(50),
-  `OrderID` int,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  PRIMARY KEY (`ObjectTypeLibID`),
-  KEY `ix_ObjectTypeID` (`ObjectTypeID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_objecttypenamingconv` (
-  `ObjectTypeNamingConvID` varchar(50) NOT NULL,
-  `ObjectTypeID` varchar(50),
-  `ConvType` varchar(255),
-  `ConvValue` text,
-  `Separator` varchar(255),
-  `OrderID` int,
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  PRIMARY KEY (`ObjectTypeNamingConvID`),
-  KEY `ix_ObjectTypeID` (`ObjectTypeID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_property` (
-  `PropertyID` varchar(50) NOT NULL,
-  `PropertyGID` varchar(50),
-  `PropertyName` varchar(255),
-  `PropertyNameEN` varchar(255),
-  `PropertyType` varchar(255),
-  `DefaultValue` text,
-  `MeasuringUnitTypeID` varchar(50),
-  `DefaultUnit` varchar(255),
-  `DecimalPoint` int,
-  `EnumData` varchar(255),
-  `CADBlockAlias` varchar(255),
-  `BasicGroup` int,
-  `OrderID` int,
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `CreateUserName` varchar(255),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  `UpdateUserName` varchar(255),
-  PRIMARY KEY (`PropertyID`)
-);
-
-CREATE TABLE IF NOT EXISTS `ec_propertyg` (
-  `PropertyGID` varchar(50) NOT NULL,
-  `PropertyGroupName` varchar(255),
-  `PropertyGroupNameEN` varchar(255),
-  `OrderID` int,
-  `Remark` text,
-  `CreateTime` datetime,
-  `CreateUserID` varchar(50),
-  `UpdateTime` datetime,
-  `UpdateUserID` varchar(50),
-  PRIMARY KEY (`PropertyGID`)
-);
--- The per-project tables (base name = BusinessTableCode). A code whose base table is not in the database is skipped.
+CREATE TABLE IF NOT EXISTS ec_case (
+  `CaseID` varchar(50) NOT NULL, `CaseName` varchar(255), `CaseNameEN` varchar(255), `OrderID` int, `Remark` text,
+  `CreateTime` datetime, `CreateUserID` varchar(50), `CreateUserName` varchar(255), `UpdateTime` datetime,
+  `UpdateUserID` varchar(50), PRIMARY KEY (CaseID));
+CREATE TABLE IF NOT EXISTS ec_RefCircuitBreaker (
+  `ID` varchar(50) NOT NULL, `Name` varchar(255), `breakerType` varchar(255), `Maker` varchar(255),
+  `Capacity_Min` varchar(255), `Capacity_Max` varchar(255), `Remark` text, `CreateTime` datetime,
+  `CreateUserID` varchar(50), `UpdateTime` datetime, `UpdateUserID` varchar(50), PRIMARY KEY (ID));
+CREATE TABLE IF NOT EXISTS ec_access (
+  `AccessID` varchar(50) NOT NULL, `EntityTableID` varchar(50), `AccessType` varchar(255), `ObjectType` varchar(255),
+  `ObjectID` varchar(50), `ObjectName` varchar(255), `CreateTime` datetime, `CreateUserID` varchar(50),
+  PRIMARY KEY (AccessID));
+CREATE TABLE IF NOT EXISTS ec_business_table (
+  `BusinessTableID` varchar(50) NOT NULL, `BusinessTableCode` varchar(255), `BusinessTableName` varchar(255),
+  `IsCopyData` int, `OrderID` int, `Remark` text, `CreateTime` datetime, `CreateUserID` varchar(50),
+  `UpdateTime` datetime, `UpdateUserID` varchar(50), PRIMARY KEY (BusinessTableID));
+CREATE TABLE IF NOT EXISTS ec_synrel_table (
+  `SynRelTableID` varchar(50) NOT NULL, `MainBusinessTableID` varchar(50), `MainBusinessTableCode` varchar(255),
+  `RelBusinessTableID` varchar(50), `RelBusinessTableCode` varchar(255), `CreateTime` datetime,
+  `CreateUserID` varchar(50), PRIMARY KEY (SynRelTableID));
+CREATE TABLE IF NOT EXISTS ec_dataitem (
+  `DataItemID` varchar(50) NOT NULL, `UpDataItemID` varchar(50), `DataItemCode` varchar(255),
+  `DataItemName` varchar(255), `IsAllowEdit` int, `IsEnabled` int, `OrderID` int, `Remark` text, `CreateTime` datetime,
+  `CreateUserID` varchar(50), `CreateUserName` varchar(255), `UpdateTime` datetime, `UpdateUserID` varchar(50),
+  `UpdateUserName` varchar(255), PRIMARY KEY (DataItemID));
+CREATE TABLE IF NOT EXISTS ec_dataitemdetail (
+  `DataItemDetailID` varchar(50) NOT NULL, `DataItemID` varchar(50), `UpDataItemDetailID` varchar(50),
+  `DataItemCode` varchar(255), `DataItemName` varchar(255), `DataItemNameEN` varchar(255), `IsEnabled` int,
+  `OrderID` int, `Remark` text, `CreateTime` datetime, `CreateUserID` varchar(50), `CreateUserName` varchar(255),
+  `UpdateTime` datetime, `UpdateUserID` varchar(50), `UpdateUserName` varchar(255), PRIMARY KEY (DataItemDetailID),
+  KEY ix_DataItemID (DataItemID));
+CREATE TABLE IF NOT EXISTS ec_REFLOOKUPTABLE (
+  `SP_ID` varchar(50) NOT NULL, `Name` varchar(255), `ObjectTypeId` varchar(50), `DefaultFlag` int, PRIMARY KEY (SP_ID));
+CREATE TABLE IF NOT EXISTS ec_REFLOOKUPTABLEAttr (
+  `SP_ID` varchar(50) NOT NULL, `lookupTableID` varchar(50), `PropertyID` varchar(50), `PropertyName` varchar(255),
+  `inOutFlag` int, `orderId` int, `overwriteFlag` int, PRIMARY KEY (SP_ID), KEY ix_lookupTableID (lookupTableID),
+  KEY ix_PropertyID (PropertyID));
+CREATE TABLE IF NOT EXISTS ec_REFLOOKUPTABLEData (
+  `SP_ID` varchar(50) NOT NULL, `lookupTableAttrId` varchar(50), `lookupValue` text,
+  `recordNumber` int NOT NULL DEFAULT 0, PRIMARY KEY (SP_ID), KEY ix_lookupTableAttrId (lookupTableAttrId));
+CREATE TABLE IF NOT EXISTS ec_measuring_unittype (
+  `MeasuringUnitTypeID` varchar(50) NOT NULL, `MeasuringUnitTypeCode` varchar(255), `MeasuringUnitTypeName` varchar(255),
+  `OrderID` int, `Remark` text, `CreateTime` datetime, `CreateUserID` varchar(50), `UpdateTime` datetime,
+  `UpdateUserID` varchar(50), PRIMARY KEY (MeasuringUnitTypeID));
+CREATE TABLE IF NOT EXISTS ec_measuring_unit (
+  `MeasuringUnitID` varchar(50) NOT NULL, `MeasuringUnitTypeID` varchar(50), `MeasuringUnitCode` varchar(255),
+  `MeasuringUnitName` varchar(255), `OrderID` int, `Remark` text, `CreateTime` datetime, `CreateUserID` varchar(50),
+  `UpdateTime` datetime, `UpdateUserID` varchar(50), PRIMARY KEY (MeasuringUnitID));
+CREATE TABLE IF NOT EXISTS ec_notification (
+  `NotificationID` varchar(50) NOT NULL, `SenderUserID` varchar(50), `RetrieveUserID` varchar(50),
+  `DrawingSynID` varchar(50), `CheckFLG` int, `CheckTime` datetime, `CreateTime` datetime, `CreateUserID` varchar(50),
+  PRIMARY KEY (NotificationID));
+CREATE TABLE IF NOT EXISTS ec_operate_log (
+  `OperateLogID` varchar(50) NOT NULL, `OwnerID` varchar(50), `OperateType` varchar(255), `OperateContent` text,
+  `Remark` text, `CreateTime` datetime, `CreateUserID` varchar(50), `CreateUserName` varchar(255),
+  PRIMARY KEY (OperateLogID), KEY ix_OwnerID (OwnerID));
+CREATE TABLE IF NOT EXISTS ec_project (
+  `ProjectId` varchar(50) NOT NULL, `ProjectIndex` int NOT NULL DEFAULT 0, `ProjectCode` varchar(255),
+  `ProjectName` varchar(255), `ShipNameCN` varchar(255), `ShipNameEN` varchar(255), `ShipOwner` varchar(255),
+  `IMONumber` varchar(255), `ShipTypeCNName` varchar(255), `ShipTypeENName` varchar(255), `ShipSocietyName` varchar(255),
+  `FlagStateName` varchar(255), `Describe1` varchar(255), `Describe2` varchar(255), `Describe3` varchar(255),
+  `Remark` text, `CreateTime` datetime, `CreateUserID` varchar(50), `CreateUserName` varchar(255), `UpdateTime` datetime,
+  `UpdateUserID` varchar(50), `UpdateUserName` varchar(255), PRIMARY KEY (ProjectId),
+  UNIQUE KEY ix_ProjectIndex (ProjectIndex));
+CREATE TABLE IF NOT EXISTS ec_projectSettings (
+  `SettingID` varchar(50) NOT NULL, `SettingName` varchar(255), `SettingValue` text, `OrderID` int, `Remark` text,
+  `CreateTime` datetime, `CreateUserID` varchar(50), `UpdateTime` datetime, `UpdateUserID` varchar(50),
+  PRIMARY KEY (SettingID));
+CREATE TABLE IF NOT EXISTS ec_project_bakup (
+  `ProjectBakupID` varchar(50) NOT NULL, `ProjectId` varchar(50), `ProjectName` varchar(255), `BakupName` varchar(255),
+  `FolderId` varchar(50), `FileSize` bigint, `Remark` text, `CreateTime` datetime, `CreateUserID` varchar(50),
+  `CreateUserName` varchar(255), PRIMARY KEY (ProjectBakupID), KEY ix_ProjectId (ProjectId));
+CREATE TABLE IF NOT EXISTS ec_reltype (
+  `RelTypeID` varchar(50) NOT NULL, `RelTypeName` varchar(255), `RelType` varchar(255), `ObjectTypeID1` varchar(255),
+  `ObjectTypeID2` varchar(255), `OrderID` int, `Remark` text, `CreateTime` datetime, `CreateUserID` varchar(50),
+  `UpdateTime` datetime, `UpdateUserID` varchar(50), PRIMARY KEY (RelTypeID));
+CREATE TABLE IF NOT EXISTS ec_CircuitBreaker (
+  `EngineerDataID` varchar(50) NOT NULL, `PDBId` varchar(50), `CableID` varchar(50), `Name` varchar(255),
+  `breakerType` varchar(255), `Capacity` varchar(255), `RefCBID` varchar(50), `OrderID` int, `CreateTime` datetime,
+  `CreateUserID` varchar(50), `UpdateTime` datetime, `UpdateUserID` varchar(50), PRIMARY KEY (EngineerDataID),
+  KEY ix_PDBId (PDBId));
+CREATE TABLE IF NOT EXISTS ec_enginedata (
+  `EngineDataID` varchar(50) NOT NULL, `TagNumber` varchar(255), `ObjectTypeID` varchar(50), `SerialNumber` int,
+  `DataStatus` varchar(255), `CaseID` varchar(50), `Locked` varchar(255), `Remark` text, `CreateTime` datetime,
+  `CreateUserID` varchar(50), `CreateUserName` varchar(255), `UpdateTime` datetime, `UpdateUserID` varchar(50),
+  `UpdateUserName` varchar(255), PRIMARY KEY (EngineDataID), KEY ix_TagNumber (TagNumber),
+  KEY ix_ObjectTypeID (ObjectTypeID));
+CREATE TABLE IF NOT EXISTS ec_enginedata_pixel (
+  `EngineDataPixelID` varchar(50) NOT NULL, `EngineDataID` varchar(50), `DrawingFileID` varchar(50),
+  `LibraryFileID` varchar(50), `PixelCode` varchar(255), `MinPointX` varchar(255), `MinPointY` varchar(255),
+  `MaxPointX` varchar(255), `MaxPointY` varchar(255), `DeleteFlg` int, `CreateTime` datetime, `CreateUserID` varchar(50),
+  `UpdateTime` datetime, `UpdateUserID` varchar(50), PRIMARY KEY (EngineDataPixelID), KEY ix_EngineDataID (EngineDataID),
+  KEY ix_DrawingFileID (DrawingFileID), KEY ix_PixelCode (PixelCode));
+CREATE TABLE IF NOT EXISTS ec_enginedata_property (
+  `EngineDataPropertyID` varchar(50) NOT NULL, `EngineDataID` varchar(50), `PropertyName` varchar(255),
+  `PropertyValue` text, `MeasuringUnit` varchar(255), `CaseID` varchar(50), `CreateTime` datetime,
+  `CreateUserID` varchar(50), `UpdateTime` datetime, `UpdateUserID` varchar(50), PRIMARY KEY (EngineDataPropertyID),
+  KEY ix_EngineDataID (EngineDataID));
+CREATE TABLE IF NOT EXISTS ec_enginedata_rel (
+  `EngineDataRelID` varchar(50) NOT NULL, `RelTypeID` varchar(50), `RelEngineData1ID` varchar(50),
+  `RelEngineData2ID` varchar(50), `OPCPixel` varchar(255), `CreateTime` datetime, `CreateUserID` varchar(50),
+  `UpdateTime` datetime, `UpdateUserID` varchar(50), PRIMARY KEY (EngineDataRelID),
+  KEY ix_RelEngineData1ID (RelEngineData1ID), KEY ix_RelEngineData2ID (RelEngineData2ID));
+CREATE TABLE IF NOT EXISTS ec_enginedata_propertyhis (
+  `EngineDataPropertyHisID` varchar(50) NOT NULL, `EngineDataID` varchar(50), `TagNumber` varchar(255),
+  `PropertyName` varchar(255), `OldPropertyValue` text, `NewPropertyValue` text, `CaseID` varchar(50),
+  `CreateTime` datetime, `CreateUserID` varchar(50), `CreateUserName` varchar(255),
+  PRIMARY KEY (EngineDataPropertyHisID), KEY ix_EngineDataID (EngineDataID), KEY ix_TagNumber (TagNumber));
+CREATE TABLE IF NOT EXISTS ec_objTypeLayoutFilter (
+  `SP_ID` varchar(50) NOT NULL, `Name` varchar(255), `ObjectTypeId` varchar(50), `LayoutLibFileID` varchar(50),
+  `Operator` varchar(255), PRIMARY KEY (SP_ID));
+CREATE TABLE IF NOT EXISTS ec_objTypeLayoutFilterP (
+  `SP_ID` varchar(50) NOT NULL, `FilterID` varchar(50), `PropertyID` varchar(50), `PropertyName` varchar(255),
+  `Value` varchar(255), PRIMARY KEY (SP_ID), KEY ix_FilterID (FilterID), KEY ix_PropertyID (PropertyID));
+CREATE TABLE IF NOT EXISTS ec_objecttype (
+  `ObjectTypeID` varchar(50) NOT NULL, `UpObjectTypeID` varchar(50), `ObjectTypeName` varchar(255),
+  `ObjectTypeNameEN` varchar(255), `FullPath` text, `FullPathCN` text, `DefaultLayoutLibFileID` varchar(50),
+  `IsSerialNumber` int, `OrderID` int, `Remark` text, `CreateTime` datetime, `CreateUserID` varchar(50),
+  `CreateUserName` varchar(255), `UpdateTime` datetime, `UpdateUserID` varchar(50), `UpdateUserName` varchar(255),
+  PRIMARY KEY (ObjectTypeID));
+CREATE TABLE IF NOT EXISTS ec_objecttypep (
+  `ObjectTypePID` varchar(50) NOT NULL, `ObjectTypeID` varchar(50), `PropertyID` varchar(50), `IsRequired` int,
+  `CreateTime` datetime, `CreateUserID` varchar(50), PRIMARY KEY (ObjectTypePID), KEY ix_ObjectTypeID (ObjectTypeID),
+  KEY ix_PropertyID (PropertyID));
+CREATE TABLE IF NOT EXISTS ec_objecttypelib (
+  `ObjectTypeLibID` varchar(50) NOT NULL, `ObjectTypeID` varchar(50), `LibraryFileID` varchar(50), `OrderID` int,
+  `CreateTime` datetime, `CreateUserID` varchar(50), PRIMARY KEY (ObjectTypeLibID), KEY ix_ObjectTypeID (ObjectTypeID));
+CREATE TABLE IF NOT EXISTS ec_objecttypenamingconv (
+  `ObjectTypeNamingConvID` varchar(50) NOT NULL, `ObjectTypeID` varchar(50), `ConvType` varchar(255), `ConvValue` text,
+  `SplitChar` varchar(255), `OrderID` int, `Remark` text, `CreateTime` datetime, `CreateUserID` varchar(50),
+  `UpdateTime` datetime, `UpdateUserID` varchar(50), PRIMARY KEY (ObjectTypeNamingConvID),
+  KEY ix_ObjectTypeID (ObjectTypeID));
+CREATE TABLE IF NOT EXISTS ec_property (
+  `PropertyID` varchar(50) NOT NULL, `PropertyGID` varchar(50), `PropertyName` varchar(255),
+  `PropertyNameEN` varchar(255), `PropertyType` varchar(255), `DefaultValue` text, `MeasuringUnitTypeID` varchar(50),
+  `DefaultUnit` varchar(255), `DecimalPoint` int, `EnumData` varchar(255), `CADBlockAlias` varchar(255),
+  `BasicGroup` int, `OrderID` int, `Remark` text, `CreateTime` datetime, `CreateUserID` varchar(50),
+  `CreateUserName` varchar(255), `UpdateTime` datetime, `UpdateUserID` varchar(50), `UpdateUserName` varchar(255),
+  PRIMARY KEY (PropertyID));
+CREATE TABLE IF NOT EXISTS ec_propertyg (
+  `PropertyGID` varchar(50) NOT NULL, `PropertyGroupName` varchar(255), `PropertyGroupNameEN` varchar(255),
+  `OrderID` int, `Remark` text, `CreateTime` datetime, `CreateUserID` varchar(50), `UpdateTime` datetime,
+  `UpdateUserID` varchar(50), PRIMARY KEY (PropertyGID));-- The per-project tables (base name = BusinessTableCode). A code whose base table is not in the database is skipped.
 INSERT IGNORE INTO ec_business_table (BusinessTableID, BusinessTableCode, BusinessTableName, IsCopyData, OrderID, CreateTime) VALUES
 ('bt-01', 'ec_dataitem', '数据字典分类', 1, 1, NOW()),
 ('bt-02', 'ec_dataitemdetail', '数据字典明细', 1, 2, NOW()),

@@ -1,7 +1,7 @@
 -- DORVADOR parts 3 and 4: base tables of drawings, libraries, templates, reports, publish archives, panels,
--- cables and signals. Each project gets its own copy (ec_<name>_<ProjectIndex>) when it is created, from the
--- rows added to ec_business_table below; the base tables hold what a new project starts from (IsCopyData 1)
--- and the general signal templates.
+-- cables and signals. Each project gets its own copy (ec_<name>_<ProjectIndex>) when it is created, as listed in
+-- ec_business_table (02_dorvador.sql); the base tables hold what a new project starts from and the general
+-- signal templates.
 CREATE TABLE IF NOT EXISTS ec_drawing_catalogue (
   DrawingCatalogueID varchar(50) NOT NULL PRIMARY KEY, UpDrawingCatalogueID varchar(50), DrawingCatalogueName varchar(200),
   FullPath varchar(2000), OrderID int, Remark varchar(500),
@@ -57,10 +57,10 @@ CREATE TABLE IF NOT EXISTS ec_Panel_Strip (
   StripID varchar(50) NOT NULL PRIMARY KEY, PanelID varchar(50), StripName varchar(200), Panel_Strip_Seq int, IO_Type varchar(50),
   OrderID int, Remarks varchar(500), CreateUserID varchar(50), CreateTime datetime, UpdateUserID varchar(50), UpdateTime datetime, KEY ix_strip_panel (PanelID));
 CREATE TABLE IF NOT EXISTS ec_Panel_Channel (
-  ChannelID varchar(50) NOT NULL PRIMARY KEY, StripID varchar(50), ChannelName varchar(200), Channel_Seq int, Remarks varchar(500),
+  ChannelID varchar(50) NOT NULL PRIMARY KEY, StripID varchar(50), ChannelName varchar(200), Channel_Seq int, OrderID int, Remarks varchar(500),
   CreateUserID varchar(50), CreateTime datetime, UpdateUserID varchar(50), UpdateTime datetime, KEY ix_channel_strip (StripID));
 CREATE TABLE IF NOT EXISTS ec_panel_strip_term (
-  TermID varchar(50) NOT NULL PRIMARY KEY, StripID varchar(50), ChannelID varchar(50), Term_No varchar(100), Term_Seq int, Remarks varchar(500),
+  TermID varchar(50) NOT NULL PRIMARY KEY, StripID varchar(50), ChannelID varchar(50), Term_No varchar(100), Term_Seq int, OrderID int, Remarks varchar(500),
   CreateUserID varchar(50), CreateTime datetime, UpdateUserID varchar(50), UpdateTime datetime, KEY ix_term_strip (StripID));
 CREATE TABLE IF NOT EXISTS ec_Cable (
   CableID varchar(50) NOT NULL PRIMARY KEY, EngineerDataID varchar(50), PanelID varchar(50), PreAssignIOType varchar(50), Remarks varchar(500),
@@ -95,18 +95,3 @@ CREATE TABLE IF NOT EXISTS ec_wire_group_notice (
   WireGroupNoticeID varchar(50) NOT NULL PRIMARY KEY, WireGroupID varchar(50), ActionID int, CompanyID int, CheckFLG tinyint(1) NOT NULL DEFAULT 0,
   Remark varchar(2000), CreateUserID varchar(50), CreateTime datetime, UpdateUserID varchar(50), UpdateTime datetime);
 
-INSERT IGNORE INTO ec_business_table (BusinessTableID, BusinessTableCode, BusinessTableName, IsCopyData, OrderID) VALUES
-('bt-ec_drawing_catalogue', 'ec_drawing_catalogue', '图纸目录', 0, 301), ('bt-ec_drawing_file', 'ec_drawing_file', '图纸文件', 0, 302),
-('bt-ec_drawing_publish', 'ec_drawing_publish', '图纸发布', 0, 303), ('bt-ec_drawing_syn', 'ec_drawing_syn', '图纸入库', 0, 304),
-('bt-ec_library_catalogue', 'ec_library_catalogue', '元件库目录', 1, 305), ('bt-ec_library_file', 'ec_library_file', '元件库文件', 1, 306),
-('bt-ec_template_catalogue', 'ec_template_catalogue', '样板文件目录', 1, 307), ('bt-ec_template_file', 'ec_template_file', '样板文件', 1, 308),
-('bt-ec_report_catalogue', 'ec_report_catalogue', '报表目录', 1, 309), ('bt-ec_report_file', 'ec_report_file', '报表文件', 1, 310),
-('bt-ec_Archive_Pixel', 'ec_Archive_Pixel', '发布图元', 0, 311), ('bt-ec_Archive_enginedata', 'ec_Archive_enginedata', '发布工程数据', 0, 312),
-('bt-ec_Archive_Property', 'ec_Archive_Property', '发布属性', 0, 313), ('bt-ec_Archive_Rel', 'ec_Archive_Rel', '发布关系', 0, 314),
-('bt-ec_Panel', 'ec_Panel', '箱柜', 0, 401), ('bt-ec_Panel_Strip', 'ec_Panel_Strip', '端子排', 0, 402),
-('bt-ec_Panel_Channel', 'ec_Panel_Channel', '通道', 0, 403), ('bt-ec_panel_strip_term', 'ec_panel_strip_term', '端子', 0, 404),
-('bt-ec_Cable', 'ec_Cable', '电缆', 0, 405), ('bt-ec_cable_set', 'ec_cable_set', '电缆线组', 0, 406),
-('bt-ec_cable_set_wire', 'ec_cable_set_wire', '电缆线', 0, 407), ('bt-ec_Wire_Terminal', 'ec_Wire_Terminal', '接线', 0, 408),
-('bt-ec_Wire_Group_Template', 'ec_Wire_Group_Template', '信号模板', 0, 409), ('bt-ec_Wire_Group', 'ec_Wire_Group', '信号', 0, 410),
-('bt-ec_wire_group_propertyhis', 'ec_wire_group_propertyhis', '信号属性历史', 0, 411), ('bt-ec_wire_group_log', 'ec_wire_group_log', '信号日志', 0, 412),
-('bt-ec_wire_group_notice', 'ec_wire_group_notice', '信号通知', 0, 413);

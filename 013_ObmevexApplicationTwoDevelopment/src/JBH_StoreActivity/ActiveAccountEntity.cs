@@ -1,12 +1,13 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_StoreActivity
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
 {
     /// <summary>
     /// 抽奖活动的所属账户表
     /// Store_ActiveAccount
     /// </summary>
+    [Table("Store_ActiveAccount")]
     public class ActiveAccountEntity 
     {
         /// <summary>

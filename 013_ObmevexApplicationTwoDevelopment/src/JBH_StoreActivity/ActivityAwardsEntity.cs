@@ -2,12 +2,13 @@ using Obmevex.Util;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_StoreActivity
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
 { 
     /// <summary>
     /// One award tier of a prize-draw campaign, mapped to Store_ActivityAwards. The Column
     /// attributes give the upper-case column names the repository maps to.
     /// </summary>
+    [Table("Store_ActivityAwards")]
     public class ActivityAwardsEntity 
     {
         #region 获取/设置 字段值

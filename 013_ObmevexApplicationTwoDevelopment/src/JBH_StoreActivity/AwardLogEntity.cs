@@ -2,12 +2,13 @@ using Obmevex.Util;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_StoreActivity
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
 {
     /// <summary>
     /// Record of an award won, linking the award, the activity and the member account. It is mapped
     /// by the upper-case names in the Column attributes.
     /// </summary>
+    [Table("Store_AwardLog")]
     public class AwardLogEntity
     {
         #region 获取/设置 字段值

@@ -2,12 +2,13 @@ using SqlSugar;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_StoreActivity
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
 {
     /// <summary>
     /// 活动标识
     ///  Store_RaffleActivity 
     /// </summary>
+    [Table("Store_RaffleActivity")]
     public class RaffleActivityEntity
     {
         /// <summary>

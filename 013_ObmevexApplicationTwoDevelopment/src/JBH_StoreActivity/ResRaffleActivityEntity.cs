@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_StoreActivity
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
 {
     /// <summary>
     /// This bundles one activity with its prizes and tasks so that SaveModel can write all three

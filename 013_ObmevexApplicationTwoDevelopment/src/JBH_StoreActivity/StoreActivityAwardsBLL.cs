@@ -1,8 +1,8 @@
-using JBH.Application.ToolEntity.WisdomStoreWcfService;
+using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;
 using Obmevex.Util;
 using System.Collections.Generic;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_StoreActivity
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
 {
     /// <summary>
     /// Pass-through business wrapper over StoreActivityAwardsService. An ExceptionEx is rethrown as

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
-namespace Obmevex.Application.TwoDevelopment.JBH_StoreActivity
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
 {
     /// <summary>
     /// Data access for Store_ActivityAwards on the "WSADB" connection, using the same ExceptionEx
@@ -187,7 +187,7 @@ namespace Obmevex.Application.TwoDevelopment.JBH_StoreActivity
         /// </summary>
         /// <param name="queryJson">查询参数</param>
         /// <returns></returns>
-        public IEnumerable<JBH.Application.ToolEntity.WisdomStoreWcfService.ResActivityAwardsModel> GetEntitiesByQuery(string queryJson)
+        public IEnumerable<TALBEREN.Application.ToolEntity.WisdomStoreWcfService.ResActivityAwardsModel> GetEntitiesByQuery(string queryJson)
         {
             try
             {
@@ -229,7 +229,7 @@ namespace Obmevex.Application.TwoDevelopment.JBH_StoreActivity
 
                 // Rows map onto ResActivityAwardsModel rather than the entity, so that model's
                 // property names must cover the selected columns.
-                return this.BaseRepository("WSADB").FindList<JBH.Application.ToolEntity.WisdomStoreWcfService.ResActivityAwardsModel>(strSql.ToString(), dp);
+                return this.BaseRepository("WSADB").FindList<TALBEREN.Application.ToolEntity.WisdomStoreWcfService.ResActivityAwardsModel>(strSql.ToString(), dp);
             }
             catch (Exception ex)
             {

@@ -1,7 +1,7 @@
 using Obmevex.Util;
 using System.Collections.Generic;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_StoreActivity
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
 {
     /// <summary>
     /// Business wrapper over StoreActivityTaskLogService that passes each call straight through. An

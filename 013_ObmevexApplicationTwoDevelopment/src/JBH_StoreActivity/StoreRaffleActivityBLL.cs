@@ -2,7 +2,7 @@ using Obmevex.Util;
 using System;
 using System.Collections.Generic;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_StoreActivity
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
 {
     /// <summary>
     /// 活动标识
@@ -91,7 +91,7 @@ namespace Obmevex.Application.TwoDevelopment.JBH_StoreActivity
         /// The optional pagination defaults to null, which makes the service return every matching
         /// row.
         /// </summary>
-        public IEnumerable<JBH.Application.ToolEntity.WisdomStoreWcfService.ResRaffleActivityModel> GetEntitiesByQuery(string queryJson, Pagination pagination = null)
+        public IEnumerable<TALBEREN.Application.ToolEntity.WisdomStoreWcfService.ResRaffleActivityModel> GetEntitiesByQuery(string queryJson, Pagination pagination = null)
         {
             try
             {

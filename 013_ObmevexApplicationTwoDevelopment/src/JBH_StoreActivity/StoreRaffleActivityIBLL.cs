@@ -1,7 +1,7 @@
 using Obmevex.Util;
 using System.Collections.Generic;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_StoreActivity
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
 {
     /// <summary>
     /// 活动标识
@@ -31,7 +31,7 @@ namespace Obmevex.Application.TwoDevelopment.JBH_StoreActivity
         /// This returns activities with their computed status text and code. A null pagination
         /// returns all matches.
         /// </summary>
-        IEnumerable<JBH.Application.ToolEntity.WisdomStoreWcfService.ResRaffleActivityModel> GetEntitiesByQuery(string queryJson, Pagination pagination);
+        IEnumerable<TALBEREN.Application.ToolEntity.WisdomStoreWcfService.ResRaffleActivityModel> GetEntitiesByQuery(string queryJson, Pagination pagination);
         /// <summary>
         /// 删除实体
         /// </summary>

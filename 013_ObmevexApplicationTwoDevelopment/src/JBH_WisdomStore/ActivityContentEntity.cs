@@ -1,12 +1,14 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using Obmevex.Util;
 using System;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// Row of Store_ActivityContent. The Column attributes tie each property to its column name,
     /// and fieldSql in the service must list the same columns.
     /// </summary>
+    [Table("Store_ActivityContent")]
     public class ActivityContentEntity
     {
         /// <summary>

@@ -1,5 +1,5 @@
 using Dapper;
-using JBH.Application.ToolEntity.WisdomStoreWcfService;
+using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;
 using Obmevex.DataBase.Repository;
 using Obmevex.Util;
 using Newtonsoft.Json.Linq;
@@ -12,11 +12,12 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Text;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// 报价附加费表
     /// </summary>
+    [Table("Store_ClientSaleRateAddFee")]
     public class ClientSaleRateAddFeeEntity
     {
         /// <summary>

@@ -1,9 +1,9 @@
-using JBH.Application.ToolEntity.WisdomStoreWcfService;
+using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;
 using Obmevex.Util;
 using System;
 using System.Collections.Generic;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// Business layer that forwards each call to CommonAPPSkinDetailService. Any non-ExceptionEx

@@ -1,14 +1,15 @@
-using JBH.Application.ToolEntity.WisdomStoreWcfService;
+using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// Row of Store_CommonAPPSkinDetail: one styled scene of a skin. SkinModel 1 means text and 2
     /// means image, and SkinValue holds the text or the image path accordingly. ParentAPPSkinName
     /// is not mapped and is filled only by the paged query's join.
     /// </summary>
+    [Table("Store_CommonAPPSkinDetail")]
     public class CommonAPPSkinDetailEntity
     {
         #region 实体成员

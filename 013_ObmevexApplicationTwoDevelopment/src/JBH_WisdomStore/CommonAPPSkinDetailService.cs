@@ -1,5 +1,5 @@
 using Dapper;
-using JBH.Application.ToolEntity.WisdomStoreWcfService;
+using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;
 using Obmevex.DataBase.Repository;
 using Obmevex.DataBase.Sqlsugar;
 using Obmevex.Util;
@@ -11,7 +11,7 @@ using System.Linq;
 using System.Text;
 
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// Data access for skin details. Every query goes to the "WSDataLink" connection except the

@@ -1,16 +1,17 @@
 using Dapper;
-using JBH.Application.ToolEntity.WisdomStoreWcfService;
+using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;
 using Obmevex.DataBase.Repository;
 using Obmevex.Util;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq.Expressions;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// OSS文件保存表
     /// </summary>
+    [Table("Store_CommonOSS")]
     public class CommonOSSEntity
     {
         #region 属性成员

@@ -1,5 +1,5 @@
 using Dapper;
-using JBH.Application.ToolEntity.WisdomStoreWcfService;
+using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;
 using Obmevex.DataBase.Repository;
 using Obmevex.Util;
 using System;
@@ -10,7 +10,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Text;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// Data access for uploaded-file records in Store_CommonOSS. List reads use "WSDBRead" and

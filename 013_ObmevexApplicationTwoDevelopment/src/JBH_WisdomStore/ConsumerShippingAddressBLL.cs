@@ -2,7 +2,7 @@ using Obmevex.Util;
 using System;
 using System.Collections.Generic;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// Business wrapper over ConsumerShippingAddressService; the CRUD methods convert

@@ -1,12 +1,13 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// Row of Store_ConsumerShippingAddress; each Column name has to match the table column for the
     /// repository to map it.
     /// </summary>
+    [Table("Store_ConsumerShippingAddress")]
     public class ConsumerShippingAddressEntity
     {
         #region 实体成员

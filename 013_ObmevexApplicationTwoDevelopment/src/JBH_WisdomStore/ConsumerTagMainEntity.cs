@@ -4,11 +4,12 @@ using Obmevex.Util;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// 客户标签
     /// </summary>
+    [Table("Store_ConsumerTagMain")]
     public class ConsumerTagMainEntity
     {
         #region 实体成员

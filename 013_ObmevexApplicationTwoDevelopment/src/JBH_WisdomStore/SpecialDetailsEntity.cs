@@ -1,12 +1,14 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using Obmevex.Util;
 using System;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// Detail row linking one data item to a style by SpecialTypeId. Unlike the other entities, it
     /// has no user audit fields.
     /// </summary>
+    [Table("Store_SpecialDetails")]
     public class SpecialDetailsEntity
     {
         /// <summary>

@@ -3,8 +3,9 @@ using System;
 using System.ComponentModel.DataAnnotations.Schema;
 
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
+    [Table("Store_SpecialStaticMain")]
     public class SpecialStaticMainEntity
     {
         /// <summary>

@@ -1,12 +1,14 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using Obmevex.Util;
 using System;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// Row of Store_SpecialStyleMain. The Column attributes map each property to its upper-case
     /// column name, so a rename must keep the attribute in step with the table.
     /// </summary>
+    [Table("Store_SpecialStyleMain")]
     public class SpecialStyleMainEntity
     {
         /// <summary>

@@ -3,7 +3,7 @@ using Obmevex.Util;
 using System;
 using System.Collections.Generic;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// Business-layer facade over StoreActivityContentService. Each method forwards one call and

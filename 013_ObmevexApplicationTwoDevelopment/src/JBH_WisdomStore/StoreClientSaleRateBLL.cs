@@ -1,11 +1,11 @@
-using JBH.Application.ToolEntity.WisdomStoreWcfService;
+using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;
 using Obmevex.Util;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// Business layer over StoreClientSaleRateService. Most methods pass the call through and

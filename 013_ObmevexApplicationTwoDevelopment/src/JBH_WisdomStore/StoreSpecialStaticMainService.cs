@@ -1,5 +1,5 @@
-using JBH.Application.ToolEntity;
-using JBH.Application.ToolEntity.WisdomStoreWcfService;
+using TALBEREN.Application.ToolEntity;
+using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;
 using Obmevex.DataBase.Repository;
 using Obmevex.Util;
 using Newtonsoft.Json.Linq;
@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     public class StoreSpecialStaticMainService : RepositoryFactory
     {

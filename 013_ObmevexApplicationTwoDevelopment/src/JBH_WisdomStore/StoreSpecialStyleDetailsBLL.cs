@@ -1,10 +1,10 @@
-using JBH.Application.ToolEntity;
-using JBH.Application.ToolEntity.WisdomStoreWcfService;
+using TALBEREN.Application.ToolEntity;
+using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;
 using Obmevex.Util;
 using System;
 using System.Collections.Generic;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// Business-layer facade over StoreSpecialStyleDetailsService. Every method forwards one call

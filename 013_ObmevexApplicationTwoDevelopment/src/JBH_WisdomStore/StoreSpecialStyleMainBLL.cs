@@ -1,11 +1,11 @@
-using JBH.Application.ToolEntity;
-using JBH.Application.ToolEntity.WisdomStoreWcfService;
+using TALBEREN.Application.ToolEntity;
+using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;
 using Obmevex.DataBase.Repository;
 using Obmevex.Util;
 using System;
 using System.Collections.Generic;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// Business-layer facade over StoreSpecialStyleMainService. Each method forwards one call,
@@ -94,7 +94,7 @@ namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
         /// <summary>
         /// Returns only enabled styles, optionally narrowed by StyleCategoryId.
         /// </summary>
-        public IEnumerable<JBH.Application.ToolEntity.WisdomStoreWcfService.CustomActivityStyleModel> GetStyleList(string queryJson)
+        public IEnumerable<TALBEREN.Application.ToolEntity.WisdomStoreWcfService.CustomActivityStyleModel> GetStyleList(string queryJson)
         {
             try
             {

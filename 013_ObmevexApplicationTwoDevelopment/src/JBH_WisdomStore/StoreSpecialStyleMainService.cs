@@ -1,6 +1,6 @@
 using Dapper;
-using JBH.Application.ToolEntity;
-using JBH.Application.ToolEntity.WisdomStoreWcfService;
+using TALBEREN.Application.ToolEntity;
+using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;
 using Obmevex.DataBase.Repository;
 using Obmevex.Util;
 using Newtonsoft.Json.Linq;
@@ -10,7 +10,7 @@ using System.Data;
 using System.Linq;
 using System.Text;
 
-namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
     /// Data access for Store_SpecialStyleMain. Reads go to the "WSDBRead" connection, while
@@ -154,7 +154,7 @@ namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
         /// <param name="queryJson"></param>
         /// <param name="pagination"></param>
         /// <returns></returns>
-        public IEnumerable<JBH.Application.ToolEntity.WisdomStoreWcfService.ResSpecialStyleMainModel> GetWcfList(string queryJson, Pagination pagination)
+        public IEnumerable<TALBEREN.Application.ToolEntity.WisdomStoreWcfService.ResSpecialStyleMainModel> GetWcfList(string queryJson, Pagination pagination)
         {
             try
             {
@@ -217,7 +217,7 @@ namespace Obmevex.Application.TwoDevelopment.JBH_WisdomStore
         /// Same filters as GetWcfList except EnabledMark. Returns the first matching row, or null
         /// if none match. With no filters it returns an arbitrary first row.
         /// </summary>
-        public JBH.Application.ToolEntity.WisdomStoreWcfService.ResSpecialStyleMainModel GetEntityByQuery(string queryJson)
+        public TALBEREN.Application.ToolEntity.WisdomStoreWcfService.ResSpecialStyleMainModel GetEntityByQuery(string queryJson)
         {
             try
             {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore;
 
 namespace Obmevex.Application.TwoDevelopment.TALBEREN_Customer
 {

@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
     /// <summary>
     /// Prize catalogue row; each Column attribute maps a property onto its upper-case column name.
     /// </summary>
+    [Table("Store_ActivityPrize")]
     public class ActivityPrizeEntity
     {
         [Column("PRIZEID")]

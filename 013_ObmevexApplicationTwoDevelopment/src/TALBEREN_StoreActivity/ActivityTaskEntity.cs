@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
     /// 日 期：2018-07-23 18:41
     /// 描 述：门店活动任务表实体类
     /// </summary>
+    [Table("Store_ActivityTask")]
     public class ActivityTaskEntity
     {
         #region 实体成员

@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
     /// 日 期：2018-07-23 18:42
     /// 描 述：门店活动任务日志实体类
     /// </summary>
+    [Table("Store_ActivityTaskLog")]
     public class ActivityTaskLogEntity
     {
         #region 实体成员

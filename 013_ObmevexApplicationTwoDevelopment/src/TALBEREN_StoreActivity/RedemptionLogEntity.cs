@@ -8,6 +8,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
 {
     ///<summary> 兑奖记录表 </summary>
+    [Table("Store_RedemptionLog")]
     public class RedemptionLogEntity
     {
 

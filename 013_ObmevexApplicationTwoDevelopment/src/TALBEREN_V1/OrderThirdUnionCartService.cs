@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using Dapper;
 using Obmevex.DataBase.Repository;
 using Obmevex.Util;
@@ -14,6 +15,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_V1
     /// One cart line of a third-party combined order. The Column attributes map each property to
     /// the upper-case column name. CartId is a string key, a GUID text when made by Create.
     /// </summary>
+    [Table("Client_OrderThirdUnionCart")]
     public class OrderThirdUnionCartEntity
     {
         /// <summary>

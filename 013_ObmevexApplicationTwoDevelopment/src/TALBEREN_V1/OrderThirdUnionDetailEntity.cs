@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_V1
     /// One line item of a third-party order; each property maps onto the upper-case column named in
     /// its Column attribute.
     /// </summary>
+    [Table("Client_OrderThirdUnionDetail")]
     public class OrderThirdUnionDetailEntity
     {
         [Column("ORDERTHIRDUNIONDETAILID")]

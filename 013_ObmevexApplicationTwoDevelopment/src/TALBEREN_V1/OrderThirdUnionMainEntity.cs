@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using System;
 using Obmevex.Util;
 using Obmevex.DataBase.Repository;
@@ -11,6 +12,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_V1
     /// Header record of a third-party combined order. The Column attributes map each property to
     /// the upper-case column name, and OrderThirdUnionMainId is the string key.
     /// </summary>
+    [Table("Client_OrderThirdUnionMain")]
     public class OrderThirdUnionMainEntity
     {
         /// <summary>

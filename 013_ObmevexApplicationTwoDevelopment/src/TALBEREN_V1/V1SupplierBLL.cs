@@ -1,4 +1,3 @@
-using Obmevex.Application.Base.DataSourceModule;
 using Obmevex.DataBase.Repository;
 using Obmevex.Util;
 using Newtonsoft.Json;

@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_V1
     /// <summary>
     /// 描 述：供应商
     /// </summary>
+    [Table("di_supplier")]
     public class supplierEntity 
     {
         #region 实体成员

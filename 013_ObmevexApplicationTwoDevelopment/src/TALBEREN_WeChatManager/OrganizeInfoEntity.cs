@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
     /// 日 期：2025-05-31 13:37
     /// 描 述：实体类:主体信息
     /// </summary>
+    [Table("WX_OrganizeInfo")]
     public class OrganizeInfoEntity
     {
         #region 实体成员

@@ -9,6 +9,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// Client account registration mapped to the Client_AccountReg table, holding login, contact,
     /// shop and address details.
     /// </summary>
+    [Table("Client_AccountReg")]
     public class AccountRegEntity
     {
         [Column("ACCOUNTREGID")]

@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// <summary>
     /// 描 述：活动渠道
     /// </summary>
+    [Table("Store_ActiveChannels")]
     public class ActiveChannelsEntity
     {
         #region 实体成员

@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// all value fields are nullable, so a missing column value reads back as null rather than a
     /// default.
     /// </summary>
+    [Table("Store_ActivityCenter")]
     public class ActivityCenterEntity 
     { 
         #region 实体成员

@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// <summary>
     /// 描 述：活动内容主表
     /// </summary>
+    [Table("Store_ActivityContentMain")]
     public class ActivityContentMainEntity
     {
         #region 实体成员

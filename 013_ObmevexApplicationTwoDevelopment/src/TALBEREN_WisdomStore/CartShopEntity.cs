@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// 日 期：2024-11-06 11:36
     /// 描 述：购物车
     /// </summary>
+    [Table("Client_Cart_Shop")]
     public class CartShopEntity
     {
         #region Model

@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// 日 期：2024-11-06 11:36
     /// 描 述：购物车库存明细
     /// </summary>
+    [Table("Client_CartStock_Shop")]
     public class CartStockEntity
     {
         #region Model

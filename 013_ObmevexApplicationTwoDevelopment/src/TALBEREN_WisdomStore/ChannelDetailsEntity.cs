@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// One detail rule: it links a good, category or brand (DataCategory/DataId) to an activity
     /// type within one virtual channel.
     /// </summary>
+    [Table("Store_ChannelDetails")]
     public class ChannelDetailsEntity  
     {
         #region 实体成员

@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// 功能：门店端多条数据扩展接口实体层
     /// 日期：2023/2/24
     /// </summary>
+    [Table("Store_ChannelDetailsExpand")]
     public class ChannelDetailsExpandEntity
     {
         #region // 用户自定义 开始区 //

@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// One tiered segment of a client mark-up rule, tied to its parent rule through
     /// ClientAddPriceId.
     /// </summary>
+    [Table("Store_ClientAddPriceBatch")]
     public class ClientAddPriceBatchEntity
     {
         [Column("CLIENTADDPRICEBATCHID")]

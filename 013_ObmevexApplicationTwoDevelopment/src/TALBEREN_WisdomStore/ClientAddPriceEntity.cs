@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// A client's mark-up rule. Its tiered segments are ClientAddPriceBatchEntity rows that point
     /// back through ClientAddPriceId.
     /// </summary>
+    [Table("Store_ClientAddPrice")]
     public class ClientAddPriceEntity
     {
         [Column("CLIENTADDPRICEID")]

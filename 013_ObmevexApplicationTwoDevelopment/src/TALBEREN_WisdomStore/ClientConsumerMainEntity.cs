@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// Consumer profile row captured from a kiosk or mini-program. Create and Modify only stamp the
     /// key, the dates and the default flags; every other field is set by the caller before saving.
     /// </summary>
+    [Table("Client_ConsumerMain")]
     public class ClientConsumerMainEntity
     {
         /// <summary>

@@ -336,23 +336,23 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 {
                     // On update neither Modify nor Create is called, so the ids and ModifyDate
                     // must already be set on the objects passed in.
-                    if (Extensions.IsNotEmpty(entity))
+                    if (Obmevex.Util.Extensions.IsNotEmpty(entity))
                     {
                         db.Update(entity);
                     }
-                    if (Extensions.IsNotEmpty(consumerLink))
+                    if (Obmevex.Util.Extensions.IsNotEmpty(consumerLink))
                     {
                         db.Update(consumerLink);
                     }
                 }
                 else
                 {
-                    if (Extensions.IsNotEmpty(entity))
+                    if (Obmevex.Util.Extensions.IsNotEmpty(entity))
                     {
                         entity.Create();
                         db.Insert(entity);
                     }
-                    if (Extensions.IsNotEmpty(consumerLink))
+                    if (Obmevex.Util.Extensions.IsNotEmpty(consumerLink))
                     {
                         consumerLink.Create();
                         db.Insert(consumerLink);

@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// <summary>
     /// 描 述：客户基础信息表
     /// </summary>
+    [Table("Client_CustomerMain")]
     public class ClientCustomerMainEntity 
     {
         #region 实体成员

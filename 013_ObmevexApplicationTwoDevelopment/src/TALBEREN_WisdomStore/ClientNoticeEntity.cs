@@ -6,6 +6,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// <summary>
     /// 描 述：终端公告表实体类
     /// </summary>
+    [Table("Store_ClientNotice")]
     public class ClientNoticeEntity
     {
         #region 实体成员

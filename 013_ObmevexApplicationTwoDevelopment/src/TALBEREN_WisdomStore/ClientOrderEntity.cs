@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// Row of the client order table; every property maps to the column named in its Column
     /// attribute, except the ones marked NotMapped near the end, which only carry query results.
     /// </summary>
+    [Table("Store_ClientOrder")]
     public class ClientOrderEntity 
     {
         /// <summary>

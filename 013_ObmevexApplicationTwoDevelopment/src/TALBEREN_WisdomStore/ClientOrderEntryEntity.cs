@@ -6,6 +6,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// <summary>
     /// 描 述：订单明细表
     /// </summary>
+    [Table("Store_ClientOrderEntry")]
     public class ClientOrderEntryEntity 
     {
         #region 实体成员

@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// One order line of a consumer order; each property maps to the database column named in its
     /// Column attribute.
     /// </summary>
+    [Table("Store_ClientOrderEntryToc")]
     public class ClientOrderEntryTocEntity
     {
         /// <summary>

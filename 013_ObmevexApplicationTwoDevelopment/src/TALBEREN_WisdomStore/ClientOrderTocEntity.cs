@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// <summary>
     /// 描 述：客户订单实体
     /// </summary>
+    [Table("Store_ClientOrderToc")]
     public class ClientOrderTocEntity
     {
         #region 实体成员

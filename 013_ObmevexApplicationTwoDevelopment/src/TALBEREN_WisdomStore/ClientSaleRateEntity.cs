@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// Sale rate template row for one customer; the NotMapped members are filled only by queries
     /// that join Store_CustomerMain and are never written back.
     /// </summary>
+    [Table("Store_ClientSaleRate")]
     public class ClientSaleRateEntity 
     {
         #region 实体成员

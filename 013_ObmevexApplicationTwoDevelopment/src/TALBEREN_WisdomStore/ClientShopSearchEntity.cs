@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// 功能：客户端门店搜索历史接口实体
     /// 日期：2023/2/24
     /// </summary>
+    [Table("Store_ClientShopSearch")]
     public class ClientShopSearchEntity
     {
         #region // 用户自定义 开始区 //

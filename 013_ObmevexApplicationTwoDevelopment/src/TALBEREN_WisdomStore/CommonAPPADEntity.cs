@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// An in-app advert row; DeleteMark 1 marks a soft delete, and the list queries leave such rows
     /// out.
     /// </summary>
+    [Table("Store_CommonAPPAD")]
     public class CommonAPPADEntity
     {
         #region Model

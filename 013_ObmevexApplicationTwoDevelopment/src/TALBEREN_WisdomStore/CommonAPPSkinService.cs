@@ -10,7 +10,6 @@ using System.Web;
 using System.Text;
 
 using SqlSugar;
-using Senparc.Weixin;
 using Newtonsoft.Json;
 using Dapper;
 using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;

@@ -9,6 +9,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// StoreCustomerName are filled only by the paged list query and are never written to the
     /// table.
     /// </summary>
+    [Table("Store_CommonAPPVersionLink")]
     public class CommonAPPVersionLinkEntity
     {
         #region 属性 

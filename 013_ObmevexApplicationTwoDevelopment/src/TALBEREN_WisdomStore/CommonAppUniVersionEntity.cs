@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         /// Each property maps to the column named in its Column attribute, so renaming a property
         /// keeps the column but the SELECT list in the service uses property names and must match.
         /// </summary>
+        [Table("Common_AppUniVersion")]
         public class CommonAppUniVersionEntity
         {
 

@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         /// Row of Common_AppVersionLog, the version history. Unlike the other entities it has no
         /// modify fields and Create does not generate a key.
         /// </summary>
+        [Table("Common_AppVersionLog")]
         public class CommonAppVersionLogEntity
         {
                 #region 实体成员

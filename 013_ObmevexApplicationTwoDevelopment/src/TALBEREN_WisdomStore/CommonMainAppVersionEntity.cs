@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         /// Row of Common_MainAppVersion: one main app version with its install package. Column
         /// attributes map properties to columns; the service SELECT relies on property names.
         /// </summary>
+        [Table("Common_MainAppVersion")]
         public class CommonMainAppVersionEntity
         {
                 #region 实体成员

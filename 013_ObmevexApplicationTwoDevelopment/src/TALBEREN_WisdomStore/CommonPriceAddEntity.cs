@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// <summary>
     /// 描 述：加价比例设置
     /// </summary>
+    [Table("Store_CommonPriceAdd")]
     public class CommonPriceAddEntity
     {
         #region 实体成员

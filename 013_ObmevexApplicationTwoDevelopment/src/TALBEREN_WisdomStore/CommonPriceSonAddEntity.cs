@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// 描    述：常规附加费设置记录
     /// </summary>
 
+    [Table("Store_CommonPriceSonAdd")]
     public class CommonPriceSonAddEntity
     {
         #region 实体成员

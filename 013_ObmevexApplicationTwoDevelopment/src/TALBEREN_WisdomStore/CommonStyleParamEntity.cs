@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// Row of Store_CommonStyleParam; the Column attributes map each property to its upper-case
     /// column name.
     /// </summary>
+    [Table("Store_CommonStyleParam")]
     public class CommonStyleParamEntity
     {
         [Column("PARAMID")]

@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// One summary row per statistics date, merchant, clerk and consumer, as filtered by the list
     /// queries; the Column attributes map each property to its upper-case column name.
     /// </summary>
+    [Table("Store_Consumer_Summary")]
     public class ConsumerEntity
     {
         /// <summary>

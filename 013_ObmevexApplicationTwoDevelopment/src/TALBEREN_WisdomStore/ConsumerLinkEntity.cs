@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// Row of the consumer hierarchy: ParentConsumerId and LevelNums place a consumer under a
     /// parent for a customer.
     /// </summary>
+    [Table("Client_ConsumerLink")]
     public class ConsumerLinkEntity
     {
         [Column("CONSUMERLINKID")]

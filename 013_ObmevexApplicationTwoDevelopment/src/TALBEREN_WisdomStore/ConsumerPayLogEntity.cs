@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// One payment record for a customer order, mapped to upper-case column names through Column
     /// attributes.
     /// </summary>
+    [Table("Store_ConsumerPayLog")]
     public   class ConsumerPayLogEntity
     {
 	    #region 实体成员

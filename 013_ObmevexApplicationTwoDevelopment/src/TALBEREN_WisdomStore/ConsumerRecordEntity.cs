@@ -6,6 +6,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// <summary>
     ///用户访问统计日志表
     /// </summary>
+    [Table("Store_ConsumerRecord_Summary")]
     public class ConsumerRecordEntity
     {
         /// <summary>

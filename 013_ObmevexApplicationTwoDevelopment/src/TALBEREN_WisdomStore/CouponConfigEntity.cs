@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// Coupon configuration row tied to a rule and a coupon; amounts and quantities are nullable
     /// ints.
     /// </summary>
+    [Table("Store_CouponConfig")]
     public class CouponConfigEntity 
     { 
         #region 实体成员

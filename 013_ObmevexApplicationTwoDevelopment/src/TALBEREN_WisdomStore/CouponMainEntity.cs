@@ -9,6 +9,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// Coupon master row. Each property maps to the upper-case column named in its Column
     /// attribute, so renaming a property needs no schema change but changing the attribute does.
     /// </summary>
+    [Table("Store_CouponMain")]
     public class CouponMainEntity
     {
         #region 属性 

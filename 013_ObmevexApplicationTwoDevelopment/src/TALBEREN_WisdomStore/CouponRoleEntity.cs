@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// Coupon distribution rule row of Store_CouponRole, linked to an activity and a coupon. The
     /// Ids and Tags fields are stored as single strings.
     /// </summary>
+    [Table("Store_CouponRole")]
     public class CouponRoleEntity 
     { 
         #region 实体成员

@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// One product, category or brand row belonging to a zone. It maps onto the upper-case column
     /// names given by the Column attributes.
     /// </summary>
+    [Table("Store_CustomSpecialProduct")]
     public class CustomSpecialProductEntity
     {
         #region 实体成员

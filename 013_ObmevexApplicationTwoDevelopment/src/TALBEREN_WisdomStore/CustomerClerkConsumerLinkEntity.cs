@@ -9,6 +9,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// Row of Client_CustomerClerkConsumerLink that ties a consumer to a clerk. OriginalId holds
     /// the previous clerk after a reassignment.
     /// </summary>
+    [Table("Client_CustomerClerkConsumerLink")]
     public class CustomerClerkConsumerLinkEntity
     {
         [Column("CUSTOMERCLERKCONSUMERLINKID")]

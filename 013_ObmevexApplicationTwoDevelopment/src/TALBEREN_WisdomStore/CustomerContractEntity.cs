@@ -9,6 +9,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// confirmation and the usual audit fields. LoginName and ClientCategory are query-only and are
     /// never written to the table.
     /// </summary>
+    [Table("Client_CustomerContract")]
     public class CustomerContractEntity
     {
         #region 属性 

@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// <summary>
     /// 描 述：智慧门店客户群组实体类
     /// </summary>
+    [Table("Store_CustomerGroup")]
     public class CustomerGroupEntity
     {
         #region 实体成员

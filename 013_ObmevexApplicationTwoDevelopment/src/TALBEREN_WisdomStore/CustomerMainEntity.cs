@@ -6,6 +6,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
+    [Table("Store_CustomerMain")]
     public class CustomerMainEntity
     {
         #region 实体成员

@@ -9,6 +9,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// 日 期：2023-09-27 16:40
     /// 描 述：实体类
     /// </summary>
+    [Table("Client_CustomerPlus")]
     public class CustomerPlusEntity 
     {
         #region 属性成员

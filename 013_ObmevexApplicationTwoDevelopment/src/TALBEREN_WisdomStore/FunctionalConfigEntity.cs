@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using System;
 using Dapper;
 
@@ -6,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// <summary>
     /// 功能配置实体
     /// </summary>
+    [Table("Store_FunctionalConfig")]
     public class FunctionalConfigEntity
     {
         /// <summary>

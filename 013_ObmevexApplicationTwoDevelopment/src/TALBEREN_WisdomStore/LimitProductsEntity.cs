@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// One product in a limited-time sale, linked to its sale through SpecialMainId; prices are
     /// stored as integers.
     /// </summary>
+    [Table("Store_LimitProducts")]
     public   class LimitProductsEntity
     {
 	    #region 实体成员

@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// Summary row per statistics date, merchant and accept type; AcceptType is a string here but
     /// an int on ConsumerEntity.
     /// </summary>
+    [Table("Store_Order_Create_Summary")]
     public class OrderEntity
     {
         /// <summary>

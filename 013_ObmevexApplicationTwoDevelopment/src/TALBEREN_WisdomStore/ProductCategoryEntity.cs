@@ -11,6 +11,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// 产品分类
     /// </summary>
     /// 
+    [Table("view_Store_Product_Category")]
     public class ProductCategoryEntity 
     { 
         #region 实体成员

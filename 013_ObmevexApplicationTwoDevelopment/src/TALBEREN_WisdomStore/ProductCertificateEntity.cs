@@ -11,6 +11,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// 产品认证
     /// </summary>
     /// 
+    [Table("view_Store_Product_Certificate")]
     public class ProductCertificateEntity 
     { 
         #region 实体成员

@@ -9,6 +9,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// Extended product record mapped to the Store_ProductExpandMain table; each property carries
     /// its column name through the Column attribute.
     /// </summary>
+    [Table("Store_ProductExpandMain")]
     public class ProductExpandMainEntity
     {
         [Column("PRODUCTEXPANDMAINID")]

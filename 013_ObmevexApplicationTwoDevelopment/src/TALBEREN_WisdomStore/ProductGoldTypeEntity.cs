@@ -11,6 +11,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// 产品金种类型
     /// </summary>
     /// 
+    [Table("view_Store_Product_GoldType")]
     public class ProductGoldTypeEntity 
     { 
         #region 实体成员

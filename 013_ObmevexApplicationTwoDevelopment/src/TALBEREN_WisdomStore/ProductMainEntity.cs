@@ -9,6 +9,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// Product row mapped to database columns by the Column attributes. Nullable numbers stay null
     /// when the column has no value.
     /// </summary>
+    [Table("Store_ProductMain")]
     public class ProductMainEntity
     {
         /// <summary>

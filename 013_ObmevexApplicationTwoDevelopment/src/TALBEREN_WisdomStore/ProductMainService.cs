@@ -171,7 +171,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 if (queryParam["SpecialTypeId"].IsNotEmpty())
                 {
                     var SpecialTypeId = new StoreSpecialDetailsBLL();
-                    var result = SpecialTypeId.GetWcfList(new d<string>(queryParam["SpecialTypeId"].ToString()).ToJson(), null).ToList();
+                    var result = SpecialTypeId.GetWcfList(new { SpecialTypeId = queryParam["SpecialTypeId"].ToString() }.ToJson(), null).ToList();
                     if (result.IsNotEmptyList())
                     {
                         var dataIds = result?.Select(t => t.DataId).ToList();

@@ -11,6 +11,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// 产品价格机制
     /// </summary>
     /// 
+    [Table("view_Store_Product_PriceMechanism")]
     public class ProductPriceMechanismEntity 
     { 
         #region 实体成员

@@ -9,6 +9,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// tag. The album service selects only TagAlbumsId, ProductId, TagItemId and TagItemName, so
     /// the other properties stay null on its results.
     /// </summary>
+    [Table("view_Store_Product_TagAlbums")]
     public class ProductTagAlbumsEntity
     {
         #region 实体成员
@@ -58,5 +59,17 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         [System.ComponentModel.DataAnnotations.Schema.Column("SortCode")]
         public Int32? SortCode { get; set; }
         #endregion
+        public void Create()
+        {
+            // Only the key is set here; the product and tag fields must be filled by the caller.
+            this.TagAlbumsId = Guid.NewGuid().ToString();
+        }
+        /// <summary>
+        /// Modify changes nothing, so an update writes the entity exactly as the caller built it,
+        /// including its key.
+        /// </summary>
+        public void Modify(string keyValue)
+        {
+        }
     }
 }

@@ -11,6 +11,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// 产品标签
     /// </summary>
     /// 
+    [Table("view_Store_Product_Tag")]
     public class ProductTagEntity 
     { 
         #region 实体成员

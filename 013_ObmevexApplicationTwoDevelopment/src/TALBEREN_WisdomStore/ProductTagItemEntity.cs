@@ -11,6 +11,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// 产品标签值
     /// </summary>
     /// 
+    [Table("view_Store_Product_TagItem")]
     public class ProductTagItemEntity 
     { 
         #region 实体成员

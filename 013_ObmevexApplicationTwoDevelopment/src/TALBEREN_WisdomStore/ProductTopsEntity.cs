@@ -6,6 +6,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// <summary>
 	/// 描 述：推荐商品     
 	/// </summary>
+    [Table("Store_ProductTops")]
     public class ProductTopsEntity
     {
         #region 实体成员

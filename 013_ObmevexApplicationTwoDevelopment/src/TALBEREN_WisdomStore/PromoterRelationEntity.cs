@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// 日 期：2024-11-09 14:39
     /// 描 述：导购关系
     /// </summary>
+    [Table("Client_PromoterRelation")]
     public class PromoterRelationEntity
     {
         #region Model

@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// One picture belonging to an advertisement, linked through ShopAdDetailId. The Mark fields
     /// are nullable ints that the queries compare with 1.
     /// </summary>
+    [Table("Store_ShopAdPictureDetail")]
     public class ShopAdPictureDetailEntity
     {
         #region 属性

@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// Maps one row of Store_SpecialStyleDetails. Column names are taken from the attributes, not
     /// from the property names.
     /// </summary>
+    [Table("Store_SpecialStyleDetails")]
     public class SpecialStyleDetailsEntity
     {
         #region 实体成员

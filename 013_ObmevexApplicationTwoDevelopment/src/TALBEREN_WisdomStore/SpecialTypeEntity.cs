@@ -7,6 +7,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 	/// <summary>
 	/// band-活动样式分类
 	/// </summary>
+	[Table("Store_SpecialType")]
 	public class SpecialTypeEntity
 	{
 		#region Model

@@ -6,6 +6,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// <summary>
     /// 描 述：导 购 产 品 统 计 实 体 类
     /// </summary>
+    [Table("Store_StatisticClerkCategory")]
     public class StatisticClerkCategoryEntity
     {
         #region  实 体 成 员

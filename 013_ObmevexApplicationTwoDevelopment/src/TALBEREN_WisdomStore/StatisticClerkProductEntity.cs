@@ -6,6 +6,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// <summary>
     /// 描 述：导 购 单 品 统 计 实 体 类
     /// </summary>
+    [Table("Store_StatisticClerkProduct")]
     public class StatisticClerkProductEntity
     {
         #region  实 体 成 员

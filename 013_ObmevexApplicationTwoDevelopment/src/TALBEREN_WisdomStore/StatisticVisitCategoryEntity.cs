@@ -6,6 +6,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// <summary>
     /// 描 述：访 客 跟 进 产 品 统 计 实 体 类
     /// </summary>
+    [Table("Store_StatisticVisitCategory")]
     public class StatisticVisitCategoryEntity
     {
         #region  实 体 成 员

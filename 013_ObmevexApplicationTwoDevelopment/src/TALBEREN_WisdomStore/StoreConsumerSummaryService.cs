@@ -10,7 +10,6 @@ using Obmevex.Application.Base.SystemModule;
 using Dapper;
 using System.Data;
 using System.Data.Common;
-using WeChatThirdPartyService;
 using Obmevex.Application.Organization;
 
 namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using Obmevex.Application.Organization;
 using Obmevex.Application.Base.SystemModule;
 using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;
-using TALBEREN.Application.ToolEntity.ConnectionHelper;
-using TALBEREN.Application.ToolEntity.WisdomStoreWcfService.Models;
 
 namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {

@@ -7,7 +7,6 @@ using Dapper;
 using Obmevex.DataBase.Repository;
 using Obmevex.DataBase.Sqlsugar;
 using Obmevex.Util;
-using Obmevex.Application.TwoDevelopment.AldaTor_Entitys;
 using Newtonsoft.Json.Linq;
 using TALBEREN.Application.ToolEntity.WisdomStoreWcfService;
 

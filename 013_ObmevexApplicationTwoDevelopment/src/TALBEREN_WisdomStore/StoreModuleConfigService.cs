@@ -1,5 +1,4 @@
 using Dapper;
-using Obmevex.Application.TwoDevelopment.AldaTor_Entitys;
 using Obmevex.DataBase.Repository;
 using Obmevex.Util;
 using Newtonsoft.Json.Linq;

@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore{
     /// A row of the product price relation table. The Column attributes map each property to its
     /// upper-case column name.
     /// </summary>
+    [Table("Store_ProductPriceRelation")]
     public class ProductPriceRelationEntity {
         [Column("PRODUCTPRICERELATIONID")]
         public string ProductPriceRelationId {get ;set ;}

@@ -9,6 +9,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// A shop news article. VP, IP, Likes and Shares are nullable counters, and ReleaseTime is kept
     /// apart from CreateDate.
     /// </summary>
+    [Table("Store_ShopNews")]
     public class ShopNewsEntity
     {
         #region 属性

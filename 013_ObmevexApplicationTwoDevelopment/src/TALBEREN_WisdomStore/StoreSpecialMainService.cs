@@ -12,7 +12,6 @@ using System.Text;
 using System.IO;
 using Dapper;
 using TALBEREN.Application.ToolEntity;
-using TALBEREN.Application.ToolEntity.Base;
 using Obmevex.DataBase.Repository;
 
 namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore

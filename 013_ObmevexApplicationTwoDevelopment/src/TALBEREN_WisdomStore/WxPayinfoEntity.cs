@@ -8,6 +8,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     /// 创建日期：2020-06-12 14:53
     /// 描  述：BCS-微信商户
     /// </summary>
+    [Table("Store_WxPayinfo")]
     public class WxPayinfoEntity
     {
         #region 实体成员

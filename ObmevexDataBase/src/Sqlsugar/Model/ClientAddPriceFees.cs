@@ -1,12 +1,18 @@
+using SqlSugar;
 using System;
 
 namespace Obmevex.DataBase.Sqlsugar.Model
 {
     /// <summary>
-    /// ClientAddPriceFees
+    /// V2 加价的附加费用
     /// </summary>
+    [SugarTable("Client_AddPriceFees")]
     public class ClientAddPriceFees
     {
+        [SugarColumn(IsPrimaryKey = true)]
+        public string ClientAddPriceFeeId { get; set; }
         public string ClientAddPriceGoldId { get; set; }
+        public string FeeName { get; set; }
+        public decimal? Fee { get; set; }
     }
 }

@@ -1,13 +1,21 @@
+using SqlSugar;
 using System;
+using System.Collections.Generic;
 
 namespace Obmevex.DataBase.Sqlsugar.Model
 {
     /// <summary>
-    /// ClientV2AddPriceGolds
+    /// V2 贵金属加价（AddPriceFees 为其附加费用，InsertNav 一并写入）
     /// </summary>
+    [SugarTable("Client_V2AddPriceGolds")]
     public class ClientV2AddPriceGolds
     {
-        public string AddPriceFees { get; set; }
+        [SugarColumn(IsPrimaryKey = true)]
+        public string ClientAddPriceGoldId { get; set; }
         public string ClientAddPriceId { get; set; }
+        public string GoldTypeId { get; set; }
+        public decimal? AddPriceValue { get; set; }
+        [Navigate(NavigateType.OneToMany, nameof(ClientAddPriceFees.ClientAddPriceGoldId))]
+        public List<ClientAddPriceFees> AddPriceFees { get; set; }
     }
 }

@@ -1,12 +1,18 @@
+using SqlSugar;
 using System;
 
 namespace Obmevex.DataBase.Sqlsugar.Model
 {
     /// <summary>
-    /// ClientV2AddPriceMain
+    /// V2 加价规则：某客户用的方案
     /// </summary>
+    [SugarTable("Client_V2AddPriceMain")]
     public class ClientV2AddPriceMain
     {
+        [SugarColumn(IsPrimaryKey = true)]
+        public string AddPriceMainId { get; set; }
+        public string AddPriceSaveId { get; set; }
         public string CustomerId { get; set; }
+        public DateTime? CreateDate { get; set; }
     }
 }

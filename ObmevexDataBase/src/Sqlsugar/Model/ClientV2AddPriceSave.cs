@@ -1,13 +1,21 @@
+using SqlSugar;
 using System;
+using System.Collections.Generic;
 
 namespace Obmevex.DataBase.Sqlsugar.Model
 {
     /// <summary>
-    /// ClientV2AddPriceSave
+    /// V2 加价方案（AddPriceMains 为其加价规则，InsertNav 一并写入）
     /// </summary>
+    [SugarTable("Client_V2AddPriceSave")]
     public class ClientV2AddPriceSave
     {
-        public string AddPriceMains { get; set; }
+        [SugarColumn(IsPrimaryKey = true)]
         public string AddPriceSaveId { get; set; }
+        public string CustomerId { get; set; }
+        public string AddPriceSaveName { get; set; }
+        public DateTime? CreateDate { get; set; }
+        [Navigate(NavigateType.OneToMany, nameof(ClientV2AddPriceMain.AddPriceSaveId))]
+        public List<ClientV2AddPriceMain> AddPriceMains { get; set; }
     }
 }

@@ -9,7 +9,7 @@ namespace Obmevex.Application.Mapping
         public Job_ScheduleMap()
         {
             // 表
-            this.ToTable("JOB_SCHEDULE");
+            this.ToTable("Job_Schedule");
             // The key property name must match the entity exactly; Entity Framework then treats id
             // as the primary key for lookups and change tracking.
             this.HasKey(t => t.id);

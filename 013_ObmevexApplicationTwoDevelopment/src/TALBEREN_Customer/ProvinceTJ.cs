@@ -1,0 +1,13 @@
+using System;
+
+namespace Obmevex.Application.TwoDevelopment.TALBEREN_Customer
+{
+    /// <summary>
+    /// 各省的注册数
+    /// </summary>
+    public class ProvinceTJ
+    {
+        public string Province { get; set; }
+        public int Count { get; set; }
+    }
+}

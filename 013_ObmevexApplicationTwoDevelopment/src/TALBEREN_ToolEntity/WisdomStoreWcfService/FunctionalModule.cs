@@ -1,0 +1,26 @@
+using System;
+
+namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
+{
+    /// <summary>
+    /// FunctionalModule
+    /// </summary>
+    public class FunctionalModule
+    {
+        public string FunctionalConfigId { get; set; }
+        public string ModuleConfigId { get; set; }
+        public string FunctionalCode { get; set; }
+        public string ModuleCode { get; set; }
+        public string ModuleName { get; set; }
+        public string AppProjectId { get; set; }
+        public string FunctionalMode { get; set; }
+        public string FunctionalValue { get; set; }
+        public string PictureUrl { get; set; }
+        public int? PlusMark { get; set; }
+        public int? SystemMark { get; set; }
+        public int? EnableMark { get; set; }
+        public int? SortCode { get; set; }
+        public int? EnabledMark { get; set; }
+        public string FlexWidth { get; set; }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+
+namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
+{
+    /// <summary>
+    /// ModuleModelData
+    /// </summary>
+    public class ModuleModelData
+    {
+        public string ModuleConfigId { get; set; }
+        public string ParentId { get; set; }
+        public string ModuleCode { get; set; }
+        public string ModuleModelName { get; set; }
+        public string ModuleModelSubTitle { get; set; }
+        public string ModuleType { get; set; }
+        public string ModuleModelMsg { get; set; }
+        public string FunctionalMode { get; set; }
+        public string BackgroundImage { get; set; }
+        public string TipsType { get; set; }
+        public string TipsValue { get; set; }
+        public int? EnableMark { get; set; }
+        public int? SortCode { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+
+namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
+{
+    /// <summary>
+    /// ResActiveChannelModel
+    /// </summary>
+    public class ResActiveChannelModel
+    {
+        public string ActiveChannelId { get; set; }
+        public string ChannelCode { get; set; }
+        public string CategoryId { get; set; }
+        public string CustomerId { get; set; }
+        public string ChannelName { get; set; }
+        public int? EnabledMark { get; set; }
+        public int? DeleteMark { get; set; }
+        public int? SortCode { get; set; }
+        public DateTime? CreateDate { get; set; }
+        public string CreateUserId { get; set; }
+        public string CreateUserName { get; set; }
+    }
+}

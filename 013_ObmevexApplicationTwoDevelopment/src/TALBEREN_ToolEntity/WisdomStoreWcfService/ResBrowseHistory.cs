@@ -1,0 +1,20 @@
+using System;
+
+namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
+{
+    /// <summary>
+    /// ResBrowseHistory
+    /// </summary>
+    public class ResBrowseHistory
+    {
+        public string ConsumerMainId { get; set; }
+        public string ApiLogId { get; set; }
+        public int? Category { get; set; }
+        public string VisitorId { get; set; }
+        public string Avatar { get; set; }
+        public string WechatNickName { get; set; }
+        public string NickName { get; set; }
+        public string ProductId { get; set; }
+        public DateTime? CreateDate { get; set; }
+    }
+}

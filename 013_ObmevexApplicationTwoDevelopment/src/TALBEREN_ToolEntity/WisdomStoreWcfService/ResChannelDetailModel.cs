@@ -1,0 +1,31 @@
+using System;
+
+namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
+{
+    /// <summary>
+    /// ResChannelDetailModel
+    /// </summary>
+    public class ResChannelDetailModel
+    {
+        public string ChannelDetailId { get; set; }
+        public string ActiveChannelId { get; set; }
+        public int? DataCategory { get; set; }
+        public string DataId { get; set; }
+        public string ActiveCategoryId { get; set; }
+        public int? EnabledMark { get; set; }
+        public int? DeleteMark { get; set; }
+        public int? SortCode { get; set; }
+        public DateTime? CreateDate { get; set; }
+        public string CreateUserId { get; set; }
+        public string CreateUserName { get; set; }
+        public DateTime? ModifyDate { get; set; }
+        public string ModifyUserId { get; set; }
+        public string ModifyUserName { get; set; }
+        public DateTime? StartDate { get; set; }
+        public DateTime? EndDate { get; set; }
+        public string CoverPicture { get; set; }
+        public string Title { get; set; }
+        public string CategoryId { get; set; }
+        public string ChannelCode { get; set; }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+
+namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
+{
+    /// <summary>
+    /// ResClerkConsumerModel
+    /// </summary>
+    public class ResClerkConsumerModel
+    {
+        public string ConsumerMainId { get; set; }
+        public string CustomerAPPExpandId { get; set; }
+        public string UniteId { get; set; }
+        public string OpenId { get; set; }
+        public string NickName { get; set; }
+        public int? Sex { get; set; }
+        public string HeadImgUrl { get; set; }
+        public string Remark { get; set; }
+        public int? EnabledMark { get; set; }
+        public string Mobile { get; set; }
+        public int? ConsumerIntId { get; set; }
+        public string ConsumerCode { get; set; }
+        public string CustomerClerkId { get; set; }
+        public string ClerkNickname { get; set; }
+        public string ClerkMobile { get; set; }
+        public string Contact { get; set; }
+        public string RealName { get; set; }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+
+namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
+{
+    /// <summary>
+    /// ResCommonAPPSkinDetail
+    /// </summary>
+    public class ResCommonAPPSkinDetail
+    {
+        public string APPSkinDetailId { get; set; }
+        public string APPSkinId { get; set; }
+        public string ScenesId { get; set; }
+        public string SkinModel { get; set; }
+        public string SkinValue { get; set; }
+        public string SkinFont { get; set; }
+        public string ValueA { get; set; }
+        public string ValueB { get; set; }
+        public string ValueC { get; set; }
+        public string ValueD { get; set; }
+        public int? EnabledMark { get; set; }
+        public int? DeleteMark { get; set; }
+        public int? SortCode { get; set; }
+        public DateTime? CreateDate { get; set; }
+        public string CreateUserId { get; set; }
+        public string CreateUserName { get; set; }
+        public DateTime? ModifyDate { get; set; }
+        public string ModifyUserId { get; set; }
+        public string ModifyUserName { get; set; }
+    }
+}

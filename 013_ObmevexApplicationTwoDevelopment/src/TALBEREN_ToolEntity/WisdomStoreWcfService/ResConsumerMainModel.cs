@@ -1,0 +1,33 @@
+using System;
+
+namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
+{
+    /// <summary>
+    /// ResConsumerMainModel
+    /// </summary>
+    public class ResConsumerMainModel
+    {
+        public string ConsumerMainId { get; set; }
+        public string CustomerAPPExpandId { get; set; }
+        public string UniteId { get; set; }
+        public int? ConsumerIntId { get; set; }
+        public string ConsumerCode { get; set; }
+        public string OpenId { get; set; }
+        public string NickName { get; set; }
+        public int? Sex { get; set; }
+        public string Language { get; set; }
+        public string City { get; set; }
+        public string Province { get; set; }
+        public string Country { get; set; }
+        public string HeadImgUrl { get; set; }
+        public string Remark { get; set; }
+        public int? EnabledMark { get; set; }
+        public int? SortCode { get; set; }
+        public DateTime? CreateDate { get; set; }
+        public DateTime? ModifyDate { get; set; }
+        public string Mobile { get; set; }
+        public string CustomerId { get; set; }
+        public string RealName { get; set; }
+        public string TagMainName { get; set; }
+    }
+}

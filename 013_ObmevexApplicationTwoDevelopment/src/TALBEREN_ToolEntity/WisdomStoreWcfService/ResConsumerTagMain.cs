@@ -1,0 +1,21 @@
+using System;
+
+namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
+{
+    /// <summary>
+    /// ResConsumerTagMain
+    /// </summary>
+    public class ResConsumerTagMain
+    {
+        public string ConsumerTagMainId { get; set; }
+        public string CustomerId { get; set; }
+        public string TagMainName { get; set; }
+        public int? EnabledMark { get; set; }
+        public int? DeleteMark { get; set; }
+        public DateTime? CreateDate { get; set; }
+        public string CreateUserId { get; set; }
+        public string CreateUserName { get; set; }
+        public int? SystemMark { get; set; }
+        public DateTime? ModifyDate { get; set; }
+    }
+}

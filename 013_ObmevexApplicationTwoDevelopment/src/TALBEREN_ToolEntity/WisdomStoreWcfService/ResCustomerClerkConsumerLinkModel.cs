@@ -1,0 +1,24 @@
+using System;
+
+namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
+{
+    /// <summary>
+    /// ResCustomerClerkConsumerLinkModel
+    /// </summary>
+    public class ResCustomerClerkConsumerLinkModel
+    {
+        public string CustomerClerkConsumerLinkId { get; set; }
+        public string CustomerId { get; set; }
+        public string CustomerClerkId { get; set; }
+        public string ConsumerId { get; set; }
+        public string OriginalId { get; set; }
+        public DateTime? CreateDate { get; set; }
+        public string CreateUserId { get; set; }
+        public string CreateUserName { get; set; }
+        public DateTime? ModifyDate { get; set; }
+        public string ModifyUserId { get; set; }
+        public string ModifyUserName { get; set; }
+        public int? LevelNums { get; set; }
+        public string ParentConsumerId { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
+{
+    /// <summary>
+    /// ResOrderEntryModel
+    /// </summary>
+    public class ResOrderEntryModel
+    {
+    }
+}

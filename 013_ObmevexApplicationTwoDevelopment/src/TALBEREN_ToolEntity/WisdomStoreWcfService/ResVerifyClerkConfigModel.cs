@@ -1,0 +1,11 @@
+using System;
+
+namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
+{
+    /// <summary>
+    /// ResVerifyClerkConfigModel
+    /// </summary>
+    public class ResVerifyClerkConfigModel
+    {
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+
+namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
+{
+    /// <summary>
+    /// ShopSearchSetting
+    /// </summary>
+    public class ShopSearchSetting
+    {
+        public string ClientAddPriceId { get; set; }
+        public string CustomerShopSearchId { get; set; }
+        public string CustomerId { get; set; }
+        public string CategoryId { get; set; }
+        public string PriceAddId { get; set; }
+        public string PriceMechanismId { get; set; }
+        public string GoldTypeId { get; set; }
+        public string ClassificationId { get; set; }
+        public decimal? MaxGoldWeight { get; set; }
+        public decimal? MinGoldWeight { get; set; }
+        public int? EnabledMark { get; set; }
+        public int? DeleteMark { get; set; }
+        public int? PriceAddMark { get; set; }
+        public int? GoldWeightMark { get; set; }
+        public int? GoldWeightShopMark { get; set; }
+        public int? AddPriceCategory { get; set; }
+        public string GoldWeightJson { get; set; }
+        public int? GoldPriceMark { get; set; }
+        public int? FeePriceMark { get; set; }
+        public decimal? GroupGoldWeight { get; set; }
+    }
+}

@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace ProgramB.Tests
+{
+    /// <summary>DORVADOR part 2 (object types, properties, engineering data, relations, export/import) on a running program B.</summary>
+    [Collection("ProgramB")]
+    public class Dorvador2Tests : IDisposable
+    {
+        private readonly ProgramBFixture fx;
+        public Dorvador2Tests(ProgramBFixture fx) { this.fx = fx; }
+        public void Dispose() { Dorvador1Tests.DeleteProjects(fx); }
+
+        private HttpClient client;
+        private string pid;
+
+        private JObject Save(string controller, string action, object entity, Dictionary<string, string> more = null)
+        {
+            var fields = new Dictionary<string, string> { { "keyValue", "" }, { "ProjectId", pid }, { "strEntity", JsonConvert.SerializeObject(entity) } };
+            foreach (var kv in more ?? new Dictionary<string, string>()) fields[kv.Key] = kv.Value;
+            return fx.PostForm(client, "DORVADOR/ec_project/Form", "DORVADOR/" + controller + "/" + action, fields);
+        }
+        private JToken Get(string url) => fx.GetJson(client, url)["data"];
+        private string Id(string table, string nameColumn, string name, string idColumn)
+            => (string)Db.Scalar($"SELECT {idColumn} FROM {table}_{Db.Scalar("SELECT ProjectIndex FROM ec_project WHERE ProjectId = '" + pid + "'")} WHERE {nameColumn} = '{name}'");
+
+        /// <summary>A new project with type 设备 > 电机 (serial numbers), a group and two properties on 电机.</summary>
+        private string Setup()
+        {
+            client = fx.LoggedInClient();
+            pid = (string)Dorvador1Tests.NewProject(fx, client)["ProjectId"];
+            Save("ec_objecttype", "SaveForm", new { ObjectTypeName = "设备", ObjectTypeNameEN = "EQ" });
+            Save("ec_objecttype", "SaveForm", new { ObjectTypeName = "电机", ObjectTypeNameEN = "M", UpObjectTypeID = Id("ec_objecttype", "ObjectTypeName", "设备", "ObjectTypeID"), IsSerialNumber = 1 });
+            Save("ec_propertyg", "SaveForm", new { PropertyGroupName = "电气参数" });
+            string group = Id("ec_propertyg", "PropertyGroupName", "电气参数", "PropertyGID");
+            Save("ec_property", "SaveForm", new { PropertyName = "额定电流", PropertyGID = group, PropertyType = "00002", DefaultValue = "10" });
+            Save("ec_property", "SaveForm", new { PropertyName = "中文名称", PropertyGID = group, PropertyType = "00001" });
+            string motor = Id("ec_objecttype", "ObjectTypeName", "电机", "ObjectTypeID");
+            Assert.Equal(200, (int)Save("ec_property", "SavePropertyO", null, new Dictionary<string, string> { { "propertyID", Id("ec_property", "PropertyName", "额定电流", "PropertyID") }, { "objectTypeIDs", motor } })["code"]);
+            Assert.Equal(200, (int)Save("ec_property", "SavePropertyO", null, new Dictionary<string, string> { { "propertyID", Id("ec_property", "PropertyName", "中文名称", "PropertyID") }, { "objectTypeIDs", motor } })["code"]);
+            return motor;
+        }
+
+        [Fact]
+        public void Object_types_get_paths_and_their_properties()
+        {
+            string motor = Setup();
+            Assert.Equal("设备/电机", (string)Get("DORVADOR/ec_objecttype/GetFormData?keyValue=" + motor + "&ProjectId=" + pid)["entity"]["FullPathCN"]);
+            JArray props = (JArray)Get("api/ObjectTypeApi/GetObjectTypePById?projectId=" + pid + "&objectTypeID=" + motor);
+            Assert.Equal(new[] { "中文名称", "额定电流" }, props.Select(p => (string)p["PropertyName"]).OrderBy(x => x).ToArray());
+            Assert.All(props, p => Assert.Equal("电气参数", (string)p["PropertyGroupName"]));
+            Assert.Equal(400, (int)Save("ec_property", "SaveForm", new { PropertyName = "中文名称" })["code"]);
+            Assert.Equal("M1", (string)Get("api/ObjectTypeApi/GetLatestSerialNumber?projectId=" + pid + "&objectTypeID=" + motor));
+        }
+
+        [Fact]
+        public void Engineering_data_keeps_property_values_and_their_history()
+        {
+            string motor = Setup();
+            Assert.Equal(200, (int)Save("ec_enginedata", "SaveForm", new { TagNumber = "M1", ObjectTypeID = motor, ObjectTypeNameEN = "M", EngineDataProperty = new[] { new { PropertyName = "额定电流", PropertyValue = "32" } } })["code"]);
+            Assert.Equal(400, (int)Save("ec_enginedata", "SaveForm", new { TagNumber = "m1", ObjectTypeID = motor })["code"]);
+            string tag = Id("ec_enginedata", "TagNumber", "M1", "EngineDataID");
+            Save("ec_enginedata_property", "SaveEngineProp", new[] { new { EngineDataID = tag, PropertyName = "额定电流", PropertyValue = "40" } });
+            Assert.Equal("40", (string)Get("DORVADOR/ec_enginedata_property/GetEnginePropById?ProjectId=" + pid + "&EngineDataID=" + tag).Single(p => (string)p["PropertyName"] == "额定电流")["PropertyValue"]);
+            JToken his = Get("api/ObjectTypeApi/GetHistoryData?projectId=" + pid + "&tagNumber=M1&propertyName=" + Uri.EscapeDataString("额定电流")).Single();
+            Assert.Equal("32", (string)his["OldPropertyValue"]);
+            Assert.Equal("40", (string)his["NewPropertyValue"]);
+            Assert.Equal("M2", (string)Get("api/ObjectTypeApi/GetLatestSerialNumber?projectId=" + pid + "&objectTypeID=" + motor));
+        }
+
+        [Fact]
+        public void Cable_relations_give_both_ends_and_the_connection_list()
+        {
+            string motor = Setup();
+            foreach (var tag in new[] { "PDB1", "W1", "M1" }) Save("ec_enginedata", "SaveForm", new { TagNumber = tag, ObjectTypeID = motor });
+            string pdb = Id("ec_enginedata", "TagNumber", "PDB1", "EngineDataID"), cable = Id("ec_enginedata", "TagNumber", "W1", "EngineDataID"), m1 = Id("ec_enginedata", "TagNumber", "M1", "EngineDataID");
+            Save("ec_enginedata_rel", "SaveForm", new[] { cable }, new Dictionary<string, string> { { "RelTypeID", "rt-01" }, { "RelEngineData1ID", pdb } });
+            Save("ec_enginedata_rel", "SaveForm", new[] { m1 }, new Dictionary<string, string> { { "RelTypeID", "rt-01" }, { "RelEngineData1ID", cable } });
+            Assert.Equal(2, Get("api/RelApi/GetRelCollection?ProjectId=" + pid + "&RelTypeId=rt-01").Count());
+            JToken conn = Get("api/EnginedataApi/GetTagCableConnsByIdAsync?projectId=" + pid + "&Enginedataid=" + pdb + "&breakerType=")["Cables"].Single();
+            Assert.Equal("W1", (string)conn["CableTag"]);
+            Assert.Equal("M1", (string)conn["ToTagNumber"]);
+        }
+
+        [Fact]
+        public void Exported_template_with_data_imports_back()
+        {
+            string motor = Setup();
+            Save("ec_enginedata", "SaveForm", new { TagNumber = "M7", ObjectTypeID = motor, EngineDataProperty = new[] { new { PropertyName = "中文名称", PropertyValue = "主泵" } } });
+            string tag = Id("ec_enginedata", "TagNumber", "M7", "EngineDataID");
+            Save("ec_enginedata_pixel", "SaveEnginePixel", new[] { new { DrawingFileID = "dwg1", PixelCode = "A1" } }, new Dictionary<string, string> { { "engineDataID", tag } });
+            byte[] xlsx = client.GetByteArrayAsync("DORVADOR/ec_objecttype/ExportToExcel?ProjectId=" + pid + "&IsExportData=true&objectTypeIDs=" + motor + "&TagNumber=&dwgIds=dwg1").Result;
+            Db.Scalar("UPDATE ec_enginedata_property_" + Db.Scalar("SELECT ProjectIndex FROM ec_project WHERE ProjectId = '" + pid + "'") + " SET PropertyValue = 'x' WHERE EngineDataID = '" + tag + "'");
+            var form = new MultipartFormDataContent();
+            form.Add(new ByteArrayContent(xlsx), "file", "tags.xlsx");
+            string fileId = JToken.Parse(client.PostAsync("api/AnnexesApi/UploadFile", form).Result.Content.ReadAsStringAsync().Result).ToString();
+            JObject imported = JObject.Parse(client.PostAsync("DORVADOR/ec_objecttype/MuliteImport", new FormUrlEncodedContent(new Dictionary<string, string> { { "fileId", fileId }, { "ProjectId", pid } })).Result.Content.ReadAsStringAsync().Result);
+            Assert.Equal(200, (int)imported["code"]);
+            Assert.Equal("主泵", (string)Get("DORVADOR/ec_enginedata_property/GetEnginePropById?ProjectId=" + pid + "&EngineDataID=" + tag).Single()["PropertyValue"]);
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore;
+using Obmevex.DataBase.Repository;
+using Obmevex.Util;
+using Xunit;
+
+namespace ProgramB.Tests
+{
+    /// <summary>
+    /// 013's business modules on the repository (Obmevex.DataBase.Repository over the connection names of
+    /// the settings, here MariaDB obmevex_web): the activity centre's save/page/update/delete, and a transaction.
+    /// The table is made for the test and dropped after it.
+    /// </summary>
+    public class TwoDevelopmentTests : IDisposable
+    {
+        private readonly IRepository db = new RepositoryFactory().BaseRepository("WSDataLink");
+
+        public TwoDevelopmentTests()
+        {
+            db.ExecuteBySql("DROP TABLE IF EXISTS Store_ActivityCenter");
+            db.ExecuteBySql(@"CREATE TABLE Store_ActivityCenter (ActivityCenterId varchar(50) PRIMARY KEY, CouponMainId varchar(50), ActiveName varchar(100),
+                CustomerId varchar(50), ActivityStartDate datetime, ActivityEndDate datetime, LastState int, ActiveStatus int, Remark varchar(200),
+                DeleteMark int, EnabledMark int, SortCode int, CreateDate datetime, CreateUserId varchar(50), CreateUserName varchar(50))");
+        }
+
+        public void Dispose() { db.ExecuteBySql("DROP TABLE IF EXISTS Store_ActivityCenter"); }
+
+        [Fact]
+        public void Activity_centre_is_inserted_paged_updated_and_deleted()
+        {
+            var bll = new StoreActivityCenterBLL();
+            var first = new ActivityCenterEntity { ActiveName = "春季活动", CustomerId = "c1", EnabledMark = 1, SortCode = 5 };
+            bll.SaveEntity("", first);
+            bll.SaveEntity("", new ActivityCenterEntity { ActiveName = "秋季活动", CustomerId = "c1", EnabledMark = 1 });
+
+            var page = new Pagination { rows = 1, page = 2, sidx = "ActiveName", sord = "DESC" };
+            ActivityCenterEntity row = bll.GetPageList(page, "{}").Single();
+            Assert.Equal(2, page.records);
+            Assert.Equal(2, page.total);
+            Assert.Equal(first.ActivityCenterId, row.ActivityCenterId);
+            Assert.Equal(99, row.SortCode);   // Create: new rows sort 99 and are not deleted
+            Assert.Equal(0, row.DeleteMark);
+
+            row.ActiveName = "夏季活动";
+            bll.SaveEntity(row.ActivityCenterId, row);
+            Assert.Contains("夏季活动", bll.GetPageList(new Pagination(), "{}").Select(x => x.ActiveName));
+
+            bll.DeleteEntity(row.ActivityCenterId);
+            Assert.Equal(new[] { "秋季活动" }, bll.GetPageList(new Pagination(), "{}").Select(x => x.ActiveName));
+        }
+
+        [Fact]
+        public void Rolled_back_writes_are_gone_and_conditions_become_sql()
+        {
+            IRepository tran = new RepositoryFactory().BaseRepository("WSDataLink").BeginTrans();
+            tran.Insert(new List<ActivityCenterEntity> { new ActivityCenterEntity { ActivityCenterId = "a", ActiveName = "x" }, new ActivityCenterEntity { ActivityCenterId = "b", ActiveName = "y" } });
+            Assert.Equal(2, tran.FindList<ActivityCenterEntity>(t => new[] { "a", "b" }.Contains(t.ActivityCenterId)).Count());
+            tran.Rollback();
+            Assert.Empty(db.FindList<ActivityCenterEntity>());
+
+            db.Insert(new ActivityCenterEntity { ActivityCenterId = "c", ActiveName = "z", SortCode = 3 });
+            Assert.Equal("z", db.FindEntity<ActivityCenterEntity>("c").ActiveName);
+            Assert.Equal(0, db.Delete<ActivityCenterEntity>(t => t.ActivityCenterId == "c" && t.SortCode > 3));
+            Assert.Equal(1, db.Delete<ActivityCenterEntity>(t => t.ActivityCenterId == "c" && t.Remark == null));
+        }
+    }
+}
