@@ -3,7 +3,7 @@ using System;
 namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
 {
     /// <summary>
-    /// APPVersionEntity
+    /// APPMainService.9 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class APPVersionEntity
     {

@@ -3,7 +3,7 @@ using System;
 namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
 {
     /// <summary>
-    /// IcpMaterialsEntity
+    /// IcpMaterialsEntity 的参数或结果（成员取自调用处）
     /// </summary>
     public class IcpMaterialsEntity
     {

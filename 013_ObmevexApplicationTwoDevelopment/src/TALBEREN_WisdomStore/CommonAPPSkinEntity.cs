@@ -10,14 +10,14 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
     public class CommonAPPSkinEntity
     {
         public string APPSkinId { get; set; }
-        public string CategoryId { get; set; }
-        public string UseMode { get; set; }
+        public int? CategoryId { get; set; }
+        public int? UseMode { get; set; }
         public string SkinName { get; set; }
         public string SkinLogoUrl { get; set; }
         public string GlobalColor { get; set; }
         public string GlobalBackground { get; set; }
         public string FontName { get; set; }
-        public string FontSize { get; set; }
+        public int? FontSize { get; set; }
         public string FontColor { get; set; }
         public string Note { get; set; }
         public string Tag { get; set; }

@@ -13,9 +13,9 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         public string ConsumerMainId { get; set; }
         public string CouponConfigId { get; set; }
         public string CouponLogId { get; set; }
-        public string DiscountType { get; set; }
+        public int? DiscountType { get; set; }
         public string CouponNo { get; set; }
-        public decimal? Amount { get; set; }
+        public int? Amount { get; set; }
         public int? Status { get; set; }
         public int? UseMark { get; set; }
         public int? EnabledMark { get; set; }

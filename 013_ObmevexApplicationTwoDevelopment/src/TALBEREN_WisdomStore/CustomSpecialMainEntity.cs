@@ -14,9 +14,9 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         public string Title { get; set; }
         public string SubTitle { get; set; }
         public string CoverPicture { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
         public int? ActivityType { get; set; }
-        public string DiscountType { get; set; }
+        public int? DiscountType { get; set; }
         public string StyleMainId { get; set; }
         public string StyleExtendJson { get; set; }
         public string ShareLogo { get; set; }

@@ -23,12 +23,12 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         public string Nickname { get; set; }
         public string Avatar { get; set; }
         public int? Sex { get; set; }
-        public string Birthday { get; set; }
+        public DateTime? Birthday { get; set; }
         public string Hobby { get; set; }
         public string ResumeNote { get; set; }
         public string ResumeBackground { get; set; }
         public string CustTypeId { get; set; }
-        public string CustLevelId { get; set; }
+        public int? CustLevelId { get; set; }
         public string Province { get; set; }
         public string City { get; set; }
         public string County { get; set; }

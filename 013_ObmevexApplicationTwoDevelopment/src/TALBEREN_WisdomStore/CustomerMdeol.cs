@@ -3,7 +3,7 @@ using System;
 namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
-    /// CustomerMdeol
+    /// StoreConsumerSummaryService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class CustomerMdeol
     {
@@ -13,8 +13,8 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         public string Nickname { get; set; }
         public string EnCode { get; set; }
         public DateTime? CreateDate { get; set; }
-        public int? ClerksNum { get; set; }
+        public int ClerksNum { get; set; }
         public int? BindNum { get; set; }
-        public int? ConsumersNum { get; set; }
+        public int ConsumersNum { get; set; }
     }
 }

@@ -18,7 +18,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         public string OriginalPictureUrl { get; set; }
         public string Content { get; set; }
         public int? VP { get; set; }
-        public string IP { get; set; }
+        public int? IP { get; set; }
         public int? Likes { get; set; }
         public int? Shares { get; set; }
         public int? EnabledMark { get; set; }

@@ -14,7 +14,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         public string Title { get; set; }
         public string SubTitle { get; set; }
         public string CoverPicture { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
         public string StyleMainId { get; set; }
         public string StyleExtendJson { get; set; }
         public string ShareLogo { get; set; }
@@ -33,7 +33,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         public string ModifyUserId { get; set; }
         public string ModifyUserName { get; set; }
         public string ActivityType { get; set; }
-        public string DiscountType { get; set; }
+        public int? DiscountType { get; set; }
 
         /// <summary>
         /// 新增前调用：生成主键

@@ -3,7 +3,7 @@ using System;
 namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
-    /// SpecialMainModel
+    /// SpecialMainModel 的参数或结果（成员取自调用处）
     /// </summary>
     public class SpecialMainModel
     {
@@ -12,7 +12,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         public string Title { get; set; }
         public string SubTitle { get; set; }
         public string CoverPicture { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
         public string StyleMainId { get; set; }
         public string StyleExtendJson { get; set; }
         public string ShareLogo { get; set; }
@@ -31,7 +31,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         public string ModifyUserId { get; set; }
         public string ModifyUserName { get; set; }
         public string ActivityType { get; set; }
-        public string DiscountType { get; set; }
+        public int? DiscountType { get; set; }
         public SpecialMainEntity SpecialMainEntity { get; set; }
         public SpecialStyleMainEntity SpecialStyleMainEntity { get; set; }
     }

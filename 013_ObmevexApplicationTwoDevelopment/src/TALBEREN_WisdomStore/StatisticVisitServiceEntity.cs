@@ -3,7 +3,7 @@ using System;
 namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
-    /// StatisticVisitServiceEntity
+    /// StatisticVisitServiceEntity 的参数或结果（成员取自调用处）
     /// </summary>
     public class StatisticVisitServiceEntity
     {

@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// CustomActivityModel
+    /// StoreCustomSpecialMainProxy 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class CustomActivityModel
     {
@@ -12,9 +12,9 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string Title { get; set; }
         public string SubTitle { get; set; }
         public string CoverPicture { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
         public string ActivityType { get; set; }
-        public string DiscountType { get; set; }
+        public int? DiscountType { get; set; }
         public string StyleMainId { get; set; }
         public string StyleExtendJson { get; set; }
         public string ShareLogo { get; set; }
@@ -34,5 +34,6 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string ModifyUserName { get; set; }
         public string ChannelCode { get; set; }
         public string ActiveChannelId { get; set; }
+        public string and { get; set; }
     }
 }

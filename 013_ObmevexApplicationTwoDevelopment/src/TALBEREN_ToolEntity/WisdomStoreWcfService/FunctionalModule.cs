@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// FunctionalModule
+    /// StoreFunctionalConfigService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class FunctionalModule
     {
@@ -12,8 +12,8 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string FunctionalCode { get; set; }
         public string ModuleCode { get; set; }
         public string ModuleName { get; set; }
-        public string AppProjectId { get; set; }
-        public string FunctionalMode { get; set; }
+        public int? AppProjectId { get; set; }
+        public int? FunctionalMode { get; set; }
         public string FunctionalValue { get; set; }
         public string PictureUrl { get; set; }
         public int? PlusMark { get; set; }
@@ -21,6 +21,6 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public int? EnableMark { get; set; }
         public int? SortCode { get; set; }
         public int? EnabledMark { get; set; }
-        public string FlexWidth { get; set; }
+        public int? FlexWidth { get; set; }
     }
 }

@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ModuleModelData
+    /// StoreModuleConfigService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ModuleModelData
     {
@@ -14,7 +14,7 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string ModuleModelSubTitle { get; set; }
         public string ModuleType { get; set; }
         public string ModuleModelMsg { get; set; }
-        public string FunctionalMode { get; set; }
+        public int? FunctionalMode { get; set; }
         public string BackgroundImage { get; set; }
         public string TipsType { get; set; }
         public string TipsValue { get; set; }

@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// PlusTagItems
+    /// ProductMainService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class PlusTagItems
     {
@@ -12,6 +12,6 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string TagItemName { get; set; }
         public string ProductId { get; set; }
         public string GoldTypeId { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
     }
 }

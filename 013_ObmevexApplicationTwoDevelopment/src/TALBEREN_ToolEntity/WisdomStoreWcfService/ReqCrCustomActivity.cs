@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ReqCrCustomActivity
+    /// ReqCrCustomActivity 的参数或结果（成员取自调用处）
     /// </summary>
     public class ReqCrCustomActivity
     {

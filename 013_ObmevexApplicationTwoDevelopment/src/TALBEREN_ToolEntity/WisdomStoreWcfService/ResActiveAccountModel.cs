@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResActiveAccountModel
+    /// StoreActiveAccountService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResActiveAccountModel
     {
@@ -13,8 +13,8 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string VisitId { get; set; }
         public string NickName { get; set; }
         public string Mobile { get; set; }
-        public decimal? GoldScore { get; set; }
-        public string Integral { get; set; }
+        public int? GoldScore { get; set; }
+        public int? Integral { get; set; }
         public int? EnabledMark { get; set; }
         public string Remarks { get; set; }
         public DateTime? CreateDate { get; set; }

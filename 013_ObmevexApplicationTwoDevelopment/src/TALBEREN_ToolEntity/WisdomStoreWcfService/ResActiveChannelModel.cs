@@ -3,13 +3,13 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResActiveChannelModel
+    /// StoreActiveChannelsService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResActiveChannelModel
     {
         public string ActiveChannelId { get; set; }
         public string ChannelCode { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
         public string CustomerId { get; set; }
         public string ChannelName { get; set; }
         public int? EnabledMark { get; set; }

@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResActivityCouponConfigModel
+    /// StoreCouponMainService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResActivityCouponConfigModel
     {
@@ -12,15 +12,15 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string CustomerId { get; set; }
         public string CouponKey { get; set; }
         public string CouponName { get; set; }
-        public string DiscountType { get; set; }
+        public int? DiscountType { get; set; }
         public int? IsLimit { get; set; }
         public int? PriorityLevel { get; set; }
-        public string Stackable { get; set; }
+        public int? Stackable { get; set; }
         public int? TotalQuantity { get; set; }
         public decimal? TotalAmount { get; set; }
         public int? DateMark { get; set; }
-        public string ValidFrom { get; set; }
-        public string ValidTo { get; set; }
+        public DateTime? ValidFrom { get; set; }
+        public DateTime? ValidTo { get; set; }
         public int? ValidDay { get; set; }
         public string ConditionJson { get; set; }
         public int? SortCode { get; set; }
@@ -40,11 +40,11 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string PriceAddIds { get; set; }
         public string ProductCategoryIds { get; set; }
         public string ConsumerTags { get; set; }
-        public string DistributionType { get; set; }
+        public int? DistributionType { get; set; }
         public string ConditionValue { get; set; }
         public string CouponConfigId { get; set; }
-        public decimal? Amount { get; set; }
-        public decimal? ConditionMinAmount { get; set; }
+        public int? Amount { get; set; }
+        public int? ConditionMinAmount { get; set; }
         public string CouponId { get; set; }
         public string CouponNo { get; set; }
         public DateTime? ExpirationDate { get; set; }

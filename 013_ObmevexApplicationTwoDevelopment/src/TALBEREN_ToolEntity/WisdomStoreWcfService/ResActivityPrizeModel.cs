@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResActivityPrizeModel
+    /// StoreActivityPrizeService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResActivityPrizeModel
     {
@@ -12,13 +12,13 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string PrizeNo { get; set; }
         public string PrizeTitle { get; set; }
         public string CoverPicture { get; set; }
-        public string PrizeType { get; set; }
+        public int? PrizeType { get; set; }
         public string Summary { get; set; }
         public string Content { get; set; }
-        public decimal? GoldScore { get; set; }
-        public string Integral { get; set; }
-        public decimal? MarketPrice { get; set; }
-        public decimal? SellingPrice { get; set; }
+        public int? GoldScore { get; set; }
+        public int? Integral { get; set; }
+        public int? MarketPrice { get; set; }
+        public int? SellingPrice { get; set; }
         public int? CashMark { get; set; }
         public int? EnabledMark { get; set; }
         public DateTime? CreateDate { get; set; }

@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResActivityTaskModel
+    /// StoreActivityTaskService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResActivityTaskModel
     {
@@ -16,9 +16,9 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public int? MaxCount { get; set; }
         public int? TotalMaxCount { get; set; }
         public int? AwardCount { get; set; }
-        public string ConditionValueA { get; set; }
-        public string ConditionValueB { get; set; }
-        public string ConditionValueC { get; set; }
+        public int? ConditionValueA { get; set; }
+        public int? ConditionValueB { get; set; }
+        public decimal? ConditionValueC { get; set; }
         public string ConditionJson { get; set; }
         public int? SystemMark { get; set; }
         public int? EnabledMark { get; set; }

@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResChannelDetailModel
+    /// StoreChannelDetailsService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResChannelDetailModel
     {
@@ -11,7 +11,7 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string ActiveChannelId { get; set; }
         public int? DataCategory { get; set; }
         public string DataId { get; set; }
-        public string ActiveCategoryId { get; set; }
+        public int? ActiveCategoryId { get; set; }
         public int? EnabledMark { get; set; }
         public int? DeleteMark { get; set; }
         public int? SortCode { get; set; }
@@ -25,7 +25,7 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public DateTime? EndDate { get; set; }
         public string CoverPicture { get; set; }
         public string Title { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
         public string ChannelCode { get; set; }
     }
 }

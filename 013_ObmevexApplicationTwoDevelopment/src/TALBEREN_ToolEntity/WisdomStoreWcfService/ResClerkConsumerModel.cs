@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResClerkConsumerModel
+    /// ClientConsumerMainService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResClerkConsumerModel
     {
@@ -17,7 +17,7 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string Remark { get; set; }
         public int? EnabledMark { get; set; }
         public string Mobile { get; set; }
-        public int? ConsumerIntId { get; set; }
+        public long? ConsumerIntId { get; set; }
         public string ConsumerCode { get; set; }
         public string CustomerClerkId { get; set; }
         public string ClerkNickname { get; set; }

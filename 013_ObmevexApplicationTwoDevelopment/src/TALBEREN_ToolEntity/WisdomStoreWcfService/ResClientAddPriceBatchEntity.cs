@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResClientAddPriceBatchEntity
+    /// StoreClientAddPriceBatchService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResClientAddPriceBatchEntity
     {
@@ -11,12 +11,12 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string ClientAddPriceId { get; set; }
         public string PriceSonAddId { get; set; }
         public string PriceSonAddName { get; set; }
-        public string StartSearch { get; set; }
-        public string EndSearch { get; set; }
+        public decimal? StartSearch { get; set; }
+        public decimal? EndSearch { get; set; }
         public int? AddPriceCategory { get; set; }
-        public string AddPriceValue { get; set; }
+        public decimal? AddPriceValue { get; set; }
         public int? AddPriceRuleMark { get; set; }
-        public string AddPriceRuleValue { get; set; }
+        public int? AddPriceRuleValue { get; set; }
         public string ExtendedSearchA { get; set; }
         public string ExtendedSearchB { get; set; }
         public string ExtendedSearchC { get; set; }

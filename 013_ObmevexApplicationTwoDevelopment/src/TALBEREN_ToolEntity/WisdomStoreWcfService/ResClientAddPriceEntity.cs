@@ -3,23 +3,23 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResClientAddPriceEntity
+    /// StoreClientAddPriceService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResClientAddPriceEntity
     {
         public string ClientAddPriceId { get; set; }
         public string CustomerId { get; set; }
         public string PriceAddId { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
         public string PriceAddName { get; set; }
-        public string AddPriceModel { get; set; }
+        public int? AddPriceModel { get; set; }
         public int? AddPriceCategory { get; set; }
-        public string AddPriceValue { get; set; }
+        public decimal? AddPriceValue { get; set; }
         public int? AddPriceRuleMark { get; set; }
-        public string AddPriceRuleValue { get; set; }
+        public int? AddPriceRuleValue { get; set; }
         public int? GoldPriceCategory { get; set; }
-        public string GoldPriceUnitA { get; set; }
-        public string GoldPriceUnitB { get; set; }
+        public decimal? GoldPriceUnitA { get; set; }
+        public decimal? GoldPriceUnitB { get; set; }
         public int? BatchMark { get; set; }
         public int? SortCode { get; set; }
         public DateTime? CreateDate { get; set; }
@@ -30,8 +30,8 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string ModifyUserName { get; set; }
         public decimal? GroupGoldWeight { get; set; }
         public decimal? AccessoryAddPrice { get; set; }
-        public int? WorkFeeCategory { get; set; }
-        public string AddWorkFeeValue { get; set; }
-        public int? CustomMark { get; set; }
+        public int WorkFeeCategory { get; set; }
+        public decimal? AddWorkFeeValue { get; set; }
+        public int CustomMark { get; set; }
     }
 }

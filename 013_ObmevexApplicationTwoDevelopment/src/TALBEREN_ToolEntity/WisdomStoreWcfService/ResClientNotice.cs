@@ -3,13 +3,13 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResClientNotice
+    /// StoreClientNoticeService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResClientNotice
     {
         public string NoticeId { get; set; }
         public string StoreCustomerId { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
         public string Name { get; set; }
         public string SubName { get; set; }
         public string Notice { get; set; }

@@ -3,14 +3,14 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResCommonAPPAD
+    /// CommonAPPADService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResCommonAPPAD
     {
         public string APPADId { get; set; }
         public string StoreCustomerId { get; set; }
         public string Title { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
         public int? GlobalMark { get; set; }
         public string FileUrl { get; set; }
         public string FileParameterJson { get; set; }

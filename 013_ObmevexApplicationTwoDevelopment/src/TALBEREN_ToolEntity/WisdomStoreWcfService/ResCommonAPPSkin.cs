@@ -3,19 +3,19 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResCommonAPPSkin
+    /// CommonAPPSkinService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResCommonAPPSkin
     {
         public string APPSkinId { get; set; }
-        public string CategoryId { get; set; }
-        public string UseMode { get; set; }
+        public int? CategoryId { get; set; }
+        public int? UseMode { get; set; }
         public string SkinName { get; set; }
         public string SkinLogoUrl { get; set; }
         public string GlobalColor { get; set; }
         public string GlobalBackground { get; set; }
         public string FontName { get; set; }
-        public string FontSize { get; set; }
+        public int? FontSize { get; set; }
         public string FontColor { get; set; }
         public string Note { get; set; }
         public string Tag { get; set; }

@@ -3,14 +3,14 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResCommonAPPSkinDetail
+    /// CommonAPPSkinDetailService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResCommonAPPSkinDetail
     {
         public string APPSkinDetailId { get; set; }
         public string APPSkinId { get; set; }
         public string ScenesId { get; set; }
-        public string SkinModel { get; set; }
+        public int? SkinModel { get; set; }
         public string SkinValue { get; set; }
         public string SkinFont { get; set; }
         public string ValueA { get; set; }
@@ -26,5 +26,6 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public DateTime? ModifyDate { get; set; }
         public string ModifyUserId { get; set; }
         public string ModifyUserName { get; set; }
+        public string ParentAPPSkinName { get; set; }
     }
 }

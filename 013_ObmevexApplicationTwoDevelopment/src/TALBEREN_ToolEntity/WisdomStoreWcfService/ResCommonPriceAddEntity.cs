@@ -3,13 +3,13 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResCommonPriceAddEntity
+    /// StoreCommonPriceAddService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResCommonPriceAddEntity
     {
         public string PriceAddId { get; set; }
         public string PriceAddEnCode { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
         public string ConditionId { get; set; }
         public string PriceAddName { get; set; }
         public string NickName { get; set; }
@@ -17,12 +17,12 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public int? BatchMark { get; set; }
         public int? GoldPriceMark { get; set; }
         public int? BaseFeeMark { get; set; }
-        public string DefaultModel { get; set; }
-        public string DefaultCateogry { get; set; }
-        public string AddPriceValue { get; set; }
+        public int? DefaultModel { get; set; }
+        public int? DefaultCateogry { get; set; }
+        public decimal? AddPriceValue { get; set; }
         public int? GoldPriceCategory { get; set; }
-        public string GoldPriceUnitA { get; set; }
-        public string GoldPriceUnitB { get; set; }
+        public decimal? GoldPriceUnitA { get; set; }
+        public decimal? GoldPriceUnitB { get; set; }
         public int? EnableMark { get; set; }
         public int? DeleteMark { get; set; }
         public int? SortCode { get; set; }
@@ -32,7 +32,7 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public DateTime? ModifyDate { get; set; }
         public string ModifyUserId { get; set; }
         public string ModifyUserName { get; set; }
-        public int? WorkFeeCategory { get; set; }
-        public string AddWorkFeeValue { get; set; }
+        public int WorkFeeCategory { get; set; }
+        public decimal? AddWorkFeeValue { get; set; }
     }
 }

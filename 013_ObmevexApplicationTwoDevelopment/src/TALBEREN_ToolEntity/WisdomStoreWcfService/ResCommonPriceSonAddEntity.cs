@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResCommonPriceSonAddEntity
+    /// StoreCommonPriceSonAddService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResCommonPriceSonAddEntity
     {
@@ -12,9 +12,9 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string PriceSonAddEnCode { get; set; }
         public string PriceSonAddName { get; set; }
         public int? AddPriceCategory { get; set; }
-        public string StartSearch { get; set; }
-        public string EndSearch { get; set; }
-        public string AddPriceValue { get; set; }
+        public decimal? StartSearch { get; set; }
+        public decimal? EndSearch { get; set; }
+        public decimal? AddPriceValue { get; set; }
         public string Note { get; set; }
         public int? EnableMark { get; set; }
         public int? DeleteMark { get; set; }

@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResConfigDetailModel
+    /// ResConfigDetailModel 的参数或结果（成员取自调用处）
     /// </summary>
     public class ResConfigDetailModel
     {

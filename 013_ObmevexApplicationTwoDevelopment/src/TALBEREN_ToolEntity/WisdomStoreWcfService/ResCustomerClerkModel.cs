@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResCustomerClerkModel
+    /// ClientCustomerClerkService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResCustomerClerkModel
     {
@@ -21,12 +21,12 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string Nickname { get; set; }
         public string Avatar { get; set; }
         public int? Sex { get; set; }
-        public string Birthday { get; set; }
+        public DateTime? Birthday { get; set; }
         public string Hobby { get; set; }
         public string ResumeNote { get; set; }
         public string ResumeBackground { get; set; }
         public string CustTypeId { get; set; }
-        public string CustLevelId { get; set; }
+        public int? CustLevelId { get; set; }
         public string Province { get; set; }
         public string City { get; set; }
         public string County { get; set; }

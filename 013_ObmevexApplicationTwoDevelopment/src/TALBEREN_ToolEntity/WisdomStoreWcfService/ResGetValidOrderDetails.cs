@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResGetValidOrderDetails
+    /// StoreClientOrderTocService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResGetValidOrderDetails
     {

@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResMachineMain
+    /// MachineMainService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResMachineMain
     {
@@ -21,7 +21,7 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string WechatId { get; set; }
         public string Avatar { get; set; }
         public string CustTypeId { get; set; }
-        public string CustLevelId { get; set; }
+        public int? CustLevelId { get; set; }
         public string Province { get; set; }
         public string City { get; set; }
         public string County { get; set; }

@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResOrderPayLogModel
+    /// StoreConsumerPayLogService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResOrderPayLogModel
     {
@@ -12,7 +12,7 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string CustomerId { get; set; }
         public string OrderId { get; set; }
         public string OrderNo { get; set; }
-        public decimal? Amount { get; set; }
+        public int? Amount { get; set; }
         public decimal? PayAmount { get; set; }
         public int? PayMark { get; set; }
         public int? EnabledMark { get; set; }

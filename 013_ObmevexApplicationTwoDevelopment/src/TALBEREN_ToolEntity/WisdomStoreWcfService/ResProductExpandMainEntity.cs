@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResProductExpandMainEntity
+    /// StoreProductExpandMainService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResProductExpandMainEntity
     {
@@ -18,7 +18,7 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string Content { get; set; }
         public string CoverPicture { get; set; }
         public string VideoUrl { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
         public string CategoryName { get; set; }
         public string CategoryItemId { get; set; }
         public string CategoryItemName { get; set; }

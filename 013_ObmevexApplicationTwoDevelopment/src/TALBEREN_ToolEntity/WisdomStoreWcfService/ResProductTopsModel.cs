@@ -3,17 +3,17 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResProductTopsModel
+    /// StoreProductTopsService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResProductTopsModel
     {
         public string ProductTopId { get; set; }
         public string EnCode { get; set; }
         public string ChannelCode { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
         public string TopTitle { get; set; }
         public string TopSubTitle { get; set; }
-        public string NavCategroyId { get; set; }
+        public int? NavCategroyId { get; set; }
         public string NavPicture { get; set; }
         public string NavPictureSelect { get; set; }
         public int? TopNums { get; set; }

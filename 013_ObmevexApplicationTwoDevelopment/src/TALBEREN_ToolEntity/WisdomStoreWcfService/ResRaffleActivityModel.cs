@@ -3,22 +3,22 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResRaffleActivityModel
+    /// StoreRaffleActivityService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResRaffleActivityModel
     {
         public string ActivityId { get; set; }
         public string CustomerId { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
         public string Title { get; set; }
         public string SubTitle { get; set; }
-        public string TotalProbability { get; set; }
+        public int? TotalProbability { get; set; }
         public string BackgroundImage { get; set; }
         public DateTime? StartDate { get; set; }
         public DateTime? EndDate { get; set; }
-        public string RedemptionType { get; set; }
+        public int? RedemptionType { get; set; }
         public int? RedemptionDay { get; set; }
-        public DateTime? RedemptionEndDate { get; set; }
+        public string RedemptionEndDate { get; set; }
         public string StyleMainId { get; set; }
         public string DrawEntry { get; set; }
         public string ParameterA { get; set; }

@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResRedemptionLogModel
+    /// StoreRedemptionLogService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResRedemptionLogModel
     {
@@ -16,15 +16,15 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string AwardId { get; set; }
         public string PrizeId { get; set; }
         public string AwardTitle { get; set; }
-        public string PrizeType { get; set; }
+        public int? PrizeType { get; set; }
         public string CoverPicture { get; set; }
         public int? Quantity { get; set; }
-        public decimal? GoldScore { get; set; }
-        public string Integral { get; set; }
-        public string Cash { get; set; }
+        public int? GoldScore { get; set; }
+        public int? Integral { get; set; }
+        public int? Cash { get; set; }
         public string Remarks { get; set; }
         public string Title { get; set; }
-        public DateTime? RedemptionEndDate { get; set; }
+        public string RedemptionEndDate { get; set; }
         public int? ProcessMark { get; set; }
         public int? EnabledMark { get; set; }
         public DateTime? CreateDate { get; set; }

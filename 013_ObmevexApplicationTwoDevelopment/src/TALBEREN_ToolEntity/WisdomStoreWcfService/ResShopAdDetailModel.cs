@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResShopAdDetailModel
+    /// StoreShopAdDetailService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResShopAdDetailModel
     {
@@ -16,7 +16,7 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string OriginalPictureUrl { get; set; }
         public string Content { get; set; }
         public int? VP { get; set; }
-        public string IP { get; set; }
+        public int? IP { get; set; }
         public int? Likes { get; set; }
         public int? Shares { get; set; }
         public int? EnabledMark { get; set; }

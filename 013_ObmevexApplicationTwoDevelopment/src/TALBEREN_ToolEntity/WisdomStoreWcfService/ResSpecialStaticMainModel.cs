@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResSpecialStaticMainModel
+    /// StoreSpecialStaticMainService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResSpecialStaticMainModel
     {
@@ -13,7 +13,7 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string SubTitle { get; set; }
         public string CoverPicture { get; set; }
         public string BackPicture { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
         public string ShareLogo { get; set; }
         public string ShareTitle { get; set; }
         public string ShareDescription { get; set; }

@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResSpecialStyleDetailsModel
+    /// StoreSpecialStyleDetailsService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResSpecialStyleDetailsModel
     {
@@ -16,7 +16,7 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string BackgroundImage { get; set; }
         public string ForegroundColor { get; set; }
         public string BackgroundColor { get; set; }
-        public string FontSize { get; set; }
+        public int? FontSize { get; set; }
         public string FontColor { get; set; }
         public string Note { get; set; }
         public int? EnabledMark { get; set; }

@@ -3,7 +3,7 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ResSpecialStyleMainModel
+    /// StoreSpecialStyleMainService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ResSpecialStyleMainModel
     {
@@ -18,7 +18,7 @@ namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
         public string BackgroundImage { get; set; }
         public string ForegroundColor { get; set; }
         public string BackgroundColor { get; set; }
-        public string FontSize { get; set; }
+        public int? FontSize { get; set; }
         public string FontColor { get; set; }
         public int? BannerMark { get; set; }
         public int? DoorwayDataMark { get; set; }

@@ -3,14 +3,14 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// ShopSearchSetting
+    /// StoreClientShopSearchService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class ShopSearchSetting
     {
         public string ClientAddPriceId { get; set; }
         public string CustomerShopSearchId { get; set; }
         public string CustomerId { get; set; }
-        public string CategoryId { get; set; }
+        public int? CategoryId { get; set; }
         public string PriceAddId { get; set; }
         public string PriceMechanismId { get; set; }
         public string GoldTypeId { get; set; }

@@ -3,9 +3,13 @@ using System;
 namespace TALBEREN.Application.ToolEntity.WisdomStoreWcfService
 {
     /// <summary>
-    /// TagItemEntity
+    /// ProductMainService 查询结果的一行（成员取自查询的列与调用处）
     /// </summary>
     public class TagItemEntity
     {
+        public string TagItemId { get; set; }
+        public string TagId { get; set; }
+        public string TagItemName { get; set; }
+        public int? SortCode { get; set; }
     }
 }
