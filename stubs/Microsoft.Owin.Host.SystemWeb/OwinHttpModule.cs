@@ -71,14 +71,16 @@ namespace Microsoft.Owin.Host.SystemWeb
             try { run = pipeline.Value(env); }
             catch (Exception ex) { run = Task.FromException(ex); }
             // System.Web goes on in the callback's thread: on this one when the pipeline ended at once (a request
-            // passed on), else on the thread that ended it, which gets the request's HttpContext.
+            // passed on), else on the thread that ended it, which has the request's HttpContext while it does.
             run.ContinueWith(t =>
             {
-                HttpContext.Current = context;
                 if (t.IsFaulted) done.SetException(t.Exception.InnerExceptions);
                 else if (t.IsCanceled) done.SetCanceled();
                 else done.SetResult(env);
-                if (callback != null) callback(done.Task);
+                HttpContext previous = HttpContext.Current;
+                HttpContext.Current = context;
+                try { if (callback != null) callback(done.Task); }
+                finally { HttpContext.Current = previous; }
             }, TaskContinuationOptions.ExecuteSynchronously);
             return done.Task;
         }
@@ -123,8 +125,6 @@ namespace Microsoft.Owin.Host.SystemWeb
                 ["server.IsLocal"] = request.IsLocal,
                 ["server.User"] = context.User,
                 ["server.DisableResponseBuffering"] = (Action)(() => context.Response.BufferOutput = false),
-                ["host.AppName"] = HostingEnvironment.ApplicationID,
-                ["host.OnAppDisposing"] = appDisposing.Token,
                 ["System.Web.HttpContextBase"] = new HttpContextWrapper(context),
             };
             var body = new ResponseStream(context, env);

@@ -64,6 +64,7 @@ namespace Obmevex.Application.Web.AppApi
                     DataItemNameEN = Name,
                     IsEnabled=1
                 };
+                dataitemBLL.SaveDetailEntity(Id, dataitemdetail, ProjectId);
                 return Success("OK");
             }
             catch (Exception ex)

@@ -9,7 +9,7 @@ using Dapper;
 namespace Obmevex.DataBase.Repository
 {
     /// <summary>
-    /// 把条件表达式译成 WHERE 子句：比较、与或非、null、集合.Contains(列) 得 IN、字符串列.Contains/StartsWith/EndsWith 得 LIKE；
+    /// 把条件表达式译成 WHERE 子句：比较、与或非、null（可空列的 != 含 NULL 行）、集合.Contains(列) 得 IN、字符串列.Contains/StartsWith/EndsWith 得 LIKE；
     /// 不含实体参数的部分先求值，作为参数传入
     /// </summary>
     internal static class WhereSql
@@ -35,6 +35,9 @@ namespace Obmevex.DataBase.Repository
                     string left = Sql(b.Left, dp), right = Sql(b.Right, dp);
                     if (right == "NULL" && (b.NodeType == ExpressionType.Equal || b.NodeType == ExpressionType.NotEqual))
                         return "(" + left + (b.NodeType == ExpressionType.Equal ? " IS NULL)" : " IS NOT NULL)");
+                    // C# 的 null != 值 为真：可空列的 <> 也取 NULL 行
+                    if (b.NodeType == ExpressionType.NotEqual && Nullable(b.Left))
+                        return "(" + left + "<>" + right + " OR " + left + " IS NULL)";
                     return "(" + left + Operators[b.NodeType] + right + ")";
                 case UnaryExpression u when u.NodeType == ExpressionType.Not:
                     return "NOT " + Sql(u.Operand, dp);
@@ -54,6 +57,12 @@ namespace Obmevex.DataBase.Repository
                     return "(" + Sql(item, dp) + " IN " + Value(Expression.Lambda(list).Compile().DynamicInvoke(), dp) + ")";
             }
             throw new NotSupportedException("condition not supported: " + e);
+        }
+
+        private static bool Nullable(Expression e)
+        {
+            while (e.NodeType == ExpressionType.Convert) e = ((UnaryExpression)e).Operand;
+            return e is MemberExpression m && m.Expression is ParameterExpression && (!m.Type.IsValueType || System.Nullable.GetUnderlyingType(m.Type) != null);
         }
 
         private static string Like(MethodCallExpression c, string before, string after, DynamicParameters dp)
