@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Dynamic;
-using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -140,20 +139,11 @@ namespace obmevex.appdev
             await InTrans(db => InsertAll(db, boms, orders, marks));
         }
         /// <summary>
-        /// 重新同步：先删去这些订单序列号已有的BOM、订单计划与铭牌标识，再一同写入（一个事务）
+        /// 同 AddInMESData: BOM、订单计划与铭牌标识一同写入（一个事务）
         /// </summary>
         public async Task AddInMESData1(List<Dl_bm_productbominfoEntity> boms, List<Dl_om_orderplanmanageEntity> orders, List<Dl_bm_productmarkinginfoEntity> marks)
         {
-            await InTrans(async db =>
-            {
-                foreach (var code in orders.Select(o => o.ProductCode).Distinct())
-                {
-                    await db.DeleteAny<Dl_bm_productbominfoEntity>(new { productcode = code });
-                    await db.DeleteAny<Dl_om_orderplanmanageEntity>(new { ProductCode = code });
-                    await db.DeleteAny<Dl_bm_productmarkinginfoEntity>(new { ProductCode = code });
-                }
-                await InsertAll(db, boms, orders, marks);
-            });
+            await InTrans(db => InsertAll(db, boms, orders, marks));
         }
         private static async Task InsertAll(obmevex.database.IRepository db, List<Dl_bm_productbominfoEntity> boms, List<Dl_om_orderplanmanageEntity> orders, List<Dl_bm_productmarkinginfoEntity> marks)
         {

@@ -1,4 +1,3 @@
-using evtelio.autofac.extension;
 using Microsoft.AspNetCore.Mvc;
 using Obmevex.Util;
 using obmevex.iapplication;
@@ -39,14 +38,11 @@ namespace obmevex.webapi.Controllers
         }
 
         /// <summary>
-        /// 当前用户: the user of the account in the request context; without one, a user holding the
-        /// context's account and user id (both null when nobody signed in).
+        /// 当前用户: the account and user id of the request context (null when the context holds none).
         /// </summary>
-        protected async Task<UserEntity> CurrentUser()
+        protected Task<UserEntity> CurrentUser()
         {
-            string account = ContextHelper.GetItem("account") as string;
-            UserEntity user = string.IsNullOrEmpty(account) ? null : await IocManager.Instance.GetService<UserIBLL>().GetEntityByAccount(account);
-            return user ?? new UserEntity { F_UserId = ContextHelper.GetItem("userId") as string, F_Account = account };
+            return Task.FromResult(new UserEntity { F_UserId = ContextHelper.GetItem("userId") as string, F_Account = ContextHelper.GetItem("account") as string });
         }
 
         /// <summary>

@@ -59,7 +59,7 @@ namespace Obmevex.Util
             actionContext.Response = actionContext.Response ?? new HttpResponseMessage();
             var resultMessage = actionContext.Response;
             resultMessage.StatusCode = HttpStatusCode.OK;
-            string strResult = new ResParameter { code = ResponseCode.nologin, info = "登录过期或者未登录"}.ToJson();
+            string strResult = new ResParameter { code = ResponseCode.登录状态异常, info = "登录过期或者未登录"}.ToJson();
             resultMessage.Content = new StringContent(strResult);
         }
     }

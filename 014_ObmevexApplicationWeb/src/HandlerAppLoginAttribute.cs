@@ -61,13 +61,13 @@ namespace Obmevex.Application.Web
 
         protected override void HandleUnauthorizedRequest(HttpActionContext actionContext)
         {
-            // The 401 set by the base call is replaced with 200 and a JSON body carrying nologin.
+            // The 401 set by the base call is replaced with 200 and a JSON body carrying 登录状态异常.
             // The body is plain StringContent with no JSON content type.
             base.HandleUnauthorizedRequest(actionContext);
             actionContext.Response = actionContext.Response ?? new HttpResponseMessage();
             var resultMessage = actionContext.Response;
             resultMessage.StatusCode = HttpStatusCode.OK;
-            string strResult = new ResParameter { code = ResponseCode.nologin, info = "登录过期或者未登录" }.ToJson();
+            string strResult = new ResParameter { code = ResponseCode.登录状态异常, info = "登录过期或者未登录" }.ToJson();
             resultMessage.Content = new StringContent(strResult);
         }
     }

@@ -6,7 +6,7 @@ using Obmevex.Util.Operat;
 namespace Obmevex.Application.Web
 {
     /// <summary>
-    /// 页面控制器基类：需要会话登录（OperatorHelper.IsOnLine），回复统一为 ResParameter 的 JSON
+    /// 页面控制器基类：回复统一为 ResParameter 的 JSON
     /// </summary>
     public abstract class MvcControllerBase : Controller
     {
@@ -19,26 +19,6 @@ namespace Obmevex.Application.Web
             get { return _logger ?? (_logger = LogFactory.GetLogger(this.GetType().ToString())); }
         }
 
-        /// <summary>
-        /// 未登录：AJAX 请求得到 nologin 的 JSON，页面请求转到登录页
-        /// </summary>
-        protected override void OnAuthorization(AuthorizationContext filterContext)
-        {
-            if (OperatorHelper.Instance.IsOnLine().stateCode == 1) return;
-            if (filterContext.HttpContext.Request.IsAjaxRequest())
-            {
-                filterContext.Result = new ContentResult { Content = new ResParameter { code = ResponseCode.nologin, info = "登录过期或者未登录" }.ToJson(), ContentType = "application/json" };
-            }
-            else
-            {
-                filterContext.Result = new RedirectResult("~/Login/Index");
-            }
-        }
-
-        protected virtual ActionResult ToJsonResult(object data)
-        {
-            return Content(data.ToJson(), "application/json");
-        }
         protected virtual ActionResult Success(string info)
         {
             return Content(new ResParameter { code = ResponseCode.success, info = info, data = new { } }.ToJson(), "application/json");
@@ -50,10 +30,6 @@ namespace Obmevex.Application.Web
         protected virtual ActionResult Success(object data)
         {
             return Content(new ResParameter { code = ResponseCode.success, info = "响应成功", data = data }.ToJson(), "application/json");
-        }
-        protected virtual ActionResult Success(string info, object data)
-        {
-            return Content(new ResParameter { code = ResponseCode.success, info = info, data = data }.ToJson(), "application/json");
         }
         /// <summary>
         /// 返回成功信息并写操作日志
@@ -72,10 +48,6 @@ namespace Obmevex.Application.Web
         protected virtual ActionResult Fail(string info)
         {
             return Content(new ResParameter { code = ResponseCode.fail, info = info }.ToJson(), "application/json");
-        }
-        protected virtual ActionResult Fail(string info, object data)
-        {
-            return Content(new ResParameter { code = ResponseCode.fail, info = info, data = data }.ToJson(), "application/json");
         }
     }
 }

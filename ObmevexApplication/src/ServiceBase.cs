@@ -25,7 +25,7 @@ namespace obmevex.application
         }
 
         /// <summary>
-        /// 当前用户Id (set in the request context at sign-in; null when nobody is signed in)
+        /// 当前用户Id: the request context's userId (null when the context holds none)
         /// </summary>
         protected string GetUserId()
         {

@@ -24,18 +24,6 @@ namespace Obmevex.Cache.Base
     }
 
     /// <summary>
-    /// 本进程缓存
-    /// </summary>
-    public interface ILocalCache
-    {
-        void RemoveCache(string cacheKey);
-        void RemoveCache();
-        void WriteCache<T>(T value, string cacheKey) where T : class;
-        void WriteCache<T>(T value, string cacheKey, DateTime expireTime) where T : class;
-        void WriteCacheNoTime<T>(T value, string cacheKey) where T : class;
-    }
-
-    /// <summary>
     /// 各类缓存所在的库号
     /// </summary>
     public static class CacheId

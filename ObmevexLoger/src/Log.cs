@@ -15,12 +15,8 @@ namespace Obmevex.Loger
             this.logger = log;
         }
 
-        public void Debug(object message) { logger.Debug(message); }
         public void Info(object message) { logger.Info(message); }
-        public void Warn(object message) { logger.Warn(message); }
         public void Error(object message) { logger.Error(message); }
-        public void Error(object message, Exception exception) { logger.Error(message, exception); }
-        public void Fatal(object message) { logger.Fatal(message); }
     }
 
     /// <summary>
@@ -31,11 +27,6 @@ namespace Obmevex.Loger
         static LogFactory()
         {
             log4net.Config.XmlConfigurator.Configure();
-        }
-
-        public static Log GetLogger(Type type)
-        {
-            return new Log(LogManager.GetLogger(type));
         }
 
         public static Log GetLogger(string name)

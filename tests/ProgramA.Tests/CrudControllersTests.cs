@@ -10,10 +10,20 @@ using Xunit;
 namespace ProgramA.Tests
 {
     /// <summary>
-    /// The CRUD jobs of the controllers whose BLLs exist, through program A's own host against MariaDB
+    /// One host of program A for the test classes that call it (IocManager and ConfigHelper hold one
+    /// container and one configuration per process); its classes run one after another.
+    /// </summary>
+    [CollectionDefinition("host")]
+    public class HostCollection : ICollectionFixture<WebApplicationFactory<Program>>
+    {
+    }
+
+    /// <summary>
+    /// The CRUD jobs of the controllers, through program A's own host against MariaDB
     /// (obmevex_mes, schema loaded by scripts/db.sh).
     /// </summary>
-    public class CrudControllersTests : IClassFixture<WebApplicationFactory<Program>>
+    [Collection("host")]
+    public class CrudControllersTests
     {
         private readonly HttpClient client;
 
@@ -46,6 +56,15 @@ namespace ProgramA.Tests
         [InlineData("DL_MaterialRackManagement/Warehousemanage", "w_wareHouseName")]
         [InlineData("Dl_BasicDataManagement/WorkerOnlineManage", "UserName")]
         [InlineData("App_Test/InvoiceApi", "F_CustomerName")]
+        [InlineData("DL_EquipementManage/EquipmentManage", "EquipmentName")]
+        [InlineData("DL_EquipementManage/HisStationProductInfo", "h_StationName")]
+        [InlineData("Dl_BasicDataManagement/ProductMarkingInfo", "ProductCode")]
+        [InlineData("DL_OrderManagement/ProductMaterialTrace", "MaterialName")]
+        [InlineData("DL_OrderManagement/OrderPlanTrace", "ProductCode")]
+        [InlineData("Dl_BasicDataManagement/AssembleConfigration", "p_MaterialName")]
+        [InlineData("DL_MaterialRackManagement/ComeMaterialRecord", "l_MaterialName")]
+        [InlineData("DL_MaterialRackManagement/OnlineMatrtialInfo", "MaterialName")]
+        [InlineData("Dl_BasicDataManagement/TechnologyMaterialInfo", "t_materialName")]
         public async Task SaveFindChangeDelete(string route, string field)
         {
             string value = "t" + Guid.NewGuid().ToString("N").Substring(0, 10);

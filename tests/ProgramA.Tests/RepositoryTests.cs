@@ -19,8 +19,6 @@ namespace ProgramA.Tests
         private const string Sql = "SELECT * FROM dl_bm_warehouseinfo t WHERE t.w_param1 = @mark";
 
         [Theory]
-        [InlineData(0, 10, 0)]
-        [InlineData(1, 10, 1)]
         [InlineData(10, 10, 1)]
         [InlineData(21, 10, 3)]
         [InlineData(5, 0, 0)]

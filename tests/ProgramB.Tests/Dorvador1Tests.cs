@@ -35,11 +35,11 @@ namespace ProgramB.Tests
         private static string Q(object o) => Uri.EscapeDataString(JsonConvert.SerializeObject(o));
 
         /// <summary>Creates a project through the project form; returns its id and index.</summary>
-        internal static JToken NewProject(ProgramBFixture fx, HttpClient client)
+        internal static JToken NewProject(ProgramBFixture fx, HttpClient client, string sourceProjId = "")
         {
             string name = "项目" + Guid.NewGuid().ToString("N").Substring(0, 8);
             JObject saved = fx.PostForm(client, "DORVADOR/ec_project/Form", "DORVADOR/ec_project/SaveForm",
-                new Dictionary<string, string> { { "keyValue", "" }, { "sourceProjId", "" }, { "strEntity", JsonConvert.SerializeObject(new { ProjectCode = name, ProjectName = name }) } });
+                new Dictionary<string, string> { { "keyValue", "" }, { "sourceProjId", sourceProjId }, { "strEntity", JsonConvert.SerializeObject(new { ProjectCode = name, ProjectName = name }) } });
             Assert.Equal(200, (int)saved["code"]);
             JToken project = fx.GetJson(client, "DORVADOR/ec_project/GetPageList?" + Page + "&queryJson=" + Q(new { keyword = name }))["data"]["rows"].Single();
             lock (Created) Created.Add(project);
@@ -62,6 +62,21 @@ namespace ProgramB.Tests
             Assert.Equal(200, (int)Save(client, "ec_project", "Form", "DeleteForm", new Dictionary<string, string> { { "keyValue", id }, { "projectIndex", (string)project["ProjectIndex"] } })["code"]);
             Assert.Equal(JTokenType.Null, fx.GetJson(client, "DORVADOR/ec_project/GetProjectById?ProjectId=" + id)["data"]["model"].Type);
             Assert.Null(Db.Scalar("SELECT TABLE_NAME FROM information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = 'ec_dataitem_" + project["ProjectIndex"] + "'"));
+        }
+
+        [Fact]
+        public void Project_copied_from_another_gets_its_rows_and_own_copies_of_their_attachment_records()
+        {
+            HttpClient client = fx.LoggedInClient();
+            JToken source = NewProject(fx, client);
+            string folder = Guid.NewGuid().ToString();
+            Db.Scalar("INSERT INTO ec_library_file_" + source["ProjectIndex"] + " (LibraryFileID, FolderId) VALUES ('lf1', '" + folder + "')");
+            Db.Scalar("INSERT INTO lr_base_annexesfile (F_Id, F_FolderId, F_FileName) VALUES ('" + folder + "', '" + folder + "', 'a.dwg')");
+            JToken copy = NewProject(fx, client, (string)source["ProjectId"]);
+            string newFolder = (string)Db.Scalar("SELECT FolderId FROM ec_library_file_" + copy["ProjectIndex"] + " WHERE LibraryFileID = 'lf1'");
+            Assert.NotEqual(folder, newFolder);
+            Assert.Equal("a.dwg", Db.Scalar("SELECT F_FileName FROM lr_base_annexesfile WHERE F_FolderId = '" + newFolder + "'"));
+            Db.Scalar("DELETE FROM lr_base_annexesfile WHERE F_FolderId IN ('" + folder + "', '" + newFolder + "')");
         }
 
         [Fact]
@@ -107,10 +122,14 @@ namespace ProgramB.Tests
             for (int i = 0; i < 60 && backup == null; i++, System.Threading.Thread.Sleep(500))
                 backup = fx.GetJson(client, "DORVADOR/ec_project_bakup/GetPageList?" + Page + "&queryJson=" + Q(new { ProjectId = pid }))["data"]["rows"].FirstOrDefault();
             Assert.NotNull(backup);
+            // editing the record through its form keeps the link to the zip
+            Assert.Equal(200, (int)Save(client, "ec_project_bakup", "Form", "SaveForm", new Dictionary<string, string> { { "keyValue", (string)backup["ProjectBakupID"] }, { "strEntity", "{\"BakupName\":\"b\"}" } })["code"]);
             byte[] zip = client.GetByteArrayAsync("DORVADOR/ec_project_bakup/BackupDown?projectBakupID=" + backup["ProjectBakupID"]).Result;
             Assert.Contains("dbbackup/sqlitebackup.db", System.Text.Encoding.UTF8.GetString(zip));
             JObject restored = JObject.Parse(client.PostAsync("DORVADOR/ec_project_bakup/ProjectRestore?ProjectIndex=" + project["ProjectIndex"] + "&fileId=" + backup["FolderId"], new StringContent("")).Result.Content.ReadAsStringAsync().Result);
             Assert.Equal(200, (int)restored["code"]);
+            string bad = client.PostAsync("DORVADOR/ec_project_bakup/ProjectRestore?ProjectIndex=1x&fileId=" + backup["FolderId"], new StringContent("")).Result.Content.ReadAsStringAsync().Result;
+            Assert.Equal(400, (int)JObject.Parse(bad)["code"]);
             Assert.Contains("Be_DrawingType", fx.GetJson(client, "DORVADOR/ec_dataitem/GetClassifyTree?ProjectId=" + pid)["data"].ToString());
         }
 

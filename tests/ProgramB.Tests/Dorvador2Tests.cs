@@ -72,20 +72,34 @@ namespace ProgramB.Tests
             Assert.Equal("32", (string)his["OldPropertyValue"]);
             Assert.Equal("40", (string)his["NewPropertyValue"]);
             Assert.Equal("M2", (string)Get("api/ObjectTypeApi/GetLatestSerialNumber?projectId=" + pid + "&objectTypeID=" + motor));
+            // "WL": the type tree with the tags not yet on any drawing
+            Assert.Equal(new[] { "M1" }, Get("api/ObjectTypeApi/GetObjectTypeData?projectId=" + pid + "&dataType=WL").SelectTokens("$..ChildNodes[?(@.nodeType == '1')].text").Select(x => (string)x).ToArray());
         }
 
         [Fact]
-        public void Cable_relations_give_both_ends_and_the_connection_list()
+        public void Cable_relations_and_panel_breakers_make_the_connection_list()
         {
-            string motor = Setup();
-            foreach (var tag in new[] { "PDB1", "W1", "M1" }) Save("ec_enginedata", "SaveForm", new { TagNumber = tag, ObjectTypeID = motor });
-            string pdb = Id("ec_enginedata", "TagNumber", "PDB1", "EngineDataID"), cable = Id("ec_enginedata", "TagNumber", "W1", "EngineDataID"), m1 = Id("ec_enginedata", "TagNumber", "M1", "EngineDataID");
-            Save("ec_enginedata_rel", "SaveForm", new[] { cable }, new Dictionary<string, string> { { "RelTypeID", "rt-01" }, { "RelEngineData1ID", pdb } });
-            Save("ec_enginedata_rel", "SaveForm", new[] { m1 }, new Dictionary<string, string> { { "RelTypeID", "rt-01" }, { "RelEngineData1ID", cable } });
-            Assert.Equal(2, Get("api/RelApi/GetRelCollection?ProjectId=" + pid + "&RelTypeId=rt-01").Count());
-            JToken conn = Get("api/EnginedataApi/GetTagCableConnsByIdAsync?projectId=" + pid + "&Enginedataid=" + pdb + "&breakerType=")["Cables"].Single();
-            Assert.Equal("W1", (string)conn["CableTag"]);
-            Assert.Equal("M1", (string)conn["ToTagNumber"]);
+            string motor = Setup(), name = "CB" + Guid.NewGuid().ToString("N").Substring(0, 8) + "-";
+            foreach (var tag in new[] { "PDB1", "W1", "W2", "M1", "M2" }) Save("ec_enginedata", "SaveForm", new { TagNumber = tag, ObjectTypeID = motor, EngineDataProperty = new[] { new { PropertyName = "额定电流", PropertyValue = "40" } } });
+            string pdb = Id("ec_enginedata", "TagNumber", "PDB1", "EngineDataID"), w1 = Id("ec_enginedata", "TagNumber", "W1", "EngineDataID"), w2 = Id("ec_enginedata", "TagNumber", "W2", "EngineDataID");
+            Save("ec_enginedata_rel", "SaveForm", new[] { w1, w2 }, new Dictionary<string, string> { { "RelTypeID", "rt-01" }, { "RelEngineData1ID", pdb } });
+            Save("ec_enginedata_rel", "SaveForm", new[] { Id("ec_enginedata", "TagNumber", "M1", "EngineDataID") }, new Dictionary<string, string> { { "RelTypeID", "rt-01" }, { "RelEngineData1ID", w1 } });
+            Save("ec_enginedata_rel", "SaveForm", new[] { Id("ec_enginedata", "TagNumber", "M2", "EngineDataID") }, new Dictionary<string, string> { { "RelTypeID", "rt-01" }, { "RelEngineData1ID", w2 } });
+            Assert.Equal(4, Get("api/RelApi/GetRelCollection?ProjectId=" + pid + "&RelTypeId=rt-01").Count());
+            // breaker QF1 of panel PDB1 feeds W1; W2 gets the smallest MCCB reference breaker that carries 40 A ("63", though "100" sorts first as text)
+            Save("ec_panel", "SaveForm", new { EngineerDataID = pdb });
+            client.PostAsync("api/PDBApi/SaveBreakers?projId=" + pid + "&PDBId=" + pdb, new StringContent(JsonConvert.SerializeObject(new[] { new { Name = "QF1", Capacity = "63", CableIDs = new[] { w1 } } }), Encoding.UTF8, "application/json")).Wait();
+            Assert.Equal("W1", (string)Get("api/PDBApi/GetBreakers?projId=" + pid + "&PDBId=" + pdb)["Breakers"].Single()["CableName"]);
+            foreach (var max in new[] { "100", "63" })
+                Assert.Equal(200, (int)fx.PostForm(client, "DORVADOR/RefCB/Form", "DORVADOR/RefCB/SaveForm", new Dictionary<string, string> { { "keyValue", "" }, { "strEntity", JsonConvert.SerializeObject(new { Name = name + max, breakerType = "MCCB", Capacity_Max = max }) } })["code"]);
+            try
+            {
+                JToken cables = Get("api/EnginedataApi/GetTagCableConnsByIdAsync?projectId=" + pid + "&Enginedataid=" + pdb + "&breakerType=")["Cables"];
+                Assert.Equal("QF1", (string)cables.Single(c => (string)c["CableTag"] == "W1")["BreakerName"]);
+                Assert.Equal("M2", (string)cables.Single(c => (string)c["CableTag"] == "W2")["ToTagNumber"]);
+                Assert.InRange(double.Parse((string)cables.Single(c => (string)c["CableTag"] == "W2")["BreakerCapacity"]), 40, 63);
+            }
+            finally { Db.Scalar("DELETE FROM ec_RefCircuitBreaker WHERE Name LIKE '" + name + "%'"); }
         }
 
         [Fact]

@@ -40,6 +40,7 @@ namespace ProgramB.Tests
             Assert.Equal(new[] { "1", "2" }, strip["Channels"].Single()["Terms"].Select(t => (string)t["Term_No"]));
             JToken got = fx.GetJson(client, "api/IOModuleApi/GetPanel?PanelID=" + panel + "&projId=" + p)["data"];
             Assert.Equal("DI-1", (string)got["Strips"].Single()["StripName"]);
+            Assert.Equal("DI-1", (string)fx.GetJson(client, "DORVADOR/ec_panel/GetFormData?keyValue=" + panel + "&ProjectId=" + p)["data"]["panel"]["Strips"].Single()["StripName"]);
 
             // a deleted channel leaves its terminals on the strip
             Assert.Equal(200, (int)fx.PostForm(client, "DORVADOR/ec_PanelChannel/Form", "DORVADOR/ec_PanelChannel/DeleteForm", new Dictionary<string, string> { { "keyValue", channelId }, { "ProjectId", p } })["code"]);
@@ -85,6 +86,13 @@ namespace ProgramB.Tests
             Assert.Single(notices);
             Assert.Empty(fx.GetJson(client, "api/WireGroupApi/GetNotification?projId=" + p)["data"]);
             Assert.True((bool)PostJson(client, "api/WireGroupApi/ReadNotification?projId=" + p, notices)["data"].Single()["CheckFLG"]);
+
+            // the form sends no status: the signal stays approved; GetPageList answers with and without pagination
+            Assert.Equal(200, (int)fx.PostForm(client, "DORVADOR/ec_Wire_Group/Form", "DORVADOR/ec_Wire_Group/SaveForm", new Dictionary<string, string>
+                { { "keyValue", id }, { "ProjectId", p }, { "strEntity", "{\"Group_Name\":\"" + name + "-AL\",\"Group_Desc\":\"超温报警\"}" } })["code"]);
+            string list = "DORVADOR/ec_Wire_Group/GetPageList?queryJson=" + Q(new { ProjectId = p });
+            Assert.Equal(4, (int)fx.GetJson(client, list)["data"].Single()["Status"]);
+            Assert.Equal("超温报警", (string)fx.GetJson(client, list + "&pagination=" + Q(new { rows = 10, page = 1 }))["data"]["rows"].Single()["Group_Desc"]);
 
             // a signal on a channel cannot be deleted
             signal = fx.GetJson(client, "api/WireGroupApi/GetSignals?projId=" + p)["data"].Single();

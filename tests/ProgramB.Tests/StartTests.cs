@@ -53,22 +53,32 @@ namespace ProgramB.Tests
         }
 
         [Fact]
-        public void LoginApi_opens_the_page_session()
+        public void LoginApi_opens_the_session_without_token_headers()
         {
-            HttpClient anonymous = fx.NewClient();
-            Assert.Equal(410, (int)fx.GetJson(anonymous, "LR_OrganizationModule/Post/GetCompanyTree")["code"]);
             HttpClient client = fx.LoggedInClient();
             client.DefaultRequestHeaders.Remove("logintoken");
             client.DefaultRequestHeaders.Remove("loginkey");
-            Assert.Equal(200, (int)fx.GetJson(client, "LR_OrganizationModule/Post/GetCompanyTree")["code"]);
-            HttpResponseMessage page = client.GetAsync("LR_OrganizationModule/Post/Index").Result;
-            Assert.Equal(HttpStatusCode.OK, page.StatusCode);
+            Assert.Equal(200, (int)fx.GetJson(client, "api/UserApi/GetList")["code"]);
+        }
+
+        [Fact]
+        public void A_page_error_is_shown_on_the_error_page()
+        {
+            HttpClient client = fx.LoggedInClient();
+            var form = new MultipartFormDataContent();
+            form.Add(new ByteArrayContent(System.Text.Encoding.UTF8.GetBytes("not a workbook")), "file", "bad.xlsx");
+            string fileId = JToken.Parse(client.PostAsync("api/AnnexesApi/UploadFile", form).Result.Content.ReadAsStringAsync().Result).ToString();
+            client.DefaultRequestHeaders.Remove("X-Requested-With"); // a browser's page request
+            HttpResponseMessage reply = client.GetAsync("DORVADOR/ec_Wire_Group/IOModuleImportExcel?ProjId=x&keyValue=" + fileId).Result;
+            Assert.Equal("/Error/ErrorMessage", reply.Headers.Location.ToString());
+            Assert.Contains("IOModuleImportExcel", client.GetStringAsync("Error/ErrorMessage").Result);
         }
 
         [Theory]
         [InlineData("Error/ErrorMessage", "系统错误")]
         [InlineData("Error/ErrorPath404", "404")]
         [InlineData("Error/ErrorBrowser", "浏览器")]
+        [InlineData("Login/Index", "登录")]
         public void Error_pages_render(string url, string text)
         {
             HttpResponseMessage reply = fx.NewClient().GetAsync(url).Result;

@@ -73,8 +73,6 @@ namespace ProgramB.Tests
         {
             Assert.Equal("10", Str.getEncode32(32));
             Assert.Equal("Z", Str.getEncode32(31));
-            Assert.Equal(15, Str.GetNew15().Length);
-            Assert.NotEqual(Str.GetNew15(), Str.GetNew15());
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Md5Helper.Encrypt("abc", 32));
             Assert.Equal("3cd24fb0d6963f7d", Md5Helper.Encrypt("abc", 16));
             Assert.Equal("登录", EnumAttribute.GetDescription(OperationType.Login));

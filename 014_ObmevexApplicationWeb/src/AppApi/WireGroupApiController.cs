@@ -232,7 +232,7 @@ namespace Obmevex.Application.Web.AppApi
             else
             {
                 var bll = new ec_Wire_GroupBLL();
-                resultBytes = bll.ExportSignals(projectId, delete, (int)(version == 1 ? ExportMode.Report1642 : ExportMode.Report8600), reportEntity.FolderId, "", "");
+                resultBytes = bll.ExportSignals(projectId, delete, version, reportEntity.FolderId, "", "");
             }
 
             var stream = new MemoryStream(resultBytes);

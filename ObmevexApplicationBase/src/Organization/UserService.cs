@@ -4,7 +4,7 @@ using Obmevex.Util.SqlSugar;
 namespace Obmevex.Application.Organization
 {
     /// <summary>
-    /// 用户数据（ObmevexApplicationBase 的 Organization 没有它，只有本模块用）
+    /// 用户数据
     /// </summary>
     public class UserService
     {

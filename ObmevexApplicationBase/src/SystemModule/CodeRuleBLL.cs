@@ -3,7 +3,7 @@ using Obmevex.Util;
 namespace Obmevex.Application.Base.SystemModule
 {
     /// <summary>
-    /// 单据编码（ObmevexApplicationBase 的 SystemModule 没有它，只有本模块用）
+    /// 单据编码
     /// </summary>
     public class CodeRuleBLL
     {

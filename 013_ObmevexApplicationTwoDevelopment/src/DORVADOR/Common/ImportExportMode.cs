@@ -6,7 +6,7 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
     public enum ImportMode { add, update, single, full }
 
     /// <summary>
-    /// 信号表导出格式
+    /// 信号表导出格式（报表格式的值即 WireGroupApi 的 version）
     /// </summary>
-    public enum ExportMode { Report1642, Report8600, UpdateList }
+    public enum ExportMode { UpdateList, Report1642, Report8600 }
 }

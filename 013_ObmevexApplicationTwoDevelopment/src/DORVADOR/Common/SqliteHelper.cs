@@ -14,11 +14,6 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
         [ThreadStatic] private static SqliteTransaction transaction;
 
         /// <summary>
-        /// 当前线程打开的库
-        /// </summary>
-        public static SqliteConnection Connection => connection;
-
-        /// <summary>
         /// 新建（已有则覆盖）并打开库，开始事务
         /// </summary>
         public static void NewSqliteDatabase(string path)

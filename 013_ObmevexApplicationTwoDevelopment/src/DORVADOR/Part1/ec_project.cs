@@ -186,10 +186,9 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
                 foreach (string folderId in folders)
                 {
                     string newFolderId = Guid.NewGuid().ToString();
-                    SqlSugarHelper.Db.Ado.ExecuteCommand("CREATE TEMPORARY TABLE tmp_annexes SELECT * FROM lr_base_annexesfile WHERE F_FolderId = @folderId", new SugarParameter("@folderId", folderId));
-                    SqlSugarHelper.Db.Ado.ExecuteCommand("UPDATE tmp_annexes SET F_Id = UUID(), F_FolderId = @newFolderId", new SugarParameter("@newFolderId", newFolderId));
-                    SqlSugarHelper.Db.Ado.ExecuteCommand("INSERT INTO lr_base_annexesfile SELECT * FROM tmp_annexes");
-                    SqlSugarHelper.Db.Ado.ExecuteCommand("DROP TEMPORARY TABLE tmp_annexes");
+                    SqlSugarHelper.Db.Ado.ExecuteCommand("INSERT INTO lr_base_annexesfile (F_Id, F_FolderId, F_FileName, F_FilePath, F_FileSize, F_FileExtensions, F_FileType, F_CreateDate, F_CreateUserId, F_CreateUserName) " +
+                        "SELECT UUID(), @newFolderId, F_FileName, F_FilePath, F_FileSize, F_FileExtensions, F_FileType, F_CreateDate, F_CreateUserId, F_CreateUserName FROM lr_base_annexesfile WHERE F_FolderId = @folderId",
+                        new[] { new SugarParameter("@newFolderId", newFolderId), new SugarParameter("@folderId", folderId) });
                     SqlSugarHelper.Db.Ado.ExecuteCommand($"UPDATE `{name}` SET FolderId = @newFolderId WHERE FolderId = @folderId",
                         new[] { new SugarParameter("@newFolderId", newFolderId), new SugarParameter("@folderId", folderId) });
                 }

@@ -88,7 +88,7 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
         }
 
         /// <summary>
-        /// 只存备份记录（不动附件）
+        /// 只存备份记录（不动附件）；修改时只写给出的字段
         /// </summary>
         public void OnlySaveEntity(string keyValue, ec_project_bakupEntity entity)
         {
@@ -99,12 +99,8 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
             }
             else
             {
-                var old = GetEntity(keyValue);
                 entity.ProjectBakupID = keyValue;
-                entity.CreateTime = old?.CreateTime;
-                entity.CreateUserID = old?.CreateUserID;
-                entity.CreateUserName = old?.CreateUserName;
-                SqlSugarHelper.Db.Updateable(entity).ExecuteCommand();
+                SqlSugarHelper.Db.Updateable(entity).IgnoreColumns(true).ExecuteCommand();
             }
         }
 
@@ -192,7 +188,7 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
                 var saved = SqliteHelper.Query(conn, "SELECT name FROM sqlite_master WHERE type = 'table'").Rows.Cast<DataRow>().Select(r => r[0].ToString()).ToList();
                 foreach (string name in list_tblName.Where(saved.Contains))
                 {
-                    string target = name + "_" + ProjectIndex;
+                    string target = name + "_" + int.Parse(ProjectIndex);
                     SqlSugarHelper.Db.Ado.ExecuteCommand($"CREATE TABLE IF NOT EXISTS `{target}` LIKE `{name}`");
                     SqlSugarHelper.Db.Ado.ExecuteCommand($"DELETE FROM `{target}`");
                     var targetColumns = SqlSugarHelper.Db.Ado.SqlQuery<string>("SELECT COLUMN_NAME FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = @name", new SugarParameter("@name", target));

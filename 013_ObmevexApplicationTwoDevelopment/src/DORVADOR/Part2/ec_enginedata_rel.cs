@@ -158,7 +158,7 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
 
         /// <summary>
         /// 设备 id 的电缆连接一览。电缆另一端设备若在 tagsOnDwgRange（不空时）之外则不列；
-        /// 断路器取配电柜下该电缆的断路器，没有时按另一端设备的“额定电流”在厂家开关（RefCBs，按 Capacity_Max 升序）中选第一个不小于它的（breakerType 不空时只选该型）
+        /// 断路器取配电柜下该电缆的断路器，没有时按另一端设备的“额定电流”在厂家开关（RefCBs）中选 Capacity_Max 不小于它的最小一个（breakerType 不空时只选该型）
         /// </summary>
         public Task<ec_enginedataEquipBrief> GetTagCableConns(string projectId, string id, string breakerType, List<ec_RefCircuitBreakerEntity> RefCBs, List<ec_enginedataEntity> allTag,
             List<ec_CircuitBreakerEntity> CBs, List<ec_enginedata_relEntity> allRels, List<ec_enginedata_pixelEntity> allPixels, ec_reltypeEntity relType,
@@ -191,9 +191,10 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
                 {
                     conn.BreakerName = cb.Name; conn.BreakerCapacity = cb.Capacity;
                 }
-                else if (double.TryParse(conn.Current, NumberStyles.Float, CultureInfo.InvariantCulture, out double current))
+                else if (Amps(conn.Current) is double current)
                 {
-                    var refCb = RefCBs?.FirstOrDefault(x => (string.IsNullOrEmpty(breakerType) || x.breakerType == breakerType) && double.TryParse(x.Capacity_Max, NumberStyles.Float, CultureInfo.InvariantCulture, out double max) && max >= current);
+                    // Capacity_Max 是文本，调用方 SQL 按文本排序（"100" 在 "63" 前），故在此按数值比较
+                    var refCb = RefCBs?.Where(x => (string.IsNullOrEmpty(breakerType) || x.breakerType == breakerType) && Amps(x.Capacity_Max) >= current).OrderBy(x => Amps(x.Capacity_Max)).FirstOrDefault();
                     conn.BreakerName = refCb?.Name; conn.BreakerCapacity = refCb?.Capacity_Max;
                 }
                 brief.Cables.Add(conn);
@@ -244,6 +245,11 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
             return result.OrderBy(x => x.TagNumber).ToList();
         }
 
+        private static double? Amps(string text)
+        {
+            return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double v) ? v : (double?)null;
+        }
+
         private class ProjectData
         {
             public List<ec_enginedataEntity> Tags; public List<ec_RefCircuitBreakerEntity> RefCBs; public List<ec_CircuitBreakerEntity> CBs; public List<ec_enginedata_relEntity> Rels;
@@ -255,7 +261,7 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
             return new ProjectData
             {
                 Tags = ProjectDb.Query<ec_enginedataEntity>(projectId).ToList(),
-                RefCBs = new ec_RefCBService().GetList("{}").OrderBy(x => double.TryParse(x.Capacity_Max, NumberStyles.Float, CultureInfo.InvariantCulture, out double v) ? v : double.MaxValue).ToList(),
+                RefCBs = new ec_RefCBService().GetList("{}"),
                 CBs = ProjectDb.Query<ec_CircuitBreakerEntity>(projectId).ToList(),
                 Rels = ProjectDb.Query<ec_enginedata_relEntity>(projectId).ToList(),
                 Pixels = ProjectDb.Query<ec_enginedata_pixelEntity>(projectId).ToList().FindAll(x => x.DeleteFlg != 1),

@@ -150,16 +150,17 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
         }
 
         /// <summary>
-        /// 对象类型树；dataType 为 "1" 时类型下挂它的位号（nodeType "1"）。KeyWord 筛类型名称或位号
+        /// 对象类型树；dataType 为 "WL" 时类型下挂未列入的位号（不在任何图纸上的，nodeType "1"）。KeyWord 筛类型名称或位号
         /// </summary>
         public List<TreeModel> GetObjectTypeData3Level(string projectId, string dataType, string KeyWord)
         {
             var types = ProjectDb.Query<ec_objecttypeEntity>(projectId).OrderBy(x => x.OrderID).ToList();
             var nodes = types.Select(x => new TreeModel { id = x.ObjectTypeID, text = x.ObjectTypeName, value = x.ObjectTypeNameEN, parentId = x.UpObjectTypeID, nodeType = "0", NodeExtData = x }).ToList();
-            if (dataType == "1")
+            if (dataType == "WL")
             {
+                var placed = new HashSet<string>(ProjectDb.Query<ec_enginedata_pixelEntity>(projectId).ToList().Where(x => x.DeleteFlg != 1).Select(x => x.EngineDataID));
                 var tags = ProjectDb.Query<ec_enginedataEntity>(projectId).OrderBy(x => x.TagNumber).ToList();
-                nodes.AddRange(tags.Where(x => string.IsNullOrEmpty(KeyWord) || (x.TagNumber ?? "").Contains(KeyWord))
+                nodes.AddRange(tags.Where(x => !placed.Contains(x.EngineDataID) && (string.IsNullOrEmpty(KeyWord) || (x.TagNumber ?? "").Contains(KeyWord)))
                     .Select(x => new TreeModel { id = x.EngineDataID, text = x.TagNumber, value = x.EngineDataID, parentId = x.ObjectTypeID, nodeType = "1" }));
             }
             if (!string.IsNullOrEmpty(KeyWord))

@@ -144,7 +144,6 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
         public void MuliteImport(string fileId, string ProjectId)
         {
             var annexes = new AnnexesFileBLL().GetList(fileId).ToList();
-            if (annexes.Count == 0) throw new Exception("没有上传的文件！");
             var catalogueBLL = new ec_library_catalogueBLL();
             var folder = catalogueBLL.GetList("{ProjectId:\"" + ProjectId + "\"}").FirstOrDefault(x => x.LibraryCatalogueName == "导入" && string.IsNullOrEmpty(x.UpLibraryCatalogueID));
             if (folder == null)

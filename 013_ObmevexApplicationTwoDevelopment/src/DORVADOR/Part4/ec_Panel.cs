@@ -46,7 +46,7 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
     public interface ec_PanelIBLL
     {
         IEnumerable<ec_PanelEntity> GetList(string queryJson, Pagination pagination = null);
-        ec_PanelEntity GetEntity(string ProjectId, string keyValue);
+        ec_PanelEntity GetEntity(string keyValue, string ProjectId);
         void DeleteEntity(string ProjectId, string keyValue);
         void SaveEntity(string ProjectId, string keyValue, ec_PanelEntity entity);
     }
@@ -64,6 +64,8 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
             list.ForEach(x => x.TagNumber = tags.FirstOrDefault(t => t.EngineDataID == x.EngineerDataID)?.TagNumber);
             return list;
         }
+
+        ec_PanelEntity ec_PanelIBLL.GetEntity(string keyValue, string ProjectId) => GetEntity(ProjectId, keyValue);
 
         /// <summary>The panel with its tag number and its strips, each with its channels and terminals.</summary>
         public ec_PanelEntity GetEntity(string ProjectId, string keyValue)

@@ -43,7 +43,7 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
     public interface ec_PanelChannelIBLL
     {
         IEnumerable<ec_PanelChannelEntity> GetList(string queryJson, Pagination pagination = null);
-        ec_PanelChannelEntity GetEntity(string ProjectId, string keyValue);
+        ec_PanelChannelEntity GetEntity(string keyValue, string ProjectId);
         void DeleteEntity(string ProjectId, string keyValue);
         string SaveEntity(string ProjectId, string keyValue, ec_PanelChannelEntity entity);
     }
@@ -59,6 +59,8 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
             string strip = args.Str("StripID");
             return ProjectSugarPage.Page(ProjectDb.Query<ec_PanelChannelEntity>(args.Str("ProjectId")).WhereIF(!string.IsNullOrEmpty(strip), x => x.StripID == strip), pagination, "Channel_Seq ASC");
         }
+
+        ec_PanelChannelEntity ec_PanelChannelIBLL.GetEntity(string keyValue, string ProjectId) => GetEntity(ProjectId, keyValue);
 
         /// <summary>The channel with its terminals.</summary>
         public ec_PanelChannelEntity GetEntity(string ProjectId, string keyValue)

@@ -113,7 +113,7 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
         }
 
         /// <summary>
-        /// Adds (empty keyValue, which then holds the new id) or changes the signal. mode "0" tells the other
+        /// Adds (empty keyValue, which then holds the new id) or changes the signal (what it leaves unset keeps its stored value). mode "0" tells the other
         /// department; any other mode (the system's own updates, e.g. channel assignment) does not. Returns "" or why not.
         /// </summary>
         public string SaveEntity(string ProjectId, ref string keyValue, ec_Wire_GroupEntity entity, string mode)
@@ -134,6 +134,7 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
             var old = GetEntity(keyValue, ProjectId);
             foreach (var p in typeof(ec_Wire_GroupEntity).GetProperties().Where(p => p.CanWrite && p.GetValue(entity) == null))
                 p.SetValue(entity, p.GetValue(old));
+            if (entity.Status == 0) entity.Status = old.Status; // a form that does not send the status keeps it
             var changes = Labels.Keys.Select(k => typeof(ec_Wire_GroupEntity).GetProperty(k))
                 .Select(p => new { p.Name, Old = Text(p.GetValue(old)), New = Text(p.GetValue(entity)) }).Where(c => c.Old != c.New).ToList();
             if (changes.Count == 0) return "";

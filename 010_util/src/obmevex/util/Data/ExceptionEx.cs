@@ -24,13 +24,5 @@ namespace Obmevex.Util
         {
             return new ExceptionEx(string.IsNullOrEmpty(message) ? ex.Message : message, ex);
         }
-
-        /// <summary>
-        /// 组件层异常
-        /// </summary>
-        public static Exception ThrowComponentException(Exception ex, string message = "")
-        {
-            return new ExceptionEx(string.IsNullOrEmpty(message) ? ex.Message : message, ex);
-        }
     }
 }

@@ -11,8 +11,6 @@ namespace Obmevex.Util
     /// </summary>
     public static partial class Str
     {
-        private static readonly object NoLock = new object();
-        private static long lastNo;
         /// <summary>编码用的 32 个字符（去掉易混的 I L O U）</summary>
         private const string Code32 = "0123456789ABCDEFGHJKMNPQRSTVWXYZ";
 
@@ -34,45 +32,11 @@ namespace Obmevex.Util
         }
 
         /// <summary>
-        /// 15 位时间序号 yyMMddHHmmssfff，本进程内不重复
-        /// </summary>
-        public static string GetNew15()
-        {
-            lock (NoLock)
-            {
-                long no = long.Parse(DateTime.Now.ToString("yyMMddHHmmssfff"));
-                if (no <= lastNo) no = lastNo + 1;
-                lastNo = no;
-                return no.ToString();
-            }
-        }
-
-        /// <summary>
         /// 新主键（32 位，无连字符）
         /// </summary>
         public static string GetNewId()
         {
             return Guid.NewGuid().ToString("N");
-        }
-
-        /// <summary>
-        /// 当前时刻的 Unix 秒数
-        /// </summary>
-        public static long DttoInt()
-        {
-            return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
-        }
-
-        /// <summary>
-        /// length 位随机数字
-        /// </summary>
-        public static string GetRandNum(int length)
-        {
-            var sb = new StringBuilder(length);
-            var bytes = new byte[length];
-            using (var rng = RandomNumberGenerator.Create()) rng.GetBytes(bytes);
-            foreach (var b in bytes) sb.Append((char)('0' + b % 10));
-            return sb.ToString();
         }
 
         /// <summary>

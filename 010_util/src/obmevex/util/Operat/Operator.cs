@@ -14,10 +14,8 @@ namespace Obmevex.Util.Operat
         /// <summary>登录令牌</summary>
         public string token { get; set; }
         public string account { get; set; }
-        public DateTime logTime { get; set; }
         /// <summary>最后一次验证通过的时间</summary>
         public DateTime lastTime { get; set; }
-        public string iPAddress { get; set; }
         public UserInfo userInfo { get; set; }
     }
 

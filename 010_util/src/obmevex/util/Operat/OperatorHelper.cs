@@ -37,9 +37,7 @@ namespace Obmevex.Util.Operat
                 account = account,
                 loginMark = Guid.NewGuid().ToString(),
                 token = Guid.NewGuid().ToString("N"),
-                logTime = DateTime.Now,
                 lastTime = DateTime.Now,
-                iPAddress = ClientIp(),
                 userInfo = GetUserInfo(account)
             };
             cache.Insert(OnlineKey + op.loginMark, op, null, WebCache.NoAbsoluteExpiration, LoginSpan);
@@ -91,14 +89,6 @@ namespace Obmevex.Util.Operat
                 WebHelper.RemoveSession(SessionToken);
                 WebHelper.RemoveSession(SessionLoginMark);
             }
-        }
-
-        /// <summary>
-        /// 退出：去掉 Session 里的这次登录
-        /// </summary>
-        public void EmptyCurrent()
-        {
-            EmptyCurrent(WebHelper.GetSession(SessionToken), WebHelper.GetSession(SessionLoginMark));
         }
 
         #region 登录错误次数（按客户端 IP，一天内有效）

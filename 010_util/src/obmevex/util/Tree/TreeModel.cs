@@ -10,7 +10,6 @@ namespace Obmevex.Util
         public string id { get; set; }
         public string text { get; set; }
         public object value { get; set; }
-        public string title { get; set; }
         public bool showcheck { get; set; }
         /// <summary>0 未选，1 选中</summary>
         public int checkstate { get; set; }

@@ -62,7 +62,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
         [AjaxOnly(false)]
         public ActionResult GetFormData(string keyValue, string ProjectId)
         {
-            ec_PanelChannelEntity data = ec_PanelChannelIBLL.GetEntity(ProjectId, keyValue);
+            ec_PanelChannelEntity data = ec_PanelChannelIBLL.GetEntity(keyValue, ProjectId);
             var jsonData = new
             {
                 panelChannel = data

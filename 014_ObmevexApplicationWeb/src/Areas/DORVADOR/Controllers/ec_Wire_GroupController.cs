@@ -93,7 +93,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
         /// <returns></returns>
         [HttpGet]
         [AjaxOnly]
-        [WithPagination(false)]
+        [NonAction]
         public ActionResult GetPageList(string queryJson)
         {
             try
@@ -114,9 +114,9 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
         /// <returns></returns>
         [HttpGet]
         [AjaxOnly]
-        [WithPagination(true)]
         public ActionResult GetPageList(string pagination, string queryJson)
         {
+            if (pagination == null) return GetPageList(queryJson); // without pagination: the signal management list
             var paginationobj = pagination.ToObject<Pagination>();
             var data = ec_Wire_GroupIBLL.GetList(queryJson, true, false, true, paginationobj);
             var jsonData = new
@@ -334,13 +334,5 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
 
         }
         #endregion
-        /// <summary>Tells the two GetPageList actions apart by whether the request carries a pagination value.</summary>
-        private class WithPaginationAttribute : ActionMethodSelectorAttribute
-        {
-            private readonly bool with;
-            public WithPaginationAttribute(bool with) { this.with = with; }
-            public override bool IsValidForRequest(ControllerContext controllerContext, System.Reflection.MethodInfo methodInfo)
-                => (controllerContext.HttpContext.Request["pagination"] != null) == with;
-        }
 	}
 }

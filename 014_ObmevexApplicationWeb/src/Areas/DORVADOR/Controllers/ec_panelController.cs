@@ -62,7 +62,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
         [AjaxOnly(false)]
         public ActionResult GetFormData(string keyValue, string ProjectId)
         {
-            ec_PanelEntity data = ec_panelIBLL.GetEntity(ProjectId, keyValue);
+            ec_PanelEntity data = ec_panelIBLL.GetEntity(keyValue, ProjectId);
             var jsonData = new
             {
                 panel = data
