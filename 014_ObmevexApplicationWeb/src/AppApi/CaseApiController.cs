@@ -10,7 +10,7 @@ namespace Obmevex.Application.Web.AppApi
     /// 工况相关接口
     /// </summary>
     [RoutePrefix("api/CaseApi")]
-    [HandlerApiLogin(FilterMode.Enforce)]
+    [HandlerApiLogin(FilterMode.Login)]
     [TokenAuthorize]
     public class CaseApiController : WebApiControllerBase
     {

@@ -8,17 +8,20 @@ using System.Web;
 using Obmevex.Util;
 using System.Web.Http;
 using System.Web.UI;
+using Microsoft.AspNet.SignalR.Infrastructure;
 using System.Security.AccessControl;
 using System.Drawing.Imaging;
 using Obmevex.Loger;
 using Obmevex.Application.TwoDevelopment.DORVADOR;
 using Obmevex.Util.SqlSugar;
+using Microsoft.AspNet.SignalR;
+using Obmevex.Application.Web.Hubs;
 
 // 上传更新文件
 namespace Obmevex.Application.Web.AppApi
 {
     [RoutePrefix("api/UpdateApi")]
-    [HandlerApiLogin(FilterMode.Enforce)]
+    [HandlerApiLogin(FilterMode.Login)]
     public class UpdateApiController : WebApiControllerBase
     {
         [HttpGet]
