@@ -27,6 +27,8 @@ stop
 
 [ -f "$BIN/Obmevex.Application.Web.dll" ] || { echo "no build in $BIN: dotnet build $DIR/Obmevex.Application.Web.csproj"; exit 1; }
 bash "$DIR/../scripts/db.sh" || { echo "MariaDB did not start"; exit 1; }
+# The cache (CacheFactory, the SignalR connection list) is Redis on 127.0.0.1:6379.
+redis-cli ping >/dev/null 2>&1 || redis-server --bind 127.0.0.1 --dir /tmp --daemonize yes >/dev/null
 
 # The site root: the sources' Web.config, Global.asax, Views and Areas, and the build's bin/.
 SITE=$RUN/site

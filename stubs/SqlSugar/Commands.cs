@@ -185,6 +185,7 @@ namespace SqlSugar
         readonly List<string> wheres = new List<string>();
         string table;
         bool diff;
+        /// <summary>rows: the entities to delete by key (an empty list deletes nothing); null when conditions pick the rows.</summary>
         internal Deleteable(SqlSugarClient db, List<T> rows) { this.db = db; this.rows = rows; }
 
         EntityColumnInfo Key
@@ -221,13 +222,13 @@ namespace SqlSugar
         public Task<int> ExecuteCommandAsync() => Task.FromResult(ExecuteCommand());
         public int ExecuteCommand()
         {
-            if (rows.Count > 0) In(rows.Select(r => Key.PropertyInfo.GetValue(r)).ToList());
+            if (rows != null) In(rows.Select(r => Key.PropertyInfo.GetValue(r)).ToList());
             if (wheres.Count == 0) throw new InvalidOperationException("Delete needs a condition");
             var name = table ?? db.Entity(typeof(T)).DbTableName;
             var start = DateTime.Now;
             var sql = $"DELETE FROM {db.QTable(name)} WHERE {string.Join(" AND ", wheres.Select(w => "(" + w + ")"))}";
             var result = db.Run(sql, pars, (c, cmd) => c.Execute(cmd));
-            if (diff) db.RaiseDiff(DiffType.delete, rows, null, start, sql, name);
+            if (diff) db.RaiseDiff(DiffType.delete, rows ?? new List<T>(), null, start, sql, name);
             return result;
         }
     }
@@ -278,7 +279,6 @@ namespace SqlSugar
     /// <summary>Single-entity repository over a client (Context).</summary>
     public class SimpleClient<T> where T : class, new()
     {
-        public SimpleClient() { }
         public SimpleClient(ISqlSugarClient context) { Context = context; }
         public ISqlSugarClient Context { get; set; }
 

@@ -42,9 +42,7 @@ namespace SqlSugar
         List<T> ToPageList(int pageIndex, int pageSize, ref int totalNumber, ref int totalPage);
         Task<List<T>> ToPageListAsync(int pageIndex, int pageSize, RefAsync<int> totalNumber);
         List<T> ToChildList(Expression<Func<T, object>> parentIdExpression, object primaryKeyValue, bool isContainOneself = true);
-        DataTable ToDataTable();
         Task<DataTable> ToDataTableAsync();
-        DataTable ToDataTablePage(int pageIndex, int pageSize);
         Task<DataTable> ToDataTablePageAsync(int pageIndex, int pageSize);
         Task<DataTable> ToDataTablePageAsync(int pageIndex, int pageSize, RefAsync<int> totalNumber);
     }
@@ -54,7 +52,6 @@ namespace SqlSugar
         ISugarQueryable<T, T2> AS<TTable>(string tableName);
         new ISugarQueryable<T, T2> Where(Expression<Func<T, bool>> expression);
         ISugarQueryable<T, T2> Where(Expression<Func<T, T2, bool>> expression);
-        ISugarQueryable<T, T2> OrderBy(Expression<Func<T, T2, object>> expression, OrderByType type = OrderByType.Asc);
         ISugarQueryable<TResult> Select<TResult>(Expression<Func<T, T2, TResult>> expression);
         ISugarQueryable<T, T2, T3> InnerJoin<T3>(Expression<Func<T, T2, T3, bool>> on);
         ISugarQueryable<T, T2, T3> LeftJoin<T3>(Expression<Func<T, T2, T3, bool>> on);
@@ -63,7 +60,6 @@ namespace SqlSugar
     public interface ISugarQueryable<T, T2, T3> : ISugarQueryable<T>
     {
         ISugarQueryable<T, T2, T3> AS<TTable>(string tableName);
-        new ISugarQueryable<T, T2, T3> Where(Expression<Func<T, bool>> expression);
         ISugarQueryable<T, T2, T3> Where(Expression<Func<T, T2, T3, bool>> expression);
         ISugarQueryable<T, T2, T3> OrderBy(Expression<Func<T, T2, T3, object>> expression, OrderByType type = OrderByType.Asc);
         ISugarQueryable<TResult> Select<TResult>(Expression<Func<T, T2, T3, TResult>> expression);
@@ -72,7 +68,6 @@ namespace SqlSugar
     public class SplitTableInfo
     {
         public string TableName { get; set; }
-        public DateTime Date { get; set; }
     }
 
     internal class QueryTable
@@ -344,7 +339,6 @@ namespace SqlSugar
         public ISugarQueryable<T, T2> AS<TTable>(string tableName) { State.SetName(typeof(TTable), tableName); return this; }
         public new ISugarQueryable<T, T2> Where(Expression<Func<T, bool>> expression) { base.Where(expression); return this; }
         public ISugarQueryable<T, T2> Where(Expression<Func<T, T2, bool>> expression) { Where((LambdaExpression)expression); return this; }
-        public ISugarQueryable<T, T2> OrderBy(Expression<Func<T, T2, object>> expression, OrderByType type = OrderByType.Asc) { Order(expression, type); return this; }
         public ISugarQueryable<TResult> Select<TResult>(Expression<Func<T, T2, TResult>> expression) => Project<TResult>(expression);
         public ISugarQueryable<T, T2, T3> InnerJoin<T3>(Expression<Func<T, T2, T3, bool>> on) { State.Join("INNER JOIN", typeof(T3), on); return new SugarQueryable<T, T2, T3>(State); }
         public ISugarQueryable<T, T2, T3> LeftJoin<T3>(Expression<Func<T, T2, T3, bool>> on) { State.Join("LEFT JOIN", typeof(T3), on); return new SugarQueryable<T, T2, T3>(State); }
@@ -354,7 +348,6 @@ namespace SqlSugar
     {
         internal SugarQueryable(QueryState state) : base(state) { }
         public ISugarQueryable<T, T2, T3> AS<TTable>(string tableName) { State.SetName(typeof(TTable), tableName); return this; }
-        public new ISugarQueryable<T, T2, T3> Where(Expression<Func<T, bool>> expression) { base.Where(expression); return this; }
         public ISugarQueryable<T, T2, T3> Where(Expression<Func<T, T2, T3, bool>> expression) { Where((LambdaExpression)expression); return this; }
         public ISugarQueryable<T, T2, T3> OrderBy(Expression<Func<T, T2, T3, object>> expression, OrderByType type = OrderByType.Asc) { Order(expression, type); return this; }
         public ISugarQueryable<TResult> Select<TResult>(Expression<Func<T, T2, T3, TResult>> expression) => Project<TResult>(expression);

@@ -110,8 +110,6 @@ namespace SqlSugar
                     return Member(m);
                 case MethodCallExpression mc:
                     return Call(mc);
-                case ConditionalExpression c:
-                    return $"(CASE WHEN {Sql(c.Test)} THEN {Sql(c.IfTrue)} ELSE {Sql(c.IfFalse)} END)";
             }
             throw new NotSupportedException("SqlSugar stand-in cannot translate: " + e);
         }
@@ -126,8 +124,6 @@ namespace SqlSugar
                 if (IsNull(b.Right)) return $"({Sql(b.Left)} IS {not}NULL)";
                 if (IsNull(b.Left)) return $"({Sql(b.Right)} IS {not}NULL)";
             }
-            if (b.NodeType == ExpressionType.Add && b.Type == typeof(string)) return db.Concat(Sql(b.Left), Sql(b.Right));
-            if (b.NodeType == ExpressionType.Coalesce) return $"COALESCE({Sql(b.Left)}, {Sql(b.Right)})";
             string op;
             switch (b.NodeType)
             {
@@ -139,11 +135,6 @@ namespace SqlSugar
                 case ExpressionType.LessThanOrEqual: op = "<="; break;
                 case ExpressionType.GreaterThan: op = ">"; break;
                 case ExpressionType.GreaterThanOrEqual: op = ">="; break;
-                case ExpressionType.Add: op = "+"; break;
-                case ExpressionType.Subtract: op = "-"; break;
-                case ExpressionType.Multiply: op = "*"; break;
-                case ExpressionType.Divide: op = "/"; break;
-                case ExpressionType.Modulo: op = "%"; break;
                 default: throw new NotSupportedException("SqlSugar stand-in cannot translate operator " + b.NodeType);
             }
             return $"({Sql(b.Left)} {op} {Sql(b.Right)})";
@@ -156,14 +147,6 @@ namespace SqlSugar
                 if (tables.TryGetValue(p, out var t)) return Column(t.alias, t.entity, m.Member.Name);
                 if (projections.TryGetValue(p, out var map) && map.TryGetValue(m.Member.Name, out var src)) return Sql(src);
             }
-            var inner = m.Expression;
-            if (inner != null && Nullable.GetUnderlyingType(inner.Type) != null)
-            {
-                if (m.Member.Name == "HasValue") return $"({Sql(inner)} IS NOT NULL)";
-                if (m.Member.Name == "Value") return Sql(inner);
-            }
-            if (inner != null && inner.Type == typeof(string) && m.Member.Name == "Length")
-                return (db.IsPg ? "LENGTH(" : "CHAR_LENGTH(") + Sql(inner) + ")";
             throw new NotSupportedException("SqlSugar stand-in cannot translate member: " + m);
         }
 
@@ -177,12 +160,8 @@ namespace SqlSugar
                 switch (name)
                 {
                     case "IsNullOrEmpty": { var c = Sql(args[0]); return $"({c} IS NULL OR {c} = '')"; }
-                    case "IsNullOrWhiteSpace": { var c = Sql(args[0]); return $"({c} IS NULL OR TRIM({c}) = '')"; }
                     case "Contains": case "StartsWith": case "EndsWith": return Like(obj, args[0], name);
                     case "ToUpper": return "UPPER(" + Sql(obj) + ")";
-                    case "ToLower": return "LOWER(" + Sql(obj) + ")";
-                    case "Trim": return "TRIM(" + Sql(obj) + ")";
-                    case "Concat": return db.Concat(args.Select(Sql).ToArray());
                 }
             }
             if (name == "Equals") return obj != null ? $"({Sql(obj)} = {Sql(args[0])})" : $"({Sql(args[0])} = {Sql(args[1])})";
@@ -197,8 +176,6 @@ namespace SqlSugar
                     return $"({Sql(item)} IN ({string.Join(", ", values.Select(Param))}))";
                 }
             }
-            if (name == "ToString" && obj != null && args.Count == 0)
-                return $"CAST({Sql(obj)} AS {(db.IsPg ? "VARCHAR" : "CHAR")})";
             throw new NotSupportedException("SqlSugar stand-in cannot translate call: " + mc);
         }
 
@@ -213,15 +190,8 @@ namespace SqlSugar
 
         string Like(Expression column, Expression value, string kind)
         {
-            var c = Sql(column);
-            if (!Bound(value))
-            {
-                var s = Convert.ToString(Eval(value));
-                return $"({c} LIKE {Param(kind == "StartsWith" ? s + "%" : kind == "EndsWith" ? "%" + s : "%" + s + "%")})";
-            }
-            var v = Sql(value);
-            var pattern = kind == "StartsWith" ? db.Concat(v, "'%'") : kind == "EndsWith" ? db.Concat("'%'", v) : db.Concat("'%'", v, "'%'");
-            return $"({c} LIKE {pattern})";
+            var s = Convert.ToString(Eval(value));
+            return $"({Sql(column)} LIKE {Param(kind == "StartsWith" ? s + "%" : kind == "EndsWith" ? "%" + s : "%" + s + "%")})";
         }
     }
 }

@@ -16,20 +16,11 @@ namespace SqlSugar
 {
     public interface ISqlSugarClient
     {
-        ConnectionConfig CurrentConnectionConfig { get; set; }
-        AdoProvider Ado { get; }
         ISugarQueryable<T> Queryable<T>();
-        ISugarQueryable<T> SqlQueryable<T>(string sql);
         Insertable<T> Insertable<T>(T entity) where T : class, new();
-        Insertable<T> Insertable<T>(List<T> entities) where T : class, new();
         IUpdateable<T> Updateable<T>() where T : class, new();
         IUpdateable<T> Updateable<T>(T entity) where T : class, new();
-        IUpdateable<T> Updateable<T>(List<T> entities) where T : class, new();
         Deleteable<T> Deleteable<T>() where T : class, new();
-        Deleteable<T> Deleteable<T>(T entity) where T : class, new();
-        void BeginTran();
-        void CommitTran();
-        void RollbackTran();
     }
 
     internal class Session
@@ -96,17 +87,16 @@ namespace SqlSugar
         public ISugarQueryable<T> SqlQueryable<T>(string sql) => new SugarQueryable<T>(new QueryState(this, typeof(T)) { RawSql = sql });
         public Insertable<T> Insertable<T>(T entity) where T : class, new() => new Insertable<T>(this, new List<T> { entity });
         public Insertable<T> Insertable<T>(List<T> entities) where T : class, new() => new Insertable<T>(this, entities);
-        public Insertable<T> Insertable<T>(T[] entities) where T : class, new() => new Insertable<T>(this, entities.ToList());
         public InsertNavProvider<T> InsertNav<T>(List<T> entities) where T : class, new() => new InsertNavProvider<T>(this, entities);
         public IUpdateable<T> Updateable<T>() where T : class, new() => new Updateable<T>(this, new List<T>(), null);
         public IUpdateable<T> Updateable<T>(T entity) where T : class, new() => new Updateable<T>(this, new List<T> { entity }, null);
         public IUpdateable<T> Updateable<T>(List<T> entities) where T : class, new() => new Updateable<T>(this, entities, null);
         /// <summary>Updates the columns named by the members of dto (an anonymous object or dictionary).</summary>
         public IUpdateable<T> Updateable<T>(object dto) where T : class, new() => new Updateable<T>(this, new List<T>(), dto);
-        public Deleteable<T> Deleteable<T>() where T : class, new() => new Deleteable<T>(this, new List<T>());
+        public Deleteable<T> Deleteable<T>() where T : class, new() => new Deleteable<T>(this, null);
         public Deleteable<T> Deleteable<T>(T entity) where T : class, new() => new Deleteable<T>(this, new List<T> { entity });
         public Deleteable<T> Deleteable<T>(List<T> entities) where T : class, new() => new Deleteable<T>(this, entities);
-        public Deleteable<T> Deleteable<T>(object[] primaryKeyValues) where T : class, new() => new Deleteable<T>(this, new List<T>()).In(primaryKeyValues);
+        public Deleteable<T> Deleteable<T>(object[] primaryKeyValues) where T : class, new() => new Deleteable<T>(this, null).In(primaryKeyValues);
         public FastestProvider<T> Fastest<T>() where T : class, new() => new FastestProvider<T>(this);
         public DynamicBuilder DynamicBuilder() => new DynamicBuilder();
 
@@ -136,8 +126,6 @@ namespace SqlSugar
 
         /// <summary>A plain (or schema.table) name is quoted; anything else (already quoted, a subquery) is used as given.</summary>
         internal string QTable(string name) => Regex.IsMatch(name, @"^\w+(\.\w+)?$") ? string.Join(".", name.Split('.').Select(Q)) : name;
-
-        internal string Concat(params string[] parts) => IsPg ? "(" + string.Join(" || ", parts) + ")" : "CONCAT(" + string.Join(", ", parts) + ")";
 
         #endregion
 
@@ -266,7 +254,6 @@ namespace SqlSugar
     {
         readonly AsyncLocal<Session> local = new AsyncLocal<Session>();
         public SqlSugarScope(ConnectionConfig config) : base(config) { }
-        public SqlSugarScope(ConnectionConfig config, Action<SqlSugarClient> configAction) : base(config, configAction) { }
         public SqlSugarScope(List<ConnectionConfig> configs, Action<SqlSugarClient> configAction = null) : base(configs, configAction) { }
         internal override Session Session => local.Value ?? (local.Value = new Session());
         internal override SqlSugarClient New(ConnectionConfig config) => new SqlSugarScope(config);

@@ -6,10 +6,10 @@ using System.Reflection;
 namespace SqlSugar
 {
     public enum DbType { MySql, SqlServer, Sqlite, Oracle, PostgreSQL, Dm, Kdbndp, Oscar, OpenGauss, QuestDB, HG, ClickHouse, GBase, Odbc, TDengine, OceanBase, Tidb }
-    public enum InitKeyType { Attribute, SystemTable }
+    public enum InitKeyType { Attribute }
     public enum OrderByType { Asc, Desc }
     public enum DiffType { insert, update, delete }
-    public enum NavigateType { OneToOne, OneToMany }
+    public enum NavigateType { OneToMany }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class SugarTable : Attribute
@@ -58,7 +58,6 @@ namespace SqlSugar
     /// <summary>An out value for async paging calls: <c>RefAsync&lt;int&gt; total = 0;</c> then read it after the await.</summary>
     public class RefAsync<T>
     {
-        public RefAsync() { }
         public RefAsync(T value) { Value = value; }
         public T Value { get; set; }
         public static implicit operator RefAsync<T>(T value) => new RefAsync<T>(value);
@@ -175,10 +174,5 @@ namespace SqlSugar
         public Action<string, SugarParameter[]> OnLogExecuting { get; set; }
         public Func<string, SugarParameter[], KeyValuePair<string, SugarParameter[]>> OnExecutingChangeSql { get; set; }
         public Action<DiffLogModel> OnDiffLogEvent { get; set; }
-    }
-
-    public class SqlSugarException : Exception
-    {
-        public SqlSugarException(string message, Exception inner = null) : base(message, inner) { }
     }
 }

@@ -74,7 +74,7 @@ namespace SqlSugar.Tests
             Assert.Equal(new[] { 3, 1 }, page.Select(x => x.Qty));
 
             var joined = db.Queryable<Item>().LeftJoin<Kind>((a, b) => a.KindId == b.KindId).AS<Kind>("sugar_kind")
-                .Where((a, b) => b.KindName == "Pump" && !string.IsNullOrEmpty(a.Name)).OrderBy((a, b) => new { a.Qty })
+                .Where((a, b) => b.KindName == "Pump" && !string.IsNullOrEmpty(a.Name))
                 .Select((a, b) => new { a.Id, b.KindName, Label = a.Name + "/" + b.KindName }).First(z => z.Id == "i04");
             Assert.Equal("pump-4/Pump", joined.Label);
             Assert.Equal(new[] { "i03", "i06", "i07", "i12" }, db.Queryable<Item>().ToChildList(it => it.ParentId, "i03").Select(x => x.Id).OrderBy(x => x));
@@ -89,6 +89,7 @@ namespace SqlSugar.Tests
 
             Assert.Equal(1, db.Deleteable<Item>().Where(x => x.Id == "i12").ExecuteCommand());
             Assert.Equal(2, db.Deleteable<Item>().In(new[] { "i10", "i11" }).ExecuteCommand());
+            Assert.Equal(0, db.Deleteable(new List<Item>()).ExecuteCommand()); // no entities: nothing deleted
             Assert.Equal(9, db.Queryable<Item>().Count());
 
             db.BeginTran();

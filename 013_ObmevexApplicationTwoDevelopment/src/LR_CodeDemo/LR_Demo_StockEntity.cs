@@ -10,8 +10,6 @@ namespace Obmevex.Application.TwoDevelopment.LR_CodeDemo
     public class LR_Demo_StockEntity
     {
         public string F_Id { get; set; }
-        public string F_Name { get; set; }
         public string F_StockArea { get; set; }
-        public decimal? F_Count { get; set; }
     }
 }

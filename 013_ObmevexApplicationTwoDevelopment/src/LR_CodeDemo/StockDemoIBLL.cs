@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace Obmevex.Application.TwoDevelopment.LR_CodeDemo
 {
     /// <summary>
@@ -7,10 +5,5 @@ namespace Obmevex.Application.TwoDevelopment.LR_CodeDemo
     /// </summary>
     public interface StockDemoIBLL
     {
-        IEnumerable<LR_Demo_StockEntity> GetPageList(Util.Pagination pagination, string queryJson);
-        IEnumerable<LR_Demo_StockEntity> GetStock(string stockArea);
-        LR_Demo_StockEntity GetLR_Demo_StockEntity(string keyValue);
-        void DeleteEntity(string keyValue);
-        void SaveEntity(string keyValue, LR_Demo_StockEntity entity);
     }
 }

@@ -14,7 +14,7 @@ namespace Obmevex.Application.TwoDevelopment.LR_CodeDemo
     public class StockDemoService : RepositoryFactory
     {
         /// <summary>
-        /// 分页列表：queryJson 可带 F_StockArea（仓库分类）与 keyword（名称模糊匹配）
+        /// 分页列表：queryJson 可带 F_StockArea（仓库分类）
         /// </summary>
         public IEnumerable<LR_Demo_StockEntity> GetPageList(Pagination pagination, string queryJson)
         {
@@ -27,11 +27,6 @@ namespace Obmevex.Application.TwoDevelopment.LR_CodeDemo
                 {
                     dp.Add("F_StockArea", queryParam["F_StockArea"].ToString(), DbType.String);
                     strSql.Append(" AND t.F_StockArea = @F_StockArea ");
-                }
-                if (!queryParam["keyword"].IsEmpty())
-                {
-                    dp.Add("keyword", "%" + queryParam["keyword"].ToString() + "%", DbType.String);
-                    strSql.Append(" AND t.F_Name LIKE @keyword ");
                 }
                 return this.BaseRepository().FindList<LR_Demo_StockEntity>(strSql.ToString(), dp, pagination);
             }

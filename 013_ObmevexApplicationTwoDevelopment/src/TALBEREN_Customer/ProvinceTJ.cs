@@ -7,7 +7,5 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_Customer
     /// </summary>
     public class ProvinceTJ
     {
-        public string Province { get; set; }
-        public int Count { get; set; }
     }
 }

@@ -51,7 +51,6 @@ namespace Obmevex.DataBase.Repository
         IEnumerable<T> FindList<T>(string strSql, object dbParameter, Pagination pagination, string countSql);
         object FindObject(string strSql);
         object FindObject(string strSql, object dbParameter);
-        DataTable FindTable(string strSql);
         DataTable FindTable(string strSql, object dbParameter);
         #endregion
     }

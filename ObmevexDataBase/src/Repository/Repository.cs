@@ -229,11 +229,6 @@ namespace Obmevex.DataBase.Repository
             return Run((c, t) => c.ExecuteScalar(strSql, dbParameter, t));
         }
 
-        public DataTable FindTable(string strSql)
-        {
-            return FindTable(strSql, null);
-        }
-
         public DataTable FindTable(string strSql, object dbParameter)
         {
             return Run((c, t) =>

@@ -1,5 +1,4 @@
 using SqlSugar;
-using System;
 
 namespace Obmevex.DataBase.Sqlsugar.Model
 {
@@ -12,7 +11,5 @@ namespace Obmevex.DataBase.Sqlsugar.Model
         [SugarColumn(IsPrimaryKey = true)]
         public string ClientAddPriceFeeId { get; set; }
         public string ClientAddPriceGoldId { get; set; }
-        public string FeeName { get; set; }
-        public decimal? Fee { get; set; }
     }
 }

@@ -1,5 +1,4 @@
 using SqlSugar;
-using System;
 using System.Collections.Generic;
 
 namespace Obmevex.DataBase.Sqlsugar.Model
@@ -13,8 +12,6 @@ namespace Obmevex.DataBase.Sqlsugar.Model
         [SugarColumn(IsPrimaryKey = true)]
         public string ClientAddPriceGoldId { get; set; }
         public string ClientAddPriceId { get; set; }
-        public string GoldTypeId { get; set; }
-        public decimal? AddPriceValue { get; set; }
         [Navigate(NavigateType.OneToMany, nameof(ClientAddPriceFees.ClientAddPriceGoldId))]
         public List<ClientAddPriceFees> AddPriceFees { get; set; }
     }

@@ -1,5 +1,4 @@
 using SqlSugar;
-using System;
 
 namespace Obmevex.DataBase.Sqlsugar.Model
 {
@@ -13,6 +12,5 @@ namespace Obmevex.DataBase.Sqlsugar.Model
         public string AddPriceMainId { get; set; }
         public string AddPriceSaveId { get; set; }
         public string CustomerId { get; set; }
-        public DateTime? CreateDate { get; set; }
     }
 }

@@ -1,5 +1,4 @@
 using SqlSugar;
-using System;
 using System.Collections.Generic;
 
 namespace Obmevex.DataBase.Sqlsugar.Model
@@ -12,9 +11,6 @@ namespace Obmevex.DataBase.Sqlsugar.Model
     {
         [SugarColumn(IsPrimaryKey = true)]
         public string AddPriceSaveId { get; set; }
-        public string CustomerId { get; set; }
-        public string AddPriceSaveName { get; set; }
-        public DateTime? CreateDate { get; set; }
         [Navigate(NavigateType.OneToMany, nameof(ClientV2AddPriceMain.AddPriceSaveId))]
         public List<ClientV2AddPriceMain> AddPriceMains { get; set; }
     }
