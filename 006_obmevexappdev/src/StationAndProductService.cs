@@ -34,7 +34,7 @@ namespace obmevex.appdev
                 var queryParam = queryJson.ToJObject();
                 if (!queryParam["StationId"].IsEmpty())
                 {
-                    dp.Add("StationId", queryParam["StationId"].ToInt(), DbType.Int32);
+                    dp.Add("StationId", queryParam["StationId"].ToString(), DbType.String);
                     strSql.Append(" AND t.StationId = @StationId ");
                 }
                 if (!queryParam["StationId_like"].IsEmpty())
@@ -44,7 +44,7 @@ namespace obmevex.appdev
                 }
                 if (!queryParam["StationName"].IsEmpty())
                 {
-                    dp.Add("StationName", queryParam["StationName"].ToInt(), DbType.Int32);
+                    dp.Add("StationName", queryParam["StationName"].ToString(), DbType.String);
                     strSql.Append(" AND t.StationName = @StationName ");
                 }
                 if (!queryParam["StationName_like"].IsEmpty())
@@ -54,7 +54,7 @@ namespace obmevex.appdev
                 }
                 if (!queryParam["ProductCode"].IsEmpty())
                 {
-                    dp.Add("ProductCode", queryParam["ProductCode"].ToInt(), DbType.Int32);
+                    dp.Add("ProductCode", queryParam["ProductCode"].ToString(), DbType.String);
                     strSql.Append(" AND t.ProductCode = @ProductCode ");
                 }
                 if (!queryParam["ProductCode_like"].IsEmpty())
@@ -64,7 +64,7 @@ namespace obmevex.appdev
                 }
                 if (!queryParam["ProductCode"].IsEmpty())
                 {
-                    dp.Add("ProductCode", queryParam["ProductCode"].ToInt(), DbType.Int32);
+                    dp.Add("ProductCode", queryParam["ProductCode"].ToString(), DbType.String);
                     strSql.Append(" AND t.ProductCode = @ProductCode ");
                 }
                 if (!queryParam["ProductCode_like"].IsEmpty())

@@ -9,7 +9,7 @@ using obmevex.util;
 using obmevex.webapi;
 
 // Start of program A: settings (appsettings.json, environment, command line), Autofac with the BLLs,
-// the exception filter, Swagger with the token header, on the address the settings name (127.0.0.1).
+// the sign-in and exception filters, Swagger with the token header, on the address the settings name (127.0.0.1).
 var builder = WebApplication.CreateBuilder(args);
 ConfigHelper.Configuration = builder.Configuration;
 ServerOp serverOp = ConfigHelper.GetConfig();
@@ -30,7 +30,7 @@ builder.Host.ConfigureContainer<ContainerBuilder>(container =>
 });
 builder.Services.AddMemoryCache();
 builder.Services.AddHttpContextAccessor();
-builder.Services.AddControllers(options => options.Filters.Add<ExceptionFilter>());
+builder.Services.AddControllers(options => { options.Filters.Add<LoginFilter>(); options.Filters.Add<ExceptionFilter>(); });
 if (serverOp.IsSwagger)
 {
     builder.Services.AddEndpointsApiExplorer();

@@ -109,7 +109,7 @@ namespace obmevex.webapi.Controllers
                 dl_Em_Stationandproduct.ProductCode = ProductCode;
                 dl_Em_Stationandproduct.StationName = deviceName;
                 dl_Em_Stationandproduct.EnterDateTime = DateTime.Now;
-                var data = await _iStationAndProductBLL.SaveEntity(oldInfo.StationId, dl_Em_Stationandproduct);
+                var data = await _iStationAndProductBLL.SaveEntity(oldInfo.EqProuctid, dl_Em_Stationandproduct);
             }
             return Success("保存成功");
         }

@@ -174,3 +174,10 @@ INSERT IGNORE INTO lr_base_company (F_CompanyId, F_ParentId, F_EnCode, F_FullNam
 VALUES ('c0000000-0000-0000-0000-000000000001', '0', '01', '电气设计公司', 1, 0, 1);
 INSERT IGNORE INTO lr_base_user (F_UserId, F_Account, F_Password, F_RealName, F_CompanyId, F_EnabledMark, F_DeleteMark, F_CreateDate)
 VALUES ('u0000000-0000-0000-0000-000000000001', 'admin', MD5('000000'), '管理员', 'c0000000-0000-0000-0000-000000000001', 1, 0, NOW());
+
+-- The default project role (ProjectId 'DefaultRole', see TableCode.DefaultRole) with admin as its user:
+-- a new project gets a copy of it, its users and its resources (ec_projectController.CopyRole).
+INSERT IGNORE INTO lr_base_role (F_RoleId, F_EnCode, F_FullName, ProjectId, F_DeleteMark, F_EnabledMark, F_CreateDate)
+VALUES ('r0000000-0000-0000-0000-000000000001', 'ProjectMember', '项目成员', 'DefaultRole', 0, 1, NOW());
+INSERT IGNORE INTO lr_base_userrelation (F_UserRelationId, F_UserId, F_Category, F_ObjectId, ProjectId, F_CreateDate)
+VALUES ('ur000000-0000-0000-0000-000000000001', 'u0000000-0000-0000-0000-000000000001', 1, 'r0000000-0000-0000-0000-000000000001', 'DefaultRole', NOW());

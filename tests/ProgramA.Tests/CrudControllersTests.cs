@@ -16,6 +16,16 @@ namespace ProgramA.Tests
     [CollectionDefinition("host")]
     public class HostCollection : ICollectionFixture<WebApplicationFactory<Program>>
     {
+        /// <summary>
+        /// A client of the host signed in as a user does: admin's token from ConfirmUserInfo in the token header.
+        /// </summary>
+        public static HttpClient SignedIn(WebApplicationFactory<Program> factory)
+        {
+            var client = factory.CreateClient();
+            var answer = JObject.Parse(client.GetStringAsync("DL_MaterialRackManagement/ComeMaterialRecord/ConfirmUserInfo?account=admin&password=admin").Result);
+            client.DefaultRequestHeaders.Add("token", (string)answer["data"]);
+            return client;
+        }
     }
 
     /// <summary>
@@ -29,7 +39,7 @@ namespace ProgramA.Tests
 
         public CrudControllersTests(WebApplicationFactory<Program> factory)
         {
-            client = factory.CreateClient();
+            client = HostCollection.SignedIn(factory);
         }
 
         /// <summary>

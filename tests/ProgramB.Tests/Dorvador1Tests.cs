@@ -65,6 +65,14 @@ namespace ProgramB.Tests
         }
 
         [Fact]
+        public void New_project_gets_a_copy_of_the_default_role_with_its_user()
+        {
+            string id = (string)NewProject(fx, fx.LoggedInClient())["ProjectId"];
+            Assert.Equal("admin", Db.Scalar("SELECT u.F_Account FROM lr_base_role r JOIN lr_base_userrelation ur ON ur.F_ObjectId = r.F_RoleId AND ur.ProjectId = r.ProjectId"
+                + " JOIN lr_base_user u ON u.F_UserId = ur.F_UserId WHERE r.ProjectId = '" + id + "' AND r.F_FullName = '项目成员'"));
+        }
+
+        [Fact]
         public void Project_copied_from_another_gets_its_rows_and_own_copies_of_their_attachment_records()
         {
             HttpClient client = fx.LoggedInClient();

@@ -118,5 +118,44 @@ namespace ProgramB.Tests
             Assert.Equal(200, (int)imported["code"]);
             Assert.Equal("主泵", (string)Get("DORVADOR/ec_enginedata_property/GetEnginePropById?ProjectId=" + pid + "&EngineDataID=" + tag).Single()["PropertyValue"]);
         }
+
+        [Fact]
+        public void Renamed_tag_takes_its_serial_number_from_the_new_tag_number()
+        {
+            string motor = Setup();
+            Save("ec_enginedata", "SaveForm", new { TagNumber = "M9", ObjectTypeID = motor, ObjectTypeNameEN = "M" });
+            Assert.Equal(200, (int)Dorvador3Tests.PostJson(client, "api/ObjectTypeApi/UpdateTagNumber?projectId=" + pid + "&oldTagNumber=M9&newTagNumber=M11&isCover=0", null)["code"]);
+            Assert.Equal("M12", (string)Get("api/ObjectTypeApi/GetLatestSerialNumber?projectId=" + pid + "&objectTypeID=" + motor));
+        }
+
+        [Fact]
+        public void Editing_a_tag_keeps_what_the_form_does_not_send()
+        {
+            string motor = Setup();
+            Save("ec_enginedata", "SaveForm", new { TagNumber = "M1", ObjectTypeID = motor });
+            string tag = Id("ec_enginedata", "TagNumber", "M1", "EngineDataID");
+            Dorvador3Tests.PostJson(client, "api/EnginedataApi/LockTag?projectId=" + pid + "&Enginedataids=" + tag + "&action=lock", null);
+            Assert.Equal(200, (int)Save("ec_enginedata", "SaveForm", new { TagNumber = "M1", ObjectTypeID = motor, ObjectTypeNameEN = "M", Remark = "备注" }, new Dictionary<string, string> { { "keyValue", tag } })["code"]);
+            JToken saved = Get("DORVADOR/ec_enginedata/GetFormData?keyValue=" + tag + "&ProjectId=" + pid)["entity"];
+            Assert.Equal(new[] { "1", "00001", "备注" }, new[] { (string)saved["Locked"], (string)saved["DataStatus"], (string)saved["Remark"] });
+        }
+
+        [Fact]
+        public void Deleting_a_panel_tag_by_either_id_deletes_the_panel_with_its_strips()
+        {
+            string motor = Setup();
+            foreach (var t in new[] { "P1", "P2" })
+            {
+                Save("ec_enginedata", "SaveForm", new { TagNumber = t, ObjectTypeID = motor });
+                Dorvador3Tests.PostJson(client, "api/IOModuleApi/SavePanel?projId=" + pid, new { EngineerDataID = Id("ec_enginedata", "TagNumber", t, "EngineDataID"), systempanel = "Panel" });
+            }
+            string panel = Id("ec_Panel", "EngineerDataID", Id("ec_enginedata", "TagNumber", "P1", "EngineDataID"), "PanelID");
+            Dorvador3Tests.PostJson(client, "api/IOModuleApi/SavePanelStrip?projId=" + pid, new { PanelID = panel, StripName = "DI-1" });
+            Assert.Equal("删除成功！", (string)Dorvador3Tests.PostJson(client, "api/IOModuleApi/DeletePanel?PanelID=" + panel + "&ProjectId=" + pid, null)["info"]);
+            Dorvador3Tests.PostJson(client, "api/IOModuleApi/DeletePanel?PanelID=" + Id("ec_enginedata", "TagNumber", "P2", "EngineDataID") + "&ProjectId=" + pid, null);
+            Assert.Empty(Get("DORVADOR/ec_panel/GetList?queryJson=" + Dorvador3Tests.Q(new { ProjectId = pid })));
+            Assert.Null(Id("ec_Panel_Strip", "PanelID", panel, "StripID"));
+            Assert.Null(Id("ec_enginedata", "TagNumber", "P1", "EngineDataID") ?? Id("ec_enginedata", "TagNumber", "P2", "EngineDataID"));
+        }
     }
 }

@@ -102,5 +102,53 @@ namespace ProgramB.Tests
             Assert.Equal(200, (int)fx.PostForm(client, "DORVADOR/ec_" + kind + "_catalogue/Form", "DORVADOR/ec_" + kind + "_catalogue/DeleteForm", new Dictionary<string, string> { { "keyValue", folderId }, { "ProjectId", p } })["code"]);
             Assert.Empty(fx.GetJson(client, "DORVADOR/ec_" + kind + "_file/GetPageList?pagination=" + Q(new { rows = 10, page = 1 }) + "&queryJson=" + Q(new { ProjectId = p }))["data"]["rows"]);
         }
+
+        /// <summary>Saves the object type 电机 (M) in the project; returns its id.</summary>
+        private string NewObjectType(HttpClient client, string p, string page)
+        {
+            Save(client, "ec_objecttype", p, new { ObjectTypeName = "电机", ObjectTypeNameEN = "M" });
+            return (string)fx.GetJson(client, "DORVADOR/ec_objecttype/GetPageList" + page)["data"]["rows"].Single()["ObjectTypeID"];
+        }
+
+        [Fact]
+        public void Library_files_of_an_object_type_are_the_ones_linked_to_it()
+        {
+            HttpClient client = fx.LoggedInClient();
+            string p = NewProject(fx, client), page = "?pagination=" + Q(new { rows = 10, page = 1 }) + "&queryJson=" + Q(new { ProjectId = p }), type = NewObjectType(client, p, page);
+            Save(client, "ec_library_catalogue", p, new { LibraryCatalogueName = "图库", UpLibraryCatalogueID = "" });
+            string folder = (string)fx.GetJson(client, "DORVADOR/ec_library_catalogue/GetTreeData?ProjectId=" + p)["data"].Single()["id"];
+            foreach (string name in new[] { "电机图例", "泵图例" }) Save(client, "ec_library_file", p, new { LibraryCatalogueID = folder, LibraryFileName = name });
+            string file = (string)fx.GetJson(client, "DORVADOR/ec_library_file/GetPageList" + page)["data"]["rows"].Single(x => (string)x["LibraryFileName"] == "电机图例")["LibraryFileID"];
+            client.PostAsync("DORVADOR/ec_objecttypelib/SaveObjectTypeLib", new FormUrlEncodedContent(new Dictionary<string, string>
+                { { "ProjectId", p }, { "objectTypeID", type }, { "strEntity", JsonConvert.SerializeObject(new[] { new { LibraryFileID = file } }) } })).Wait();
+            Assert.Equal("电机图例", (string)fx.GetJson(client, "api/ObjectTypeApi/GetLibraryDataById?projectId=" + p + "&objectTypeID=" + type)["data"].Single()["LibraryFileName"]);
+            Assert.Empty(fx.GetJson(client, "api/ObjectTypeApi/GetLibraryDataById?projectId=" + p + "&objectTypeID=none")["data"]);
+        }
+
+        [Fact]
+        public void Report_export_lists_only_the_chosen_relation_types()
+        {
+            HttpClient client = fx.LoggedInClient();
+            string p = NewProject(fx, client), page = "?pagination=" + Q(new { rows = 10, page = 1 }) + "&queryJson=" + Q(new { ProjectId = p }), type = NewObjectType(client, p, page);
+            foreach (string tag in new[] { "M1", "M2", "W1" }) Save(client, "ec_enginedata", p, new { TagNumber = tag, ObjectTypeID = type });
+            var tags = fx.GetJson(client, "DORVADOR/ec_enginedata/GetPageList" + page)["data"]["rows"].ToDictionary(x => (string)x["TagNumber"], x => (string)x["EngineDataID"]);
+            Save(client, "ec_reltype", p, new { RelTypeName = "控制", RelType = "1" });
+            string control = (string)fx.GetJson(client, "DORVADOR/ec_reltype/GetList?queryJson=" + Q(new { ProjectId = p }))["data"].Single(x => (string)x["RelTypeName"] == "控制")["RelTypeID"];
+            foreach (var rel in new[] { new[] { "rt-01", "W1" }, new[] { control, "M2" } })
+                client.PostAsync("DORVADOR/ec_enginedata_rel/SaveForm", new FormUrlEncodedContent(new Dictionary<string, string>
+                    { { "ProjectId", p }, { "RelTypeID", rel[0] }, { "RelEngineData1ID", tags["M1"] }, { "strEntity", JsonConvert.SerializeObject(new[] { tags[rel[1]] }) } })).Wait();
+            var template = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            template.CreateSheet("报表");
+            var bytes = new System.IO.MemoryStream();
+            template.Write(bytes);
+            string folderId = client.PostAsync("api/AnnexesApi/UploadFile", new MultipartFormDataContent { { new ByteArrayContent(bytes.ToArray()), "file", "报表.xlsx" } }).Result.Content.ReadAsStringAsync().Result.Trim('"');
+            foreach (var relTypeIDs in new[] { "rt-01", "rt-01," + control })
+            {
+                byte[] xlsx = client.GetByteArrayAsync("DORVADOR/ec_report_file/ExportToExcel?ProjectId=" + p + "&folderId=" + folderId + "&reportFileName=r&objectTypeIDs=" + type + "&propertyIDs=&relTypeIDs=" + relTypeIDs).Result;
+                var sheet = new NPOI.XSSF.UserModel.XSSFWorkbook(new System.IO.MemoryStream(xlsx)).GetSheet("关联关系");
+                var types = Enumerable.Range(1, sheet.LastRowNum).Select(r => sheet.GetRow(r).GetCell(1).StringCellValue).Distinct().OrderBy(x => x).ToArray();
+                Assert.Equal(relTypeIDs == "rt-01" ? new[] { "设备_电缆" } : new[] { "控制", "设备_电缆" }.OrderBy(x => x).ToArray(), types);
+            }
+        }
     }
 }

@@ -103,6 +103,45 @@ namespace ProgramB.Tests
         }
 
         [Fact]
+        public void New_channel_carries_the_terminals_saved_with_it()
+        {
+            HttpClient client = fx.LoggedInClient();
+            string p = NewProject(fx, client), panel = NewPanel(client, p, "P1"), strip = (string)NewStrip(client, p, panel)["StripID"];
+            JObject one = PostJson(client, "api/IOModuleApi/SavePanelChannel?projId=" + p, new { StripID = strip, ChannelName = "CH2", Channel_Seq = 2, Terms = new[] { new { StripID = strip, Term_No = "3", Term_Seq = 3 } } });
+            Assert.Equal("3", (string)one["data"]["Terms"].Single()["Term_No"]);
+            Assert.Equal(200, (int)PostJson(client, "api/IOModuleApi/SavePanelChannels?projId=" + p, new[] { new { StripID = strip, ChannelName = "CH3", Channel_Seq = 3, Terms = new[] { new { StripID = strip, Term_No = "4", Term_Seq = 4 } } } })["code"]);
+            JToken channels = fx.GetJson(client, "api/IOModuleApi/GetPanel?PanelID=" + panel + "&projId=" + p)["data"]["Strips"].Single()["Channels"];
+            Assert.Equal(new[] { "CH1:1,2", "CH2:3", "CH3:4" }, channels.Select(c => (string)c["ChannelName"] + ":" + string.Join(",", c["Terms"].Select(t => (string)t["Term_No"]))));
+        }
+
+        [Fact]
+        public void Signal_changed_without_its_name_keeps_the_name()
+        {
+            HttpClient client = fx.LoggedInClient();
+            string p = NewProject(fx, client), url = "api/WireGroupApi/SaveSignals?projId=" + p;
+            string id = (string)PostJson(client, url, new { Signals = new[] { new { Group_Name = "TE-101", Alarm_HH = "90" } } })["data"].Single()["Wire_Group_ID"];
+            JObject changed = PostJson(client, url, new { Signals = new[] { new { Wire_Group_ID = id, Alarm_HH = "95" } } });
+            Assert.True((int)changed["code"] == 200, changed.ToString());
+            JToken signal = fx.GetJson(client, "api/WireGroupApi/GetSignals?projId=" + p)["data"].Single();
+            Assert.Equal(new[] { "TE-101", "95" }, new[] { (string)signal["Group_Name"], (string)signal["Alarm_HH"] });
+        }
+
+        [Fact]
+        public void Renamed_case_catalogue_entry_keeps_its_order_and_parent()
+        {
+            HttpClient client = fx.LoggedInClient();
+            string p = NewProject(fx, client), list = "DORVADOR/ec_dataitem/GetDetailList?dataItemCode=Be_CaseCatalogue&ProjectId=" + p;
+            foreach (string name in new[] { "A", "B" })
+                Assert.Equal(200, (int)PostJson(client, "api/CaseApi/SaveLoadCatalogue?ProjectId=" + p + "&Id=&Name=" + name, null)["code"]);
+            JToken details = fx.GetJson(client, list)["data"];
+            string a = (string)details[0]["DataItemDetailID"], b = (string)details[1]["DataItemDetailID"];
+            Assert.Equal(200, (int)PostJson(client, "api/DataItemApi/SaveDetailForm?ProjectId=" + p, new { DataItemDetailID = b, ItemCode = "Be_CaseCatalogue", DataItemCode = "B", DataItemName = "B", UpDataItemDetailID = a, OrderID = 7 })["code"]);
+            Assert.Equal(200, (int)PostJson(client, "api/CaseApi/SaveLoadCatalogue?ProjectId=" + p + "&Id=" + b + "&Name=B2", null)["code"]);
+            JToken renamed = fx.GetJson(client, list)["data"].Single(x => (string)x["DataItemDetailID"] == b);
+            Assert.Equal(new[] { "B2", "7", a }, new[] { (string)renamed["DataItemName"], (string)renamed["OrderID"], (string)renamed["UpDataItemDetailID"] });
+        }
+
+        [Fact]
         public void Cable_wire_is_connected_to_a_terminal()
         {
             HttpClient client = fx.LoggedInClient();

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using obmevex.iapplication;
 using obmevex.operat;
 using obmevex.util;
 using System;
@@ -20,6 +21,20 @@ namespace obmevex.appdev
             var payload = Base64Url(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { userId, realName, account, exp })));
             var signature = HMACSHA256.HashData(Encoding.UTF8.GetBytes(config.JwtSecret), Encoding.UTF8.GetBytes(header + "." + payload));
             return header + "." + payload + "." + Base64Url(signature);
+        }
+        public UserEntity DecodeToken(string token)
+        {
+            var parts = (token ?? "").Split('.');
+            if (parts.Length != 3 || Base64Url(HMACSHA256.HashData(Encoding.UTF8.GetBytes(ConfigHelper.GetConfig().JwtSecret), Encoding.UTF8.GetBytes(parts[0] + "." + parts[1]))) != parts[2])
+            {
+                return null;
+            }
+            var payload = Encoding.UTF8.GetString(System.Buffers.Text.Base64Url.DecodeFromChars(parts[1])).ToJObject();
+            if ((long)payload["exp"] <= DateTimeOffset.UtcNow.ToUnixTimeSeconds())
+            {
+                return null;
+            }
+            return new UserEntity { F_UserId = (string)payload["userId"], F_RealName = (string)payload["realName"], F_Account = (string)payload["account"] };
         }
         private static string Base64Url(byte[] bytes)
         {

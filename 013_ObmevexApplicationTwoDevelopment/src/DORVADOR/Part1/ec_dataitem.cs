@@ -165,6 +165,8 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
                 entity.CreateTime = old?.CreateTime;
                 entity.CreateUserID = old?.CreateUserID;
                 entity.CreateUserName = old?.CreateUserName;
+                if (entity.OrderID == null) entity.OrderID = old?.OrderID;
+                if (entity.UpDataItemDetailID == null) entity.UpDataItemDetailID = old?.UpDataItemDetailID;
                 ProjectDb.Update(ProjectId, entity);
             }
             return entity.DataItemDetailID;

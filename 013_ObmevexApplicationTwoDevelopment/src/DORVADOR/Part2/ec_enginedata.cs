@@ -128,7 +128,7 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
         }
 
         /// <summary>
-        /// 保存位号，带属性值时一并保存
+        /// 保存位号，带属性值时一并保存；修改时调用方未给（为 null）的列保留原值
         /// </summary>
         public void SaveEntity(string keyValue, ec_enginedataEntity entity, string ProjectId)
         {
@@ -145,17 +145,19 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
                 entity.CreateTime = old?.CreateTime;
                 entity.CreateUserID = old?.CreateUserID;
                 entity.CreateUserName = old?.CreateUserName;
-                entity.CaseID = entity.CaseID ?? old?.CaseID;
+                if (old != null) foreach (var p in typeof(ec_enginedataEntity).GetProperties().Where(x => x.GetValue(entity) == null)) p.SetValue(entity, p.GetValue(old));
                 ProjectDb.Update(ProjectId, entity);
             }
             ec_enginedata_propertyBLL.SaveTagProps(ProjectId, entity, entity.EngineDataProperty);
         }
 
         /// <summary>
-        /// 删除位号及它的属性值、图元、关系
+        /// 删除位号及它的属性值、图元、关系；是箱柜的位号时（keyValue 为位号或箱柜的主键），连同箱柜一并删除
         /// </summary>
         public void DeleteEntity(string keyValue, string ProjectId)
         {
+            var panel = ProjectDb.Query<ec_PanelEntity>(ProjectId).First(x => x.PanelID == keyValue || x.EngineerDataID == keyValue);
+            if (panel != null) { new ec_PanelBLL().DeleteEntity(ProjectId, panel.PanelID); keyValue = panel.EngineerDataID; }
             ProjectDb.Delete<ec_enginedata_propertyEntity>(ProjectId, x => x.EngineDataID == keyValue);
             ProjectDb.Delete<ec_enginedata_pixelEntity>(ProjectId, x => x.EngineDataID == keyValue);
             ProjectDb.Delete<ec_enginedata_relEntity>(ProjectId, x => x.RelEngineData1ID == keyValue || x.RelEngineData2ID == keyValue);
@@ -176,6 +178,8 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
                 DeleteEntity(exist.EngineDataID, projectId);
             }
             tag.TagNumber = newTagNumber;
+            string en = ProjectDb.Query<ec_objecttypeEntity>(projectId).First(x => x.ObjectTypeID == tag.ObjectTypeID)?.ObjectTypeNameEN, num = string.IsNullOrEmpty(en) ? null : newTagNumber.Replace(en, "").Trim();
+            if (num != null) tag.SerialNumber = System.Text.RegularExpressions.Regex.IsMatch(num, @"^\d+$") ? num.ToInt() : 0; // as ec_enginedataController.SaveForm
             tag.Modify(tag.EngineDataID);
             ProjectDb.Update(projectId, tag);
         }

@@ -47,7 +47,7 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
     public class ec_enginedata_relBLL : ec_enginedata_relIBLL
     {
         /// <summary>
-        /// queryJson：ProjectId、RelTypeID、RelType（关系类别）、RelEngineDataID（任一端）、RelEngineData1ID、RelEngineData2ID；带出两端位号、类型与关系名称
+        /// queryJson：ProjectId、RelTypeID、RelTypeIDs（逗号分隔）、RelType（关系类别）、RelEngineDataID（任一端）、RelEngineData1ID、RelEngineData2ID；带出两端位号、类型与关系名称
         /// </summary>
         public List<ec_enginedata_relEntity> GetList(string queryJson, Pagination pagination = null)
         {
@@ -56,9 +56,11 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
             string id = q["RelEngineDataID"]?.ToString(), id1 = q["RelEngineData1ID"]?.ToString(), id2 = q["RelEngineData2ID"]?.ToString();
             var relTypes = ProjectDb.Query<ec_reltypeEntity>(projectId).ToList();
             var typeIds = relTypes.Where(x => x.RelType == relType).Select(x => x.RelTypeID).ToList();
+            var typeIdList = ec_objecttypeBLL.Ids(q["RelTypeIDs"]?.ToString());
             var query = ProjectDb.Query<ec_enginedata_relEntity>(projectId)
                 .WhereIF(!string.IsNullOrEmpty(typeId), x => x.RelTypeID == typeId)
                 .WhereIF(!string.IsNullOrEmpty(relType), x => typeIds.Contains(x.RelTypeID))
+                .WhereIF(typeIdList.Count > 0, x => typeIdList.Contains(x.RelTypeID))
                 .WhereIF(!string.IsNullOrEmpty(id), x => x.RelEngineData1ID == id || x.RelEngineData2ID == id)
                 .WhereIF(!string.IsNullOrEmpty(id1), x => x.RelEngineData1ID == id1)
                 .WhereIF(!string.IsNullOrEmpty(id2), x => x.RelEngineData2ID == id2);

@@ -117,13 +117,15 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
 
     public class ec_library_fileBLL : ec_library_fileIBLL
     {
-        /// <summary>Query keys: ProjectId, LibraryCatalogueID, LibraryFileNameFull (exact name), LibraryFileName (part of it).</summary>
+        /// <summary>Query keys: ProjectId, LibraryCatalogueID, LibraryFileNameFull (exact name), LibraryFileName (part of it), ObjectTypeID (the files ec_objecttypelib links to that type).</summary>
         public IEnumerable<ec_library_fileEntity> GetList(string queryJson, Pagination pagination = null)
         {
             var args = ProjTable.Args(queryJson);
-            string folder = args.Str("LibraryCatalogueID"), fullName = args.Str("LibraryFileNameFull"), name = args.Str("LibraryFileName");
+            string folder = args.Str("LibraryCatalogueID"), fullName = args.Str("LibraryFileNameFull"), name = args.Str("LibraryFileName"), typeId = args.Str("ObjectTypeID");
+            var typeFiles = string.IsNullOrEmpty(typeId) ? null : new ec_objecttypelibBLL().GetObjectTypeLib(typeId, args.Str("ProjectId")).Select(x => x.LibraryFileID).ToList();
             return ProjectSugarPage.Page(ProjectDb.Query<ec_library_fileEntity>(args.Str("ProjectId"))
                 .WhereIF(!string.IsNullOrEmpty(folder), x => x.LibraryCatalogueID == folder)
+                .WhereIF(typeFiles != null, x => typeFiles.Contains(x.LibraryFileID))
                 .WhereIF(!string.IsNullOrEmpty(fullName), x => x.LibraryFileName == fullName)
                 .WhereIF(!string.IsNullOrEmpty(name), x => x.LibraryFileName.Contains(name)), pagination, "OrderID ASC,LibraryFileName ASC");
         }

@@ -91,6 +91,7 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
         public string SaveEntity(string ProjectId, string keyValue, ec_PanelChannelEntity entity)
         {
             ProjTable.Save(ProjectId, keyValue, entity, entity.Create, entity.Modify, x => x.ChannelID == keyValue);
+            entity.Terms?.ForEach(t => t.ChannelID = entity.ChannelID);
             return entity.ChannelID;
         }
 

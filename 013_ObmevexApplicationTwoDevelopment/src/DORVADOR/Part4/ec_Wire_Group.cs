@@ -107,6 +107,7 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
             if (ActionType != Action.Add && stored == null) return "信号不存在！";
             if (ActionType == Action.Delete)
                 return string.IsNullOrEmpty(stored.ChannelID) ? "" : "信号【" + stored.Group_Name + "】已分配到通道，请先解除分配再删除！";
+            if (ActionType == Action.Modify && name == null) name = stored.Group_Name; // an unset name keeps the stored one
             if (string.IsNullOrWhiteSpace(name)) return "信号名称不能为空！";
             bool taken = ProjectDb.Query<ec_Wire_GroupEntity>(projId).Where(x => x.Group_Name == name && x.DeleteFlg == false && x.Wire_Group_ID != id).Count() > 0;
             return taken ? "信号名称【" + name + "】已存在！" : "";
