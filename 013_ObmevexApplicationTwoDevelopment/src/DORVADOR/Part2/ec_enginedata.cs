@@ -145,7 +145,7 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
                 entity.CreateTime = old?.CreateTime;
                 entity.CreateUserID = old?.CreateUserID;
                 entity.CreateUserName = old?.CreateUserName;
-                if (old != null) foreach (var p in typeof(ec_enginedataEntity).GetProperties().Where(x => x.GetValue(entity) == null)) p.SetValue(entity, p.GetValue(old));
+                if (old != null) ProjTable.KeepStored(entity, old);
                 ProjectDb.Update(ProjectId, entity);
             }
             ec_enginedata_propertyBLL.SaveTagProps(ProjectId, entity, entity.EngineDataProperty);

@@ -38,9 +38,15 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
                 return;
             }
             modify(keyValue);
+            KeepStored(entity, old);
+            ProjectDb.Update(projectId, entity);
+        }
+
+        /// <summary>Each property the caller left null takes the stored row's value.</summary>
+        internal static void KeepStored<T>(T entity, T old)
+        {
             foreach (var p in typeof(T).GetProperties().Where(p => p.CanWrite && p.GetValue(entity) == null))
                 p.SetValue(entity, p.GetValue(old));
-            ProjectDb.Update(projectId, entity);
         }
 
         /// <summary>The query JSON the controllers send (keys may be unquoted); a missing key reads as null.</summary>

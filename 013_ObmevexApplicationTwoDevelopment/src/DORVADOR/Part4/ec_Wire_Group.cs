@@ -133,8 +133,7 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
                 return "";
             }
             var old = GetEntity(keyValue, ProjectId);
-            foreach (var p in typeof(ec_Wire_GroupEntity).GetProperties().Where(p => p.CanWrite && p.GetValue(entity) == null))
-                p.SetValue(entity, p.GetValue(old));
+            ProjTable.KeepStored(entity, old);
             if (entity.Status == 0) entity.Status = old.Status; // a form that does not send the status keeps it
             var changes = Labels.Keys.Select(k => typeof(ec_Wire_GroupEntity).GetProperty(k))
                 .Select(p => new { p.Name, Old = Text(p.GetValue(old)), New = Text(p.GetValue(entity)) }).Where(c => c.Old != c.New).ToList();
