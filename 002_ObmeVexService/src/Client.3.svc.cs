@@ -345,6 +345,12 @@ namespace ObmeVex.Service
                 entity.msg = "请输入正确手机号";
                 return entity;
             }
+            if (data.UserName == null)
+            {
+                entity.code = Code.失败;
+                entity.msg = "账号名称不是有效值";
+                return entity;
+            }
             if (data.UserName.Contains("admin") || data.UserName.Contains("system"))
             {
                 entity.code = Code.失败;
@@ -401,6 +407,12 @@ namespace ObmeVex.Service
                 {
                     entity.code = Code.失败;
                     entity.msg = "请输入正确手机号";
+                    return entity;
+                }
+                if (data.CustomerContact.UserName == null)
+                {
+                    entity.code = Code.失败;
+                    entity.msg = "账号名称不是有效值";
                     return entity;
                 }
                 if (data.CustomerContact.UserName.Contains("admin") || data.CustomerContact.UserName.Contains("system"))
