@@ -205,7 +205,7 @@ namespace ObmeVex.Service
 
             if (checkRes.code != Code.success || checkRes.data)
             {
-                res.code = checkRes.code;
+                res.code = checkRes.code == Code.success ? Code.fail : checkRes.code;
                 res.msg = checkRes.msg;
                 return res;
             }
