@@ -43,7 +43,18 @@ namespace ObmeVex.Service
         public WcfResultEntity<ResFactoryUserEntity> UserLogin(FactoryUserEntity data)
         {
             if(IsLog=="true")
-            WcfValidate.GetRequestJson(2,data,new System.Diagnostics.StackTrace().GetFrame(0).GetMethod().Name,data.ToJson());
+            {
+                var logPassword = data.userPassword;
+                data.userPassword = null;
+                try
+                {
+                    WcfValidate.GetRequestJson(2,data,new System.Diagnostics.StackTrace().GetFrame(0).GetMethod().Name,data.ToJson());
+                }
+                finally
+                {
+                    data.userPassword = logPassword;
+                }
+            }
             var result = WcfResultEntity<ResFactoryUserEntity>.GetEntity();
             result. Create (WcfValidate.ValidateKey(data)); 
             if (result.code !=0)
@@ -112,7 +123,16 @@ namespace ObmeVex.Service
             {
                 result.code = Code.ExceptionManager;
                 result.msg = CommonMethod.GetException(ex); 
-                WcfValidate.GetRequestJson(2,data,new System.Diagnostics.StackTrace().GetFrame(0).GetMethod().Name,data.ToJson(),result.msg);
+                var logPassword = data.userPassword;
+                data.userPassword = null;
+                try
+                {
+                    WcfValidate.GetRequestJson(2,data,new System.Diagnostics.StackTrace().GetFrame(0).GetMethod().Name,data.ToJson(),result.msg);
+                }
+                finally
+                {
+                    data.userPassword = logPassword;
+                }
             }  
             return result; 
         } 
