@@ -21,8 +21,8 @@ namespace ObmeVex.Service
     [ServiceKnownType(typeof(ReqGetMallGoldTagEntity))]
     [ServiceKnownType(typeof(ResGetMallGoldTagEntity))]
     [ServiceKnownType(typeof(ReqGetMallConditionGoodsEntity))]
-    [KnownType(typeof(WcfModel))]
-    [KnownType(typeof(WcfHeader))]
+    [ServiceKnownType(typeof(WcfModel))]
+    [ServiceKnownType(typeof(WcfHeader))]
     public interface IClient
     {
         #region 用户
