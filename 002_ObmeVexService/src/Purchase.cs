@@ -26,6 +26,13 @@ namespace ObmeVex.Service
 
         private string IsLog = ObmeVex.Util.Config.GetValue("IsLog");
 
+        private static ReqClientUserEntity WithoutPassword(ReqClientUserEntity data)
+        {
+            var copy = data.ToJson().ToObject<ReqClientUserEntity>();
+            copy.UserPassword = "";
+            return copy;
+        }
+
         /// <summary>
         /// 用户登录验证
         /// </summary>
@@ -35,7 +42,8 @@ namespace ObmeVex.Service
         {
             if (IsLog == "true")
             {
-                WcfValidate.GetRequestJson(4, data, new StackTrace().GetFrame(0).GetMethod().Name, data.ToJson(), null);
+                var logData = WithoutPassword(data);
+                WcfValidate.GetRequestJson(4, logData, new StackTrace().GetFrame(0).GetMethod().Name, logData.ToJson(), null);
             }
             var r = WcfResultEntity<ResClientUserEntity>.GetEntity();
             r.Create((WcfValidate.ValidateKey(data, true)));
@@ -109,7 +117,8 @@ namespace ObmeVex.Service
             {
                 r.code = Code.发生异常;
                 r.msg = ex.GetException();
-                WcfValidate.GetRequestJson(4, data, new StackTrace().GetFrame(0).GetMethod().Name, data.ToJson(), r.msg);
+                var logData = WithoutPassword(data);
+                WcfValidate.GetRequestJson(4, logData, new StackTrace().GetFrame(0).GetMethod().Name, logData.ToJson(), r.msg);
             }
             return r;
         }
