@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 namespace obmevex.appdev
@@ -35,7 +36,7 @@ namespace obmevex.appdev
                 var queryParam = queryJson.ToJObject();
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    var search = queryParam["searchWhere"].ToString();
+                    var search = CheckSearchWhere(queryParam["searchWhere"].ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + search);
                     dynamic expandoObj = JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(expandoObj);
@@ -65,7 +66,7 @@ namespace obmevex.appdev
                 var queryParam = queryJson.ToJObject();
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    var search = queryParam["searchWhere"].ToString();
+                    var search = CheckSearchWhere(queryParam["searchWhere"].ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + search);
                     dynamic expandoObj = JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(expandoObj);
@@ -73,6 +74,16 @@ namespace obmevex.appdev
             }
 
             return await this.BaseRepository().FindList<Dl_bb_configurationtableEntity>(strSql.ToString(), dp, pagination);
+        }
+        private static readonly Regex SearchWhereToken = new Regex(@"\s+|@\w+|\b(?:t\.)?(?:id|p_\w+)\b|\b(?:and|or|not|like|in|is|null|between)\b|<>|!=|<=|>=|[=<>(),]|\b\d+(?:\.\d+)?\b", RegexOptions.IgnoreCase);
+
+        private static string CheckSearchWhere(string search)
+        {
+            if (SearchWhereToken.Replace(search, "").Length > 0)
+            {
+                throw new ArgumentException("searchWhere");
+            }
+            return search;
         }
         /// <summary>
         /// 获取信息
