@@ -5,6 +5,7 @@ using obmevex.util;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 namespace obmevex.appdev
@@ -35,6 +36,7 @@ namespace obmevex.appdev
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
                     string value = queryParam["searchWhere"].ToString();
+                    if (!IsSafeWhere(value)) throw new System.ArgumentException("searchWhere");
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + value);
 
                     // 动态传递数据库参数
@@ -67,6 +69,7 @@ namespace obmevex.appdev
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
                     string value = queryParam["searchWhere"].ToString();
+                    if (!IsSafeWhere(value)) throw new System.ArgumentException("searchWhere");
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + value);
 
                     // 动态传递数据库参数
@@ -116,6 +119,26 @@ namespace obmevex.appdev
                 await this.BaseRepository().Update(dl_mm_electtaginfoEntity,true);
             }
             return dl_mm_electtaginfoEntity.E_Id.ToString();
+        }
+
+        private static readonly HashSet<string> WhereWords = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase)
+        {
+            "E_Id", "E_TagAddress", "E_MaterialNo", "E_MaterialName", "E_IsFlag", "E_Mark", "E_Param1", "E_CreatedTime", "E_CreatedUserId", "E_Param4",
+            "AND", "OR", "NOT", "LIKE", "IN", "IS", "NULL", "BETWEEN"
+        };
+
+        private static bool IsSafeWhere(string where)
+        {
+            int pos = 0;
+            foreach (Match m in Regex.Matches(where, @"\G\s*(@\w+|(?:t\.)?\w+|<>|!=|<=|>=|[=<>(),])"))
+            {
+                pos = m.Index + m.Length;
+                string tok = m.Groups[1].Value;
+                if (tok.StartsWith("@") || Regex.IsMatch(tok, @"^(\d+|<>|!=|<=|>=|[=<>(),])$")) continue;
+                if (tok.StartsWith("t.", System.StringComparison.OrdinalIgnoreCase)) tok = tok.Substring(2);
+                if (!WhereWords.Contains(tok)) return false;
+            }
+            return where.Substring(pos).Trim().Length == 0;
         }
     }
 }
