@@ -99,7 +99,7 @@ namespace obmevex.appdev
         /// <returns></returns>
         public async Task<int> UpdateIfExists(string alarmName)
         {
-            string sql = @"update dl_online_alarmmonitor
+            string sql = @"update dl_offline_alarmmonitor
                         set n_state = '1',
                         d_finishtime = @finishTime
                         where s_alarmname_f = @alarmName and n_state = '0';";
