@@ -5,6 +5,7 @@ using obmevex.util;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 namespace obmevex.appdev
@@ -35,6 +36,7 @@ namespace obmevex.appdev
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
                     string value = queryParam["searchWhere"].ToString();
+                    if (!IsSafeSearchWhere(value)) throw new System.ArgumentException("searchWhere");
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + value);
 
                     // 动态传递数据库参数
@@ -67,6 +69,7 @@ namespace obmevex.appdev
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
                     string value = queryParam["searchWhere"].ToString();
+                    if (!IsSafeSearchWhere(value)) throw new System.ArgumentException("searchWhere");
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + value);
 
                     // 动态传递数据库参数
@@ -113,6 +116,29 @@ namespace obmevex.appdev
                 await this.BaseRepository().Update(dl_mm_hiscomematerialmanageEntity,true);
             }
             return dl_mm_hiscomematerialmanageEntity.h_commaterialId.ToString();
+        }
+
+        private static readonly HashSet<string> searchWords = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase)
+        {
+            "h_commaterialId","I_LoadingIdFK","h_MaterialId","h_MaterialName","h_MaterialType","h_MaterialBatchCode","h_MaterialNumber",
+            "h_SupplyCompany","h_SupplyCompanyCode","h_Quantity","h_CreateTime","h_CreatorId","h_CreatorUser","h_StationID",
+            "tags1","tag2","channelLocationFK","offtime","param5",
+            "AND","OR","NOT","LIKE","IN","IS","NULL","BETWEEN"
+        };
+
+        private static bool IsSafeSearchWhere(string where)
+        {
+            int covered = 0;
+            foreach (Match m in Regex.Matches(where, @"\s+|[@:?]\w+|\d+(\.\d+)?|(t\.)?[A-Za-z_]\w*|<>|!=|<=|>=|[=<>(),]"))
+            {
+                covered += m.Length;
+                string word = m.Value.StartsWith("t.") ? m.Value.Substring(2) : m.Value;
+                if ((char.IsLetter(word[0]) || word[0] == '_') && !searchWords.Contains(word))
+                {
+                    return false;
+                }
+            }
+            return covered == where.Length;
         }
     }
 }
