@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 namespace obmevex.appdev
@@ -32,6 +33,7 @@ namespace obmevex.appdev
                 if (!queryParam["searchWhere"].IsEmpty())
                 { 
                     var searchWhere = queryParam["searchWhere"].ToString();
+                    CheckSearchWhere(searchWhere);
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + searchWhere);
                     var searchParams = queryParam["searchParams"].ToString();
                     //拷贝动态模态框中的查询
@@ -67,6 +69,7 @@ namespace obmevex.appdev
                     //拷贝动态模态框中的查询
                     dynamic m = JsonConvert.DeserializeObject<ExpandoObject>(searchParams);
                     dp.AddDynamicParams(m);//这里添加进去将所有的键值对转换为属性
+                    CheckSearchWhere(searchWhere);
                 }
             }
 
@@ -81,6 +84,33 @@ namespace obmevex.appdev
         public async Task<Dl_bm_messtaionmanageEntity> GetEntity(string keyValue)
         {
             return await this.BaseRepository().FindEntityByKey<Dl_bm_messtaionmanageEntity>(keyValue);
+        }
+
+        private static readonly Regex SearchWhereToken = new Regex(@"(?<space>\s+)|(?<param>@\w+)|(?<word>[A-Za-z_]\w*(?:\.\w+)?)|(?<text>'[^'\\]*')|(?<num>\d+(?:\.\d+)?)|(?<op><>|<=|>=|!=|[=<>(),])|(?<bad>.)", RegexOptions.Singleline);
+
+        private static readonly HashSet<string> SearchWhereWords = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase)
+        {
+            "and", "or", "not", "like", "in", "is", "null", "between",
+            "m_id", "m_operationIdFK", "m_operationCodeFk", "m_param1", "m_param2"
+        };
+
+        private static void CheckSearchWhere(string searchWhere)
+        {
+            foreach (Match token in SearchWhereToken.Matches(searchWhere))
+            {
+                if (token.Groups["bad"].Success)
+                {
+                    throw new System.ArgumentException("Invalid search condition.");
+                }
+                if (token.Groups["word"].Success)
+                {
+                    var word = token.Value.StartsWith("t.", System.StringComparison.OrdinalIgnoreCase) ? token.Value.Substring(2) : token.Value;
+                    if (!SearchWhereWords.Contains(word))
+                    {
+                        throw new System.ArgumentException("Invalid search condition.");
+                    }
+                }
+            }
         }
         #endregion
         #region 提交数据
