@@ -9,12 +9,46 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 namespace obmevex.appdev
 {
     public class MaterialTraceService : ServiceBase
     {
+        private static readonly Regex SearchToken = new Regex(@"\G(?:\s+|'(?:[^'\\]|'')*'|@\w+|-?\d+(?:\.\d+)?|(?:t\.)?[A-Za-z_]\w*|<>|!=|<=|>=|[=<>(),])", RegexOptions.IgnoreCase);
+        private static readonly HashSet<string> SearchWords = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        {
+            "UseMaterialId", "MaterialCode", "MaterialName", "MaterialBarCode", "Supplier", "ProductCode", "Param2", "Param3",
+            "AND", "OR", "NOT", "LIKE", "IN", "IS", "NULL", "BETWEEN"
+        };
+
+        private static string CheckSearchWhere(string search)
+        {
+            int pos = 0;
+            while (pos < search.Length)
+            {
+                var m = SearchToken.Match(search, pos);
+                if (!m.Success || m.Length == 0)
+                {
+                    throw new ArgumentException("searchWhere");
+                }
+                var word = m.Value;
+                if (char.IsLetter(word[0]) || word[0] == '_')
+                {
+                    if (word.StartsWith("t.", StringComparison.OrdinalIgnoreCase))
+                    {
+                        word = word.Substring(2);
+                    }
+                    if (!SearchWords.Contains(word))
+                    {
+                        throw new ArgumentException("searchWhere");
+                    }
+                }
+                pos += m.Length;
+            }
+            return search;
+        }
         /// <summary>
         /// 获取列表
         /// </summary>
@@ -35,7 +69,7 @@ namespace obmevex.appdev
                 var queryParam = queryJson.ToJObject();
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    var search = queryParam["searchWhere"].ToString();
+                    var search = CheckSearchWhere(queryParam["searchWhere"].ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + search);
                     dynamic expandoObj = JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(expandoObj);
@@ -65,7 +99,7 @@ namespace obmevex.appdev
                 var queryParam = queryJson.ToJObject();
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    var search = queryParam["searchWhere"].ToString();
+                    var search = CheckSearchWhere(queryParam["searchWhere"].ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + search);
                     dynamic expandoObj = JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(expandoObj);
