@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using System.Threading.Tasks;
+using System.Text.RegularExpressions;
 using obmevex.application;
 
 namespace obmevex.appdev
@@ -33,7 +34,7 @@ namespace obmevex.appdev
                 // 虚拟参数 
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    string sWhere = queryParam["searchWhere"].ToString();
+                    string sWhere = CheckSearchWhere(queryParam["searchWhere"].ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + sWhere);
                     var filterStruct = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Dynamic.ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(filterStruct);
@@ -122,7 +123,7 @@ namespace obmevex.appdev
                 // 虚拟参数 
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    string sWhere = queryParam["searchWhere"].ToString();
+                    string sWhere = CheckSearchWhere(queryParam["searchWhere"].ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + sWhere);
                     var filterStruct = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Dynamic.ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(filterStruct);
@@ -131,5 +132,26 @@ namespace obmevex.appdev
             return await this.BaseRepository().FindList<Dl_mm_onlinematerialinfoEntity>(strSql.ToString(), dp);
         }
         #endregion
+
+        private static readonly HashSet<string> SearchWords = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        {
+            "AND", "OR", "NOT", "LIKE", "IN", "IS", "NULL", "BETWEEN",
+            "OlineMaterialId", "MaterialId", "MaterialName", "MaterialType", "MaterialBatchCode", "MaterialNumber",
+            "SupplyCompany", "SupplyCompanyCode", "Quantity", "CreateTime", "CreatorId", "CreatorUser", "StationID",
+            "channelLocation", "param2", "param3", "param4", "param5",
+            "o_OnlneChannelLocation", "EquipmentId", "EquipmentName", "ProductlineId", "ProductLineName"
+        };
+
+        private static string CheckSearchWhere(string sWhere)
+        {
+            foreach (Match m in Regex.Matches(sWhere, @"\s+|'[^'\\]*'|@\w+|\d+(?:\.\d+)?|(?:t\.)?(?<w>[A-Za-z_]\w*)|<>|!=|<=|>=|."))
+            {
+                string v = m.Value;
+                bool ok = m.Groups["w"].Success ? SearchWords.Contains(m.Groups["w"].Value)
+                    : v.Trim().Length == 0 || v.Length > 1 || char.IsDigit(v[0]) || "=<>(),".IndexOf(v[0]) >= 0;
+                if (!ok) throw new ArgumentException("searchWhere");
+            }
+            return sWhere;
+        }
     }
 }
