@@ -10,6 +10,7 @@ using System.Data;
 using System.Dynamic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 namespace obmevex.appdev
@@ -33,6 +34,10 @@ namespace obmevex.appdev
                 if (!queryParam["searchWhere"].IsEmpty())
                 { 
                     var searchWhere = queryParam["searchWhere"].ToString();
+                    if (!IsSafeWhere(searchWhere))
+                    {
+                        throw new System.ArgumentException("searchWhere");
+                    }
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + searchWhere);
                     var searchParams = queryParam["searchParams"].ToString();
                     //拷贝动态模态框中的查询
@@ -82,6 +87,28 @@ namespace obmevex.appdev
             return await this.BaseRepository().FindEntityByKey<Dl_bm_processandmaterialEntity>(keyValue);
         }
         #endregion
+        private static readonly HashSet<string> whereWords = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase)
+        {
+            "t", "m_materialProcessID", "t_TecholgyProcessIdFK", "t_MaterialId", "t_materialCode", "t_materialName", "t_quanity", "t_Sort",
+            "t_IsJointMaterial", "t_JointQuantiy", "t_MaterialChannel", "t_MaterialChannelName", "t_IsTightened", "t_TightValue",
+            "t_IsServo", "t_Servo1", "t_Servo2", "t_ProductLineId",
+            "AND", "OR", "NOT", "LIKE", "IN", "IS", "NULL", "BETWEEN",
+            "=", "<", ">", "<>", "!=", "<=", ">=", "(", ")", ",", "."
+        };
+
+        private static bool IsSafeWhere(string where)
+        {
+            foreach (Match m in Regex.Matches(where, @"@\w+|\w+|<>|!=|<=|>=|\S"))
+            {
+                var tok = m.Value;
+                if ((tok.Length > 1 && tok[0] == '@') || whereWords.Contains(tok) || Regex.IsMatch(tok, @"^\d+$"))
+                {
+                    continue;
+                }
+                return false;
+            }
+            return true;
+        }
         #region 提交数据
         /// <summary>
         /// 删除实体
