@@ -9,12 +9,18 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 namespace obmevex.appdev
 {
     public class ProcessmanageService : ServiceBase
     {
+        private static bool IsAllowedWhere(string where)
+        {
+            return Regex.IsMatch(where, @"^(?:\s|@\w+\b|(?:t\.)?(?:c_ProcessID|c_ProcessCode|c_ProcessName|c_Remark|n_EFlag|d_CreateTime|c_CreateUserID_FK|p_sort|parameter2)\b|(?:AND|OR|NOT|LIKE|IN|IS|NULL|BETWEEN)\b|\d|[=<>!(),])*$", RegexOptions.IgnoreCase);
+        }
+
         #region 获取数据
 
         public async Task<IEnumerable<Dl_bm_processEntity>> GetList(string queryJson)
@@ -32,6 +38,7 @@ namespace obmevex.appdev
                 if (!queryParam["searchWhere"].IsEmpty())
                 { 
                     var searchWhere = queryParam["searchWhere"].ToString();
+                    if (!IsAllowedWhere(searchWhere)) throw new System.ArgumentException("searchWhere");
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + searchWhere);
                     var searchParams = queryParam["searchParams"].ToString();
                     //拷贝动态模态框中的查询
@@ -62,6 +69,7 @@ namespace obmevex.appdev
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
                     var searchWhere = queryParam["searchWhere"].ToString();
+                    if (!IsAllowedWhere(searchWhere)) throw new System.ArgumentException("searchWhere");
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + searchWhere);
                     var searchParams = queryParam["searchParams"].ToString();
                     //拷贝动态模态框中的查询
