@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using obmevex.application;
 
@@ -34,6 +35,10 @@ namespace obmevex.appdev
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
                     string sWhere = queryParam["searchWhere"].ToString();
+                    if (!IsSafeWhere(sWhere))
+                    {
+                        throw new ArgumentException("searchWhere");
+                    }
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + sWhere);
                     var filterStruct = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Dynamic.ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(filterStruct);
@@ -67,6 +72,33 @@ namespace obmevex.appdev
         public async Task<Dl_mm_productandchannelEntity> GetEntity(string keyValue)
         {
             return await this.BaseRepository().FindEntityByKey<Dl_mm_productandchannelEntity>(keyValue);
+        }
+
+        private static readonly HashSet<string> whereWords = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        {
+            "P_PrdouctTypeID", "P_ProductName", "P_ProductType", "P_ProductCode", "P_channelFK", "p_param2",
+            "AND", "OR", "NOT", "LIKE", "IN", "IS", "NULL", "BETWEEN"
+        };
+
+        private static bool IsSafeWhere(string sWhere)
+        {
+            foreach (Match m in Regex.Matches(sWhere, @"\s+|@\w+|(?i:t\.)?\w+|<>|!=|<=|>=|[=<>(),]|."))
+            {
+                string tk = m.Value;
+                if (tk.Trim().Length == 0 || tk[0] == '@' || Regex.IsMatch(tk, @"^(<>|!=|<=|>=|[=<>(),]|\d+)$"))
+                {
+                    continue;
+                }
+                if (tk.StartsWith("t.", StringComparison.OrdinalIgnoreCase))
+                {
+                    tk = tk.Substring(2);
+                }
+                if (!whereWords.Contains(tk))
+                {
+                    return false;
+                }
+            }
+            return true;
         }
         #endregion
 
