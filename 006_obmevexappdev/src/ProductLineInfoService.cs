@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 namespace obmevex.appdev
@@ -34,7 +35,7 @@ namespace obmevex.appdev
                 // 关键词查询
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    var searchWhere = queryParam["searchWhere"].ToString();
+                    var searchWhere = CheckSearchWhere(queryParam["searchWhere"].ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql + ") t WHERE " + searchWhere);
                     dp.AddDynamicParams(JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString()));
                 }
@@ -56,12 +57,32 @@ namespace obmevex.appdev
                 // 关键词查询
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    var searchWhere = queryParam["searchWhere"].ToString();
+                    var searchWhere = CheckSearchWhere(queryParam["searchWhere"].ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql + ") t WHERE " + searchWhere);
                     dp.AddDynamicParams(JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString()));
                 }
             }
             return await this.BaseRepository().FindList<Dl_em_productlineinfoEntity>(strSql.ToString(), dp, pagination);
+        }
+
+        private static string CheckSearchWhere(string searchWhere)
+        {
+            var allowed = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+            {
+                "t", "ProductlineId", "ProductLineName", "ProductCode", "ProductLineMark",
+                "line_Prama1", "line_Prama2", "line_Prama3", "line_Prama4",
+                "and", "or", "not", "like", "in", "is", "null", "between"
+            };
+            foreach (Match m in Regex.Matches(searchWhere, @"@?\w+|\S"))
+            {
+                var token = m.Value;
+                if (token.StartsWith("@") || allowed.Contains(token) || Regex.IsMatch(token, @"^\d+$") || "()=<>!,.".Contains(token))
+                {
+                    continue;
+                }
+                throw new ArgumentException("searchWhere");
+            }
+            return searchWhere;
         }
         public async Task<Dl_em_productlineinfoEntity> GetEntity(string keyValue)
         {
