@@ -107,7 +107,7 @@ namespace obmevex.appdev
                 else
                 {
                     dl_cm_technolgyEntity.c_TechnologyID = keyValue;
-                    await this.BaseRepository().Update(dl_cm_technolgyEntity, true);
+                    await db.Update(dl_cm_technolgyEntity, true);
                     await db.DeleteAny<Dl_bm_productmodelandprocessEntity>(new { c_TechnologyID_FK = keyValue });
                     foreach (var item in dl_bm_productmodelandprocessEntityList)
                     {
