@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 using obmevex.application;
@@ -95,12 +96,25 @@ namespace obmevex.appdev
                 if (!queryParam["searchWhere"].IsEmpty() )
                 {
                     string searchWhere = queryParam["searchWhere"].ToString();
+                    if (!IsSafeSearchWhere(searchWhere))
+                    {
+                        throw new ArgumentException("searchWhere");
+                    }
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + searchWhere);
                     dynamic searchParams = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Dynamic.ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(searchParams);
                 }
             }
             return this.BaseRepository().FindList<Dl_em_stationstateinfoEntity>(strSql.ToString(), dp, pagination);
+        }
+        /// <summary>
+        /// 条件只允许列名、参数、数字和比较/逻辑运算符
+        /// </summary>
+        private static bool IsSafeSearchWhere(string searchWhere)
+        {
+            return Regex.IsMatch(searchWhere,
+                @"^(?:\s|(?:t\.)?(?:Id|StationFK|StationStatus|StartTime|EndTime|SpendSeconds|OEE|Beat|UpdateTime|PlanID_FK)\b|(?>@\w+)|(?>\d+(?:\.\d+)?)|\b(?:AND|OR|NOT|LIKE|IN|IS|NULL|BETWEEN)\b|<>|!=|<=|>=|=|<|>|\(|\)|,)*$",
+                RegexOptions.IgnoreCase);
         }
         /// <summary>
         /// 获取信息
