@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using obmevex.application;
 using obmevex.util;
 using obmevex.iappdev;
@@ -31,7 +32,7 @@ namespace obmevex.appdev
                 if ( !queryParam["searchWhere"].IsEmpty() )
                 {
                     // 在指定位置插入查询语句（自己根据查询语句的位置进行微调）
-                    string whereSql = queryParam["searchWhere"].ToString();
+                    string whereSql = CheckWhereSql( queryParam["searchWhere"].ToString() );
                     strSql = new StringBuilder( "SELECT * FROM (" + strSql.ToString() + ") t WHERE " + whereSql );
                     dynamic searchParam = JsonConvert.DeserializeObject<System.Dynamic.ExpandoObject>( queryParam["searchParams"].ToString() );
                     dp.AddDynamicParams( searchParam );
@@ -61,7 +62,7 @@ namespace obmevex.appdev
                 if ( !queryParam["searchWhere"].IsEmpty() )
                 {
                     // 在指定位置插入查询语句（自己根据查询语句的位置进行微调）
-                    string whereSql = queryParam["searchWhere"].ToString();
+                    string whereSql = CheckWhereSql( queryParam["searchWhere"].ToString() );
                     strSql = new StringBuilder( "SELECT * FROM (" + strSql.ToString() + ") t WHERE " + whereSql );
                     dynamic searchParam = JsonConvert.DeserializeObject<System.Dynamic.ExpandoObject>( queryParam["searchParams"].ToString() );
                     dp.AddDynamicParams( searchParam );
@@ -77,6 +78,36 @@ namespace obmevex.appdev
         public Task<Dlf_stationinfoEntity> GetEntity(string keyValue)
         {
             return this.BaseRepository().FindEntityByKey<Dlf_stationinfoEntity>( keyValue );
+        }
+
+        private static readonly HashSet<string> allowedWhereWords = new HashSet<string>( StringComparer.OrdinalIgnoreCase )
+        {
+            "t", "AND", "OR", "NOT", "LIKE", "IN", "IS", "NULL", "BETWEEN",
+            "SationId", "SationName", "SationCode", "StationDescription",
+            "S_Param1", "S_Param2", "S_Param3", "S_Param4", "S_Param5"
+        };
+
+        private static string CheckWhereSql(string whereSql)
+        {
+            int pos = 0;
+            foreach ( Match m in Regex.Matches( whereSql, @"\s+|@\w+|[A-Za-z_]\w*|\d+|<>|!=|>=|<=|[=<>(),.]" ) )
+            {
+                if ( m.Index != pos )
+                {
+                    throw new ArgumentException( "searchWhere" );
+                }
+                pos += m.Length;
+                char c = m.Value[0];
+                if ( ( char.IsLetter( c ) || c == '_' ) && !allowedWhereWords.Contains( m.Value ) )
+                {
+                    throw new ArgumentException( "searchWhere" );
+                }
+            }
+            if ( pos != whereSql.Length )
+            {
+                throw new ArgumentException( "searchWhere" );
+            }
+            return whereSql;
         }
 
         #endregion
