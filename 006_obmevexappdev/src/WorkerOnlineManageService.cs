@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Threading.Tasks;
+using System.Text.RegularExpressions;
 using obmevex.application;
 using obmevex.util;
 using obmevex.iappdev;
@@ -35,7 +36,7 @@ namespace obmevex.appdev
                 var queryParam = queryJson.ToJObject();       
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    var where = queryParam["searchWhere"].ToString();
+                    var where = CheckWhere(queryParam["searchWhere"].ToString());
                     expression = "SELECT * FROM (" + expression.ToString() + ") t WHERE " + where;                
                     dynamic searchParams = JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(searchParams);
@@ -67,7 +68,7 @@ namespace obmevex.appdev
                
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    var where = queryParam["searchWhere"].ToString();
+                    var where = CheckWhere(queryParam["searchWhere"].ToString());
                     expression = "SELECT * FROM (" + expression.ToString() + ") t WHERE " + where;
                     dynamic searchParams = JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(searchParams);
@@ -116,6 +117,34 @@ namespace obmevex.appdev
                 await this.BaseRepository().Update(dl_wm_workeronlinemanageEntity, true);
             }
             return dl_wm_workeronlinemanageEntity.id.ToString();
+        }
+
+        private static readonly HashSet<string> allowedWhereWords = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        {
+            "id", "UserAccount", "UserName", "BelongStationId", "BelongStationName", "IpAddress",
+            "param1", "param2", "param3", "OnlineTime", "OfficeTime",
+            "AND", "OR", "NOT", "LIKE", "IN", "IS", "NULL", "BETWEEN"
+        };
+
+        /// <summary>
+        /// 校验查询条件仅包含已知列、参数占位符与比较运算
+        /// </summary>
+        private static string CheckWhere(string where)
+        {
+            int pos = 0;
+            foreach (Match m in Regex.Matches(where, @"\G(?:\s+|@\w+|(?:t\.)?([A-Za-z_]\w*)|\d+(?:\.\d+)?|<>|<=|>=|!=|[=<>(),])"))
+            {
+                if (m.Groups[1].Success && !allowedWhereWords.Contains(m.Groups[1].Value))
+                {
+                    throw new ArgumentException("searchWhere contains unsupported content");
+                }
+                pos = m.Index + m.Length;
+            }
+            if (pos != where.Length)
+            {
+                throw new ArgumentException("searchWhere contains unsupported content");
+            }
+            return where;
         }
     }
 }
