@@ -645,10 +645,10 @@ namespace obmevex.database
                     {
                         pgSqlIsAutoToLower = false;
                     }
-                    // Everything from the last occurrence of the option to the end is cut. For
+                    // The option and its value are removed, with a following ";" if present. For
                     // example, "HOST=x;PgSqlIsAutoToLower=false" gives (false, "HOST=x;"), and
-                    // settings placed after the option are dropped too.
-                    connStr = connStr.Substring(0, connStr.LastIndexOf("PgSqlIsAutoToLower", StringComparison.OrdinalIgnoreCase));
+                    // settings placed after the option are kept.
+                    connStr = Regex.Replace(connStr, @"pgsqlisautotolower\=[^;]*;?", "", RegexOptions.IgnoreCase);
                 }
             }
             return (pgSqlIsAutoToLower, connStr);
