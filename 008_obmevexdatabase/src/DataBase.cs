@@ -248,8 +248,8 @@ namespace obmevex.database
         public IDataBase BeginTrans()
         {
             // Only one transaction is begun per instance. Repeated calls return the same instance
-            // without starting another. The flag is never reset in this class, so later calls on
-            // the same instance do not begin a new transaction.
+            // without starting another. The flag is reset by Commit and Rollback, so a later call
+            // on the same instance begins a new transaction.
             if (!isOpenTrans)
             {
                 this._orm.BeginTran();
@@ -273,6 +273,7 @@ namespace obmevex.database
             try
             {
                 this._orm.CommitTran();
+                isOpenTrans = false;
             }
             catch (Exception)
             {
@@ -294,6 +295,7 @@ namespace obmevex.database
             try
             {
                 this._orm.RollbackTran();
+                isOpenTrans = false;
             }
             catch (Exception)
             {
@@ -1760,6 +1762,10 @@ namespace obmevex.database
         /// <returns></returns>
         public async Task<int> ExecuteDelete(string tableName, List<SugarParameter> dbParameters)
         {
+            if (dbParameters.Count == 0)
+            {
+                return 0;
+            }
             StringBuilder sql = new StringBuilder();
             sql.Append(" DELETE FROM " + tableName + " WHERE 1=1 ");
             foreach (var item in dbParameters)
@@ -2047,8 +2053,8 @@ namespace obmevex.database
             var classString = SyntaxTreeHelper.GetClassString(genentity);
             var myType = SyntaxTreeHelper.GetModelTypeByClass(classString, genentity.ClassName);
             // This temporarily replaces the external services, so the constructor's attribute
-            // mapping is not active during this sync. They are cleared to null afterwards rather
-            // than restored.
+            // mapping is not active during this sync. They are restored afterwards.
+            var oldExternalServices = this.Orm.CurrentConnectionConfig.ConfigureExternalServices;
             this.Orm.CurrentConnectionConfig.ConfigureExternalServices = new ConfigureExternalServices()
             {
                 EntityNameService = (type, info) => //修改表
@@ -2188,8 +2194,14 @@ namespace obmevex.database
                     }
                 }
             };
-            this.Orm.CodeFirst.InitTables(myType);
-            this.Orm.CurrentConnectionConfig.ConfigureExternalServices = null;
+            try
+            {
+                this.Orm.CodeFirst.InitTables(myType);
+            }
+            finally
+            {
+                this.Orm.CurrentConnectionConfig.ConfigureExternalServices = oldExternalServices;
+            }
         }
 
         private static string GetOrderBySql(obmevex.util.Pagination pagination)
@@ -2241,6 +2253,7 @@ namespace obmevex.database
                 case "bool": fullSystemType = "System.Boolean"; break;
                 case "float": fullSystemType = "System.Single"; break;
                 case "text": fullSystemType = "System.String"; break;
+                case "nstring": fullSystemType = "System.String"; break;
                 default:
                     if (!string.IsNullOrEmpty(csType))
                     {
