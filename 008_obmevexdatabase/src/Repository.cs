@@ -618,6 +618,8 @@ namespace obmevex.database
             // sql 过滤
             pagination.sidx = DBCommonHelper.SqlFiltersToSidx(pagination.sidx);
             pagination.sord = DBCommonHelper.SqlFiltersToSidx(pagination.sord);
+            // where 过滤
+            whereStr = DBCommonHelper.SqlFilters2(whereStr);
             return this.db.FindTable(sqlStr, sqlparam, pagination, whereStr, whereParam);
         }
         /// <summary>
