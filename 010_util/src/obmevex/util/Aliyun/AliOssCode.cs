@@ -148,11 +148,11 @@ namespace Obmevex.Util.Aliyun
         #region 富文本上传图片
         /// <summary>
         /// error is only set to 0 after a 200 response. On a failure the exception is only written
-        /// to the console, and the caller gets a default KindResult with a null url.
+        /// to the console, and the caller gets a KindResult with error 1 and a null url.
         /// </summary>
         public static KindResult PutObject(AliOssStream stream, string url = "", string name = "")
         {
-            KindResult kindResult = new KindResult();
+            KindResult kindResult = new KindResult { error = 1 };
             var bucketName = Config.GetValue("bucketName");
             var ossClient = new OssClient(endpoint, webaccessKeyId, websecret);
             try
@@ -219,7 +219,7 @@ namespace Obmevex.Util.Aliyun
         #region apk安装文件上传
         public static KindResult PutFileObject(AliOssStream stream)
         {
-            KindResult kindResult = new KindResult();
+            KindResult kindResult = new KindResult { error = 1 };
             var bucketName = Config.GetValue("bucketName");
             var ossClient = new OssClient(endpoint, webaccessKeyId, websecret);
             try
