@@ -45,7 +45,7 @@ namespace Obmevex.Util.Common
                             PropertyInfo targetPropery = allResultProperty.FirstOrDefault(t => t.Name == propertySName);
                             // Item is the reflected name of an indexer, which cannot be set
                             // without an index.
-                            if (targetPropery != null && !targetPropery.PropertyType.FullName.Contains("[]") && targetPropery.Name == propertySName && targetPropery.Name != "Error" && targetPropery.Name != "Item")
+                            if (targetPropery != null && targetPropery.CanWrite && !targetPropery.PropertyType.FullName.Contains("[]") && targetPropery.Name == propertySName && targetPropery.Name != "Error" && targetPropery.Name != "Item")
                             {
                                 // The first matching branch wins. FullName containment lets int
                                 // and int? copy directly both ways, since the Nullable full name
@@ -69,7 +69,7 @@ namespace Obmevex.Util.Common
                                     targetPropery.SetValue(result, x.GetValue(source, null).ToDouble(), null);
                                     continue;
                                 }
-                                else if (targetPropery.PropertyType.FullName.IndexOf("String") > 0 && targetPropery.PropertyType != x.PropertyType)
+                                else if (targetPropery.PropertyType.FullName.IndexOf("String") > 0 && targetPropery.PropertyType != x.PropertyType && x.PropertyType.FullName.IndexOf("DateTime") < 0)
                                 {
                                     // Any other value going to a string target is stored through
                                     // ToString.
