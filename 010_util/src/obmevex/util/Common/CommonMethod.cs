@@ -141,7 +141,7 @@ namespace Obmevex.Util.Common
                                         y.SetValue(result, x.GetValue(source, null).ToDouble(), null);
                                         break;
                                     }
-                                    else if (y.PropertyType.FullName.IndexOf("String") > 0 && y.PropertyType != x.PropertyType)
+                                    else if (y.PropertyType.FullName.IndexOf("String") > 0 && y.PropertyType != x.PropertyType && x.PropertyType.FullName.IndexOf("DateTime") < 0)
                                     {
                                         // Any other value going to a string target is stored
                                         // through ToString.
@@ -376,7 +376,7 @@ namespace Obmevex.Util.Common
                         {
                             if (typeOldTInfo[i].PropertyType.FullName.IndexOf("Int") > 0)//这种类型比较特殊
                             {
-                                typeOldTInfo[i].SetValue(oldT, 0);
+                                typeOldTInfo[i].SetValue(oldT, newTValue);
                             }
                             else if (oldTValue.IsEmpty())  //旧对象的值为null
                             {
