@@ -71,7 +71,9 @@ namespace obmevex.util
             // drops the charset parameter, but the body stays UTF-8.
             var theContent = new StringContent(jsonData);
             theContent.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
-            var result_class = _httpclient.PostAsync(url, theContent).Result.Content.ReadAsStringAsync();
+            var response = _httpclient.PostAsync(url, theContent).Result;
+            var result_class = response.Content.ReadAsStringAsync();
+            result_class.ContinueWith(t => { response.Dispose(); theContent.Dispose(); _httpclient.Dispose(); });
             return result_class;
         }
 
