@@ -83,7 +83,7 @@ namespace Obmevex.Util
                     if (File.Exists(item.waterpath))
                     {
                         Image water = Image.FromFile(item.waterpath);
-                        graphics.DrawImage(water, new Rectangle(int.Parse(item.location.x.ToString()), int.Parse(item.location.y.ToString()), item.location.w, item.location.h));
+                        graphics.DrawImage(water, new Rectangle((int)item.location.x, (int)item.location.y, item.location.w, item.location.h));
                         water.Dispose();
                         File.Delete(item.waterpath);
                     }
@@ -190,6 +190,7 @@ namespace Obmevex.Util
                         float charWidth = size.Width / zhaiyao.Length;
                         int lineLength = (int)(lineWidth / charWidth);
                         measure.Dispose();
+                        template.Dispose();
                         string[] lines = getstr(summary, lineLength);
                         for (int i = 0; i < lines.Length && i < 2; i++)
                         {
@@ -287,7 +288,7 @@ namespace Obmevex.Util
                     }
                     // The last image is downloaded again into a separate slot and is drawn at the
                     // fourth position only when more than three images exist.
-                    string lastPath = AppDomain.CurrentDomain.BaseDirectory + "Template\\ShareImg\\tem\\" + DateTime.Now.ToString("yyyyMMddHHmmss") + "4" + ".jpg";
+                    string lastPath = AppDomain.CurrentDomain.BaseDirectory + "Template\\ShareImg\\tem\\" + DateTime.Now.ToString("yyyyMMddHHmmss") + "last" + ".jpg";
                     using (WebClient client = new WebClient())
                     {
                         client.DownloadFile(imgs[imgs.Count - 1], lastPath);
