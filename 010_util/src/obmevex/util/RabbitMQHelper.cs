@@ -10,14 +10,14 @@ namespace Obmevex.Util
 {
     /// <summary>
     /// Connection settings; defaults match a local broker when the config omits them. Port defaults
-    /// to 0.
+    /// to the client's default AMQP port.
     /// </summary>
     public class RabbitMQConnOptions
     {
         /// <summary>
         /// 端口
         /// </summary>
-        public int Port { get; set; }
+        public int Port { get; set; } = AmqpTcpEndpoint.UseDefaultPort;
         /// <summary>
         /// 用户名
         /// </summary>
