@@ -251,6 +251,7 @@ namespace Obmevex.Util
             request.KeepAlive = true;
             request.Headers.Add("Accept-Language", "zh-cn");
             request.Headers.Add("Accept-Encoding", "gzip, deflate");
+            request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             request.Credentials = CredentialCache.DefaultCredentials;
 
             string responseContent = "";
@@ -905,7 +906,7 @@ namespace Obmevex.Util
                 {
                     result.Mark = 2;
                     //当日
-                    if (NowDate.Day >= StartTime.Day && NowDate.Day <= EndTime.Day)
+                    if (NowDate >= StartTime && NowDate <= EndTime)
                     {
                         //订单时间为更前一天
                         if (start.Date < StartTime.Date)
@@ -1496,8 +1497,8 @@ namespace Obmevex.Util
             double x2 = a.longitude - 0.0065;
             double y2 = a.latitude - 0.006;
 
-            var z = Math.Sqrt(x2 * x2 + y2 * y2) - 0.00002 * Math.Sin(y2 * Math.PI / 180);
-            var theta = Math.Atan2(y2, x2) - 0.000003 * Math.Cos(x2 * Math.PI / 180);
+            var z = Math.Sqrt(x2 * x2 + y2 * y2) - 0.00002 * Math.Sin(y2 * Math.PI * 3000.0 / 180.0);
+            var theta = Math.Atan2(y2, x2) - 0.000003 * Math.Cos(x2 * Math.PI * 3000.0 / 180.0);
             Point.longitude = z * Math.Cos(theta);
             Point.latitude = z * Math.Sin(theta);
             return Point;
@@ -1513,8 +1514,8 @@ namespace Obmevex.Util
             Point Point = new Point();
             double x2 = a.longitude;
             double y2 = a.latitude;
-            var z = Math.Sqrt(x2 * x2 + y2 * y2) + 0.00002 * Math.Sin(y2 * Math.PI / 180.0);
-            var theta = Math.Atan2(y2, x2) + 0.000003 * Math.Cos(x2 * Math.PI / 180.0);
+            var z = Math.Sqrt(x2 * x2 + y2 * y2) + 0.00002 * Math.Sin(y2 * Math.PI * 3000.0 / 180.0);
+            var theta = Math.Atan2(y2, x2) + 0.000003 * Math.Cos(x2 * Math.PI * 3000.0 / 180.0);
             // This is the exact inverse of Baidu2Mars: the distortion is applied first, then the
             // fixed offset is added.
             Point.longitude = z * Math.Cos(theta) + 0.0065;
