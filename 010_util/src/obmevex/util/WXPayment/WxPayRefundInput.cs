@@ -6,6 +6,7 @@ namespace Obmevex.Util.WXPayment
     /// Adds refund fields to the WXPayModel credentials; only DataMember-marked members take part
     /// in data-contract serialization.
     /// </summary>
+    [DataContract]
     public class WxPayRefundInput : WXPayModel
     {
         [DataMember]
