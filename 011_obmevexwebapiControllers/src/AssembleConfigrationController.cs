@@ -121,7 +121,7 @@ namespace obmevex.webapi.Controllers
         {
             var productType = "HFM75";
             var realConfigList = (await _iAssembleConfigrationBLL.GetList("")).Where(y => y.p_ProductType == productType && y.p_WorkStation == input.stationName).ToList();//获取了本工位bom配置
-            var stationConfigList = realConfigList.Where(x => mDic.GetValueOrDefault(input.stationName).Contains(x.p_MaterialNo)).ToList();
+            var stationConfigList = realConfigList.Where(x => mDic.GetValueOrDefault(input.stationName)?.Contains(x.p_MaterialNo) == true).ToList();
             var result = stationConfigList.OrderBy(p => p.p_AssembleSort).ToList();
             return Success(result);
         }
@@ -143,9 +143,17 @@ namespace obmevex.webapi.Controllers
             // 1.从工单列表查询本次过站的产品型号
             var param = new { searchWhere = " 1=1 and t.ProductCode=@ProductCode", searchParams = new { ProductCode = gSEntity.ProductCode } };
             var orderPlan = (await _orderPlanBLL.GetList(JsonConvert.SerializeObject(param))).FirstOrDefault();
+            if (orderPlan == null)
+            {
+                return Fail("未找到工单");
+            }
 
             // 2.获取该产品的生产BOM并与定义的工站工序匹配
             var stationBomList = await GetStationBomList(gSEntity, orderPlan);
+            if (stationBomList == null)
+            {
+                return Fail("未找到工站");
+            }
 
             List<OnlineMatrtialInfoController.InstructionMaterial> instructions = new List<OnlineMatrtialInfoController.InstructionMaterial>();
             foreach(var item in stationBomList)
@@ -278,6 +286,10 @@ namespace obmevex.webapi.Controllers
             //关联工站物料清册
             var param = new { searchWhere = " 1=1 and t.m_operationIdFK=@m_operationIdFK", searchParams = new { m_operationIdFK = input.DeviceName } };
             var mESStationManageEntity = (await _mESStationManageBLL.GetList(JsonConvert.SerializeObject(param))).FirstOrDefault();
+            if (mESStationManageEntity == null)
+            {
+                return null;
+            }
             string operationCode = "";
             if (input.DeviceName.Contains("ZP40") && orderPlan.ProductType.Contains("B"))
             {
