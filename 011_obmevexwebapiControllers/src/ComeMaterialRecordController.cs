@@ -106,7 +106,6 @@ namespace obmevex.webapi.Controllers
 
 
         [HttpGet]
-        [AllowAnonymous]
         public async Task<string> testTags(){
              var token=await _IElectronicTagInterface.GetToken();
              return token;
