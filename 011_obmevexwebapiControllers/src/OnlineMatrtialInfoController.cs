@@ -194,7 +194,7 @@ namespace obmevex.webapi.Controllers
                 {
                     OP90_1NewSort newsort = new OP90_1NewSort();
                     newsort.materialName = item.t_materialName;
-                    newsort.sort = spot.o_OnlneChannelLocation;
+                    newsort.sort = spot?.o_OnlneChannelLocation;
                     newsort.tighValue = item.t_TightValue != null? item.t_TightValue : "0";
                     if (item.t_IsTightened == "1" && i == item.t_quanity)///1是锁附2是不锁
                     {
@@ -532,7 +532,7 @@ namespace obmevex.webapi.Controllers
                 {
                     NewSort newsort = new NewSort();
                     newsort.materialName = item.t_materialName;
-                    newsort.sort = spot.o_OnlneChannelLocation;
+                    newsort.sort = spot?.o_OnlneChannelLocation;
                     newsort.tighValue = item.t_TightValue != null ? item.t_TightValue : "0";
                     if (item.t_IsJointMaterial == "1")
                     {
@@ -590,6 +590,10 @@ namespace obmevex.webapi.Controllers
                         {
                             await _IComeMaterialRecordBLL.Delete(comMat.l_LoadingId);
                             var comMat2 = (await _IComeMaterialRecordBLL.GetList("")).Where(x => x.l_StationID == "c1fbf48c-92fa-44e8-92a3-13f9b3615797" && x.l_MaterialNumber == s).OrderBy(y => y.l_CreateTime).FirstOrDefault();
+                            if (comMat2 == null)
+                            {
+                                continue;
+                            }
                             comMat2.l_Quantity = comMat2.l_Quantity - 1;
                             await _IComeMaterialRecordBLL.SaveEntity(comMat2.l_LoadingId, comMat2);
                         }
@@ -871,6 +875,10 @@ namespace obmevex.webapi.Controllers
                         {
                             await _IComeMaterialRecordBLL.Delete(comMat.l_LoadingId);
                             var comMat2 = (await _IComeMaterialRecordBLL.GetList("")).Where(x => x.l_StationID == stationId && x.l_MaterialNumber == item.materialCode).OrderBy(y => y.l_CreateTime).FirstOrDefault();
+                            if (comMat2 == null)
+                            {
+                                continue;
+                            }
                             comMat2.l_Quantity = comMat2.l_Quantity - item.quanity;
                             await _IComeMaterialRecordBLL.SaveEntity(comMat2.l_LoadingId, comMat2);
 
@@ -879,7 +887,7 @@ namespace obmevex.webapi.Controllers
                             entity.StationIdFK = stationId;
                             entity.MaterialName = comMat.l_MaterialName;
                             entity.MaterialCode = comMat.l_MaterialNumber;
-                            entity.MaterialNumber = comMat.l_MaterialBatchCode;
+                            entity.MaterialNumber = comMat2.l_MaterialBatchCode;
                             entity.ProductCode = productCode;
                             await _iProductMaterialTraceBLL.SaveEntity(null, entity);
                         }
