@@ -223,7 +223,10 @@ namespace obmevex.webapi.Controllers
                 //先删除标识标签
                 var mar = await _iProductMarkingInfoBLL.GetList("");
                 var delmar = mar.Where(x => x.ProductCode == upAllInfo.ProductCode).FirstOrDefault();
-                await _iProductMarkingInfoBLL.Delete(delmar.MarkingInfoId);
+                if (delmar != null)
+                {
+                    await _iProductMarkingInfoBLL.Delete(delmar.MarkingInfoId);
+                }
 
                 List<string> kvs = new List<string>();
                 if (iL != null)
@@ -499,6 +502,7 @@ namespace obmevex.webapi.Controllers
                     qi.inputDate = dateTime;
                     var m = await _iProcessAndMaterialBLL.GetList("");
                     var materialInfo =m.Where(x => x.t_materialCode == materialCode).FirstOrDefault();
+                    if (materialInfo == null) continue;
                     qi.characterName = materialInfo.t_materialName + "扭矩检测";
                     qi.checkInput = kv.Value;
                     if (materialCode != FirstmaterialCode)
