@@ -101,7 +101,6 @@ namespace obmevex.webapi.Controllers
         /// </summary>
         /// <returns></returns>
         [HttpPost]
-        [AllowAnonymous]
         public async Task<IActionResult> SaveDatas()
         {
             List<Dl_bm_productbominfoEntity> list = new List<Dl_bm_productbominfoEntity>();
