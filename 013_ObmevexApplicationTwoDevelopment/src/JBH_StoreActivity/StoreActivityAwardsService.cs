@@ -254,12 +254,12 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
             {
                 StringBuilder strSql = new StringBuilder();
                 // The conditions on a in WHERE drop rows with no matching activity, so the LEFT
-                // JOIN acts as an inner join. Rows are kept only when OnLineMark=1 and both
-                // StartDate and EndDate are later than now. t.* means the entity mapping depends
+                // JOIN acts as an inner join. Rows are kept only when OnLineMark=1, StartDate is
+                // earlier than now and EndDate is later than now. t.* means the entity mapping depends
                 // on the table's actual columns.
                 strSql.Append(@" SELECT t.* FROM Store_ActivityAwards t WITH(NOLOCK)
                     LEFT JOIN dbo.Store_RaffleActivity a WITH(NOLOCK) ON a.ActivityId=t.ActivityId
-                    WHERE 1=1 AND a.OnLineMark=1 AND a.StartDate>GETDATE() AND a.EndDate>GETDATE() ");
+                    WHERE 1=1 AND a.OnLineMark=1 AND a.StartDate<GETDATE() AND a.EndDate>GETDATE() ");
                 var dp = new DynamicParameters(new { });
 
                 if (queryJson.IsNotEmpty())
