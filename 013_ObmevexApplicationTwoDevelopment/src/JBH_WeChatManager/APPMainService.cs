@@ -424,7 +424,7 @@ namespace Obmevex.Application.TwoDevelopment.JBH_WeChatManager
                             {
                                 text5 = text5 + tData3.Data.authorization_info.func_info[j].funcscope_category.id.ToString() + ",";
                             }
-                            if (string.IsNullOrEmpty(text5))
+                            if (!string.IsNullOrEmpty(text5))
                             {
                                 aPPMainEntity.Verifyinfo = text5;
                             }
