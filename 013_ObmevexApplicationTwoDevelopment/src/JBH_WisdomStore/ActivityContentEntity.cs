@@ -111,9 +111,9 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
             // New content always starts enabled and not deleted.
             this.EnabledMark = 1;
             this.DeleteMark = 0;
-            // Unlike the style entities, SortCode is always reset to 99 here, even when the caller
-            // supplied a value.
-            this.SortCode = 99;
+            // Like the style entities, SortCode defaults to 99 only when the caller
+            // supplied no value.
+            this.SortCode = this.SortCode ?? 99;
         }
         /// <summary>
         /// 预处理修改
