@@ -190,7 +190,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 StringBuilder strWhere = new StringBuilder();
                 var dp = new DynamicParameters(new { });
                 #region 开机台数
-                strSql.Append(@" WITH tmpMachineMain AS (SELECT SUM(CASE WHEN  AutoCheckLastDate>CAST(CONVERT(DATE,getdate(),23) AS datetime) THEN 1 ELSE 0 END) OpenQty,SUM(CASE WHEN AutoCheckLastDate<CAST(CONVERT(DATE,getdate(),23) AS datetime) THEN 1 ELSE 0 END ) CloseQty FROM [ZJWS_WisdomSore].dbo.Store_MachineMain t WITH(NOLOCK) WHERE 1=1 AND t.EnabledMark=1 )
+                strSql.Append(@" WITH tmpMachineMain AS (SELECT SUM(CASE WHEN  AutoCheckLastDate>CAST(CONVERT(DATE,getdate(),23) AS datetime) THEN 1 ELSE 0 END) OpenQty,SUM(CASE WHEN AutoCheckLastDate<CAST(CONVERT(DATE,getdate(),23) AS datetime) THEN 1 ELSE 0 END ) CloseQty FROM [ZJWS_WisdomSore].dbo.Store_MachineMain t WITH(NOLOCK) WHERE 1=1 AND t.EnabledMark=1 @strWhere)
                     SELECT Qty,QtyName FROM  
                     (SELECT ISNULL(OpenQty,0) Qty,'已开机'+CAST(OpenQty AS  NVARCHAR(10))+'台' QtyName FROM tmpMachineMain WHERE 1=1
                     UNION ALL
@@ -213,6 +213,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     }
                 }
                 #endregion
+                strSql.Replace("@strWhere", strWhere.ToString());
                 if (!queryJson.IsEmpty())
                 {
                     //queryParam 解析
