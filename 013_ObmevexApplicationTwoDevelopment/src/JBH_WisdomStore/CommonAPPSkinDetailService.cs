@@ -14,8 +14,8 @@ using System.Text;
 namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 {
     /// <summary>
-    /// Data access for skin details. Every query goes to the "WSDataLink" connection except the
-    /// paged branch of GetResAPPSkins. Non-ExceptionEx errors are wrapped as service exceptions,
+    /// Data access for skin details. Every query goes to the "WSDataLink" connection.
+    /// Non-ExceptionEx errors are wrapped as service exceptions,
     /// and ExceptionEx is rethrown unchanged so it is never wrapped twice.
     /// </summary>
     public class CommonAPPSkinDetailService : RepositoryFactory
@@ -450,10 +450,9 @@ and a.ScenesId ='APPSkinStyleInfo' and t.EnabledMark = 1";
                     }
 
                 }
-                // With paging, the query runs on the default connection, not "WSDataLink"; without
-                // paging it uses "WSDataLink".
+                // With or without paging, the query runs on the "WSDataLink" connection.
                 if (pagination != null)
-                    return new RepositoryFactory().BaseRepository().FindList<ResCommonAPPSkinDetail>(strSql.ToString(), dp, pagination);
+                    return new RepositoryFactory().BaseRepository("WSDataLink").FindList<ResCommonAPPSkinDetail>(strSql.ToString(), dp, pagination);
                 else
                     return new RepositoryFactory().BaseRepository("WSDataLink").FindList<ResCommonAPPSkinDetail>(strSql.ToString(), dp);
             }
