@@ -194,11 +194,11 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 List<CommonOSSEntity> lstUpdate = new List<CommonOSSEntity>();
                 foreach (CommonOSSEntity item in dicListEntity)
                 {
-                    // An item that already has an OSSId is inserted under that id. Create is
-                    // skipped for it, so its CreateDate is not stamped.
+                    // An item that already has an OSSId is an existing record and is updated.
+                    // Create is skipped for it, so its CreateDate is not stamped.
                     if (item.OSSId.IsNotEmpty())
                     {
-                        lstInsert.Add(item);
+                        lstUpdate.Add(item);
                         continue;
                     }
                     // Items without an id get a new GUID and a creation time before they are
@@ -210,8 +210,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 {
                     db.Insert(lstInsert);
                 }
-                // lstUpdate is never filled, so every item in the batch goes through the insert
-                // path.
+                // Items that already had an id go through the update path.
                 if (lstUpdate.IsNotEmptyList())
                 {
                     db.Update(lstUpdate);
