@@ -325,16 +325,17 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     entity.DefaultMark = 1;
                    i=  repo.Update<ConsumerShippingAddressEntity>(entity);
                 }
-                else if (list.Count() < 20 && list.Count() >= 1)
+                else if (list.Count() >= 1)
                 {
                     //如果默认设置为1，那么修改其他为0
                     if (entity.DefaultMark == 1)
                     {
-                        // This reset filters by customer and category only, not UniqueId, so it
-                        // clears defaults across every UniqueId for the customer.
-                        var strsql = @" update Store_ConsumerShippingAddress  set DefaultMark=0 where CustomerId = @CustomerId and DefaultMark=1  and AddressCategory=@AddressCategory ";
+                        // This reset filters by customer, UniqueId and category, matching the
+                        // scope used when adding an address.
+                        var strsql = @" update Store_ConsumerShippingAddress  set DefaultMark=0 where CustomerId = @CustomerId and DefaultMark=1 and UniqueId = @UniqueId and AddressCategory=@AddressCategory ";
                         DynamicParameters dp = new DynamicParameters();
                         dp.Add("@CustomerId", entity.CustomerId, null, null, null, null, null);
+                        dp.Add("@UniqueId", entity.UniqueId, null, null, null, null, null);
                         dp.Add("@AddressCategory", entity.AddressCategory ?? 0, null, null, null, null, null);
                         repo.ExecuteBySql(strsql, dp);
                     }
