@@ -226,7 +226,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                         strSql1.Append(@" WITH #tmp AS( SELECT a1.ChannelDetailId ,a1.ActiveChannelId , a1.DataCategory , a1.DataId , a1.ActiveCategoryId , a1.SortCode , a1.EnabledMark , a1.DeleteMark 
 	                    FROM Store_ChannelDetails a1 WITH(nolock)
 		                    LEFT join Store_ActiveChannels b1 WITH(nolock) on b1.ActiveChannelId=a1.ActiveChannelId
-		                    WHERE 1=1and b1.EnabledMark=1 AND (b1.CustomerId='" + SqlEscape(queryParam["CustomerId"].ToString()) + "' AND b1.CategoryId=11 ) AND b1.ChannelCode='" + SqlEscape(queryParam["ChannelCode"].ToString()) + "') ");
+		                    WHERE 1=1and b1.EnabledMark=1 AND (b1.CustomerId='" + SqlEscape(queryParam["CustomerId"].IsNotEmpty() ? queryParam["CustomerId"].ToString() : "") + "' AND b1.CategoryId=11 ) AND b1.ChannelCode='" + SqlEscape(queryParam["ChannelCode"].ToString()) + "') ");
 
                         stringBuilder.Append(string.Format(@"
                             AND EXISTS(
