@@ -218,7 +218,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
                 strSql.Append(@"SELECT   t.TaskId,t.TaskNo,t.ActivityId,t.TaskTitle,t.SubTaskTitle,t.DateCategory,t.MaxCount,t.TotalMaxCount,t.AwardCount
                                     ,t.ConditionValueA,t.ConditionValueB,t.ConditionValueC,t.SystemMark,t.EnabledMark,t.CreateDate
                                 FROM Store_ActivityTask t with(nolock) where 1=1  ");
-                // This holds the final SQL. It stays empty unless queryJson is non-empty.
+                // This holds the final SQL.
                 StringBuilder strBuilder = new StringBuilder();
                 var dp = new DynamicParameters(new { });
                 if (queryJson.IsNotEmpty())
@@ -303,6 +303,10 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
                         strBuilder.Append(" " + strSql.ToString());
                     }
 
+                }
+                else
+                {
+                    strBuilder.Append(" " + strSql.ToString());
                 }
 
                 return this.BaseRepository("WSADB").FindList<ResActivityTaskModel>(strBuilder.ToString(), dp);
