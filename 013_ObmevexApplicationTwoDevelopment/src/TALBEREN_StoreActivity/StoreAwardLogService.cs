@@ -176,10 +176,9 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
                     if (queryParam["EnabledMark"].IsNotEmpty())
                     {
                         var EnabledMark = queryParam["EnabledMark"].ToString();
-                        // This condition is on t, the award table, but it sits in the LEFT JOIN's
-                        // ON clause, so it only changes which redemption rows are counted and
-                        // never removes an award row.
-                        strSql_expand.Append(" and t.EnabledMark = @EnabledMark ");
+                        // This condition is on t, the award table, so it goes in WHERE and
+                        // removes award rows that do not match.
+                        strSql.Append(" and t.EnabledMark = @EnabledMark ");
                         dp.Add("EnabledMark", EnabledMark);
                     }
                 }
