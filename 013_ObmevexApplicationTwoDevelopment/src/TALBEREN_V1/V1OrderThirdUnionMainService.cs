@@ -246,7 +246,10 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_V1
         {
             // The main row goes in first; its affected-row count decides whether the line items
             // are written at all.
-            int i= this.BaseRepository("KFBaseDataLink").Insert(mainOrder);
+            int i;
+            using (System.Transactions.TransactionScope scope = new System.Transactions.TransactionScope())
+            {
+            i= this.BaseRepository("KFBaseDataLink").Insert(mainOrder);
             // When the main insert reports zero rows, the line items are skipped and 0 is
             // returned, so no items are written for an order row that was not created.
             if (i > 0)
@@ -254,6 +257,8 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_V1
                 // The whole item list is passed in one call; the items are inserted as given, so
                 // their keys and their link to the main order must already be set by the caller.
                 this.BaseRepository("KFBaseDataLink").Insert(detailsOrder);
+            }
+                scope.Complete();
             }
             // The count returned is from the main insert only, for example 1 for one order row
             // even when three items follow.
