@@ -69,8 +69,8 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
 
                 }
                 // Only a complete model (subject, organization, at least one principal and the
-                // materials) is written. If any part is missing nothing here runs, Commit is never
-                // called, yet the method still returns Tag 1 with the success message.
+                // materials) is written. If any part is missing, the else branch throws, so the
+                // catch rolls back and reports it.
                 if (icpFilingSaveModel.IsNotEmpty() && icpFilingSaveModel.IcpSubjectBaseInfoEntity.IsNotEmpty() && icpFilingSaveModel.OrganizeInfoEntity.IsNotEmpty() && icpFilingSaveModel.PrincipalInfoEntities.IsNotEmptyList() && icpFilingSaveModel.IcpMaterials.IsNotEmpty())
                 {
 
@@ -151,6 +151,10 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                     // become visible together.
                     repositpry.Commit();
                 }
+                else
+                {
+                    throw new Exception("ICP备案资料不完整");
+                }
 
             }
             catch (Exception ex)
@@ -195,10 +199,9 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                 }
                 //发送
                 var responseResult = wxMessageService.IcpVerifyTask(accessToken, mainModel.AppId);
-                // The condition is true when either Tag is 1 or Data is present, so Data can still
-                // be null inside this block when Tag is 1; the errcode read below depends on Data
-                // being set.
-                if (responseResult.Tag == 1 || responseResult.Data != null)
+                // The block runs only when Tag is 1 and Data is present; the errcode read below
+                // depends on Data being set.
+                if (responseResult.Tag == 1 && responseResult.Data != null)
                 {
                     var responseResultItme = responseResult.Data;
                     if (responseResultItme.errcode == ReturnCode.请求成功)
@@ -217,6 +220,11 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                         httpData.Tag = 0;
                         httpData.Message = "发起人脸核身请求事件失败，" + responseResultItme.errmsg;
                     }
+                }
+                else
+                {
+                    httpData.Tag = 0;
+                    httpData.Message = responseResult.Message;
                 }
             }
             catch (Exception ex)
@@ -254,9 +262,9 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                     httpData.Message = "未发起人脸核身任务请求。";
                     return httpData;
                 }
-                // Once IsFinish has been stored, the task has reached a final state and is not
-                // queried again.
-                if (icpVerifyTaskModel.IsFinish.IsNotEmpty())
+                // Once a non-zero IsFinish has been stored, the task has reached a final state and
+                // is not queried again.
+                if (icpVerifyTaskModel.IsFinish.IsNotEmpty() && icpVerifyTaskModel.IsFinish != 0)
                 {
                     httpData.Tag = 0;
                     httpData.Message = "任务已完成，已到达最终状态";
@@ -442,7 +450,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                 }
                 //发送
                 var httpResult = wxMessageService.QueryIcpNrlxTypes(accessToken);
-                if (httpResult.Tag == 1 || httpResult.Data != null)
+                if (httpResult.Tag == 1 && httpResult.Data != null)
                 {
                     var responseResult = httpResult.Data;
                     if (responseResult.errcode == ReturnCode.请求成功)
@@ -455,6 +463,11 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                         httpData.Tag = 0;
                         httpData.Message = "获取前置审批项类型失败，" + responseResult.errmsg;
                     }
+                }
+                else
+                {
+                    httpData.Tag = 0;
+                    httpData.Message = httpResult.Message;
                 }
             }
             catch (Exception ex)
@@ -499,7 +512,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                 }
                 //发送
                 var httpResult = wxMessageService.QueryIcpServiceContentTypes(accessToken);
-                if (httpResult.Tag == 1 || httpResult.Data != null)
+                if (httpResult.Tag == 1 && httpResult.Data != null)
                 {
                     var responseResult = httpResult.Data;
                     if (responseResult.errcode == ReturnCode.请求成功)
@@ -511,6 +524,11 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                         httpData.Tag = 0;
                         httpData.Message = "获取小程序服务内容类型失败，" + responseResult.errmsg;
                     }
+                }
+                else
+                {
+                    httpData.Tag = 0;
+                    httpData.Message = httpResult.Message;
                 }
             }
             catch (Exception ex)
