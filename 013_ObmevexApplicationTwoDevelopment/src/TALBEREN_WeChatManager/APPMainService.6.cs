@@ -131,7 +131,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                                     TData<GetAuditResultJson> tAudit =  wxService.SubmitAudit(authorizertoken, item_list, preview_info, version_desc, feedback_info, feedback_stuff, ugc_declare);
                                     if (tAudit.Tag == 1)
                                     {
-                                        if (tAudit.Data.errcode == ReturnCode.请求成功)
+                                        if (tAudit.Data != null && tAudit.Data.errcode == ReturnCode.请求成功)
                                         {
                                             // The stored result is capped: JSON longer than 225
                                             // characters is cut to its first 220, while 221 to 225
