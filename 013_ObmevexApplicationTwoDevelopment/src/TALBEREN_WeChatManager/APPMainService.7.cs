@@ -267,7 +267,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                         // Description. The reason goes into the combined message.
                         if (refreshAuthorizerTokenRes.Tag == 0 || refreshAuthorizerTokenRes.Description.IsEmpty())
                         {
-                            ResMessage.Append("；" + refreshAuthorizerTokenRes.Message);
+                            lock (ResMessage) ResMessage.Append("；" + refreshAuthorizerTokenRes.Message);
                             return ResMessage;
                         }
                         else
@@ -293,7 +293,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                                 // The app row is saved on its own, outside the batch-log
                                 // transaction below.
                                 BaseRepository("WSDataLink").Update(mainEntity);
-                                ResMessage.Append(mainEntity.CustomerName + " 设置隐私成功；");
+                                lock (ResMessage) ResMessage.Append(mainEntity.CustomerName + " 设置隐私成功；");
 
                                 BatchSingleDetailEntity batchSingleDetailEntity = new BatchSingleDetailEntity();
                                 batchSingleDetailEntity.BatchSingleDetailId = Guid.NewGuid().ToString();
@@ -303,12 +303,12 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                                 batchSingleDetailEntity.ParameterNo = BatchMainId;
                                 batchSingleDetailEntity.Note = $"设置隐私成功。";
 
-                                batchSingleDetailEntitys.Add(batchSingleDetailEntity);
+                                lock (batchSingleDetailEntitys) batchSingleDetailEntitys.Add(batchSingleDetailEntity);
 
                             }
                             else
                             {
-                                ResMessage.Append(res.Data.errmsg);
+                                lock (ResMessage) ResMessage.Append(res.Data.errmsg);
                             }
                         }
                         else
@@ -316,17 +316,17 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                             getRes.Tag = 0;
                             if (res.Message.IsNotEmpty())
                             {
-                                ResMessage.Append($"设置隐私失败,{res.Message}。");
+                                lock (ResMessage) ResMessage.Append($"设置隐私失败,{res.Message}。");
                             }
                             else
                             {
-                                ResMessage.Append($"设置隐私失败。");
+                                lock (ResMessage) ResMessage.Append($"设置隐私失败。");
                             }
                         }
                     }
                     catch (Exception ex)
                     {
-                        ResMessage.Append($"客户名称[{mainEntity.CustomerName}];异步执行失败，{ex.Message}<br />");
+                        lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];异步执行失败，{ex.Message}<br />");
                     }
                     return ResMessage;
                 };
@@ -361,6 +361,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                 IRepository db = BaseRepository("WSDataLink");
                 try
                 {
+                    getRes.Message = ResMessage.ToString();
                     if (WX_APPMain.Count() > 0)
                     {
                         db.BeginTrans();
@@ -371,6 +372,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                             db.Insert(batchMainEntitys);
                             db.SaveChanges();
                             db.Insert(batchSingleDetailEntitys);
+                            getRes.Tag = 1;
                         }
                         db.Commit();
 
@@ -543,14 +545,17 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
 
                                     // A new detail object is created for each success, because the
                                     // list keeps a reference to each added entry.
-                                    batchSingleDetailEntity = new BatchSingleDetailEntity();
-                                    batchSingleDetailEntity.BatchSingleDetailId = Guid.NewGuid().ToString();
-                                    batchSingleDetailEntity.BatchMainId = BatchMainId;
-                                    batchSingleDetailEntity.ParameterModel = 1;
-                                    batchSingleDetailEntity.ParameterKeyId = mainEntity.APPMainId;
-                                    batchSingleDetailEntity.ParameterNo = BatchMainId;
-                                    batchSingleDetailEntity.Note = $"上传小程序模板。";
-                                    batchSingleDetailEntitys.Add(batchSingleDetailEntity);
+                                    lock (batchSingleDetailEntitys)
+                                    {
+                                        batchSingleDetailEntity = new BatchSingleDetailEntity();
+                                        batchSingleDetailEntity.BatchSingleDetailId = Guid.NewGuid().ToString();
+                                        batchSingleDetailEntity.BatchMainId = BatchMainId;
+                                        batchSingleDetailEntity.ParameterModel = 1;
+                                        batchSingleDetailEntity.ParameterKeyId = mainEntity.APPMainId;
+                                        batchSingleDetailEntity.ParameterNo = BatchMainId;
+                                        batchSingleDetailEntity.Note = $"上传小程序模板。";
+                                        batchSingleDetailEntitys.Add(batchSingleDetailEntity);
+                                    }
                                 }
                                 else
                                 {
