@@ -113,14 +113,14 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                             // Also covers a client with no matching version from the lookup above.
                             if (APPVersion.IsEmpty())
                             {
-                                ResMessage.Append($"客户名称[{mainEntity.CustomerName}];模板未上传或状态不符，无法审核;<br />");
+                                lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];模板未上传或状态不符，无法审核;<br />");
                                 return ResMessage;
                             }
                             // This repeats the SQL status filter in case the record no longer
                             // fits. Status 1 means already submitted and 2 means passed.
                             if (APPVersion.CheckStatus == 2 || APPVersion.CheckStatus == 1)
                             {
-                                ResMessage.Append($"客户名称[{mainEntity.CustomerName}];审核状态不是待提审;<br />");
+                                lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];审核状态不是待提审;<br />");
                                 return ResMessage;
                             }
                             string authorizerAccessToken = "";
@@ -129,7 +129,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                             // only this client, and its message comes from RefreshAuthorizerToken.
                             if (authorizerToken.Tag == 0 || authorizerToken.Description.IsEmpty())
                             {
-                                ResMessage.Append(authorizerToken.Message + ";<br />");
+                                lock (ResMessage) ResMessage.Append(authorizerToken.Message + ";<br />");
                                 return ResMessage;
                             }
                             authorizerAccessToken = authorizerToken.Description;
@@ -178,44 +178,44 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                                             string UpdateMark = "update WX_APPVersion set CheckStatus=1,SendMark=null,CheckResult=@CheckResult where APPVersionId=@APPVersionId";
                                             this.BaseRepository("WSDataLink").ExecuteBySql(UpdateMark, new { CheckResult = CheckResult, APPVersionId = APPVersion.APPVersionId });
 
-                                            batchSingleDetailEntity = new BatchSingleDetailEntity();
-                                            batchSingleDetailEntity.BatchSingleDetailId = Guid.NewGuid().ToString();
-                                            batchSingleDetailEntity.BatchMainId = BatchMainId;
-                                            batchSingleDetailEntity.ParameterModel = 1;
-                                            batchSingleDetailEntity.ParameterKeyId = mainEntity.APPMainId;
-                                            batchSingleDetailEntity.ParameterNo = BatchMainId;
-                                            batchSingleDetailEntity.Note = $"成功提交申请审核。";
+                                            var singleDetailEntity = new BatchSingleDetailEntity();
+                                            singleDetailEntity.BatchSingleDetailId = Guid.NewGuid().ToString();
+                                            singleDetailEntity.BatchMainId = BatchMainId;
+                                            singleDetailEntity.ParameterModel = 1;
+                                            singleDetailEntity.ParameterKeyId = mainEntity.APPMainId;
+                                            singleDetailEntity.ParameterNo = BatchMainId;
+                                            singleDetailEntity.Note = $"成功提交申请审核。";
                                             // Several tasks add to this list concurrently.
                                             lock (BatchSingleDetailEntitys)
                                             {
-                                                BatchSingleDetailEntitys.Add(batchSingleDetailEntity);
+                                                BatchSingleDetailEntitys.Add(singleDetailEntity);
                                             }
 
 
                                         }
                                         else {
-                                            ResMessage.Append($"客户名称[{mainEntity.CustomerName}];提交审核失败，errcode不为0，{ (request.Data?.errmsg ?? request.Message ) };<br />");
+                                            lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];提交审核失败，errcode不为0，{ (request.Data?.errmsg ?? request.Message ) };<br />");
                                         }
                                     }
                                     else
                                     {
-                                        ResMessage.Append($"客户名称[{mainEntity.CustomerName}];提交审核失败，Tag不为1，{request.Message};<br />");
+                                        lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];提交审核失败，Tag不为1，{request.Message};<br />");
 
                                     }
                                 }
                                 else
                                 {
-                                    ResMessage.Append($"客户名称[{mainEntity.CustomerName}];获取审核类目失败，{(category.Data.errmsg.IsNotEmpty() ? category.Data.errmsg : "")};<br />");
+                                    lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];获取审核类目失败，{(category.Data.errmsg.IsNotEmpty() ? category.Data.errmsg : "")};<br />");
                                 }
                             }
                             else
                             {
-                                ResMessage.Append($"客户名称[{mainEntity.CustomerName}];获取审核类目失败，{(category.Message.IsNotEmpty() ? category.Message : "")};<br />");
+                                lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];获取审核类目失败，{(category.Message.IsNotEmpty() ? category.Message : "")};<br />");
                             }
                         }
                         catch (Exception ex)
                         {
-                            ResMessage.Append($"客户名称[{mainEntity.CustomerName}];异步执行失败，{ex.Message};<br />");
+                            lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];异步执行失败，{ex.Message};<br />");
                         }
                         return ResMessage;
                     };
@@ -256,6 +256,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                             dbTrans.Insert<BatchMainEntity>(batchMainEntitys);
                             dbTrans.SaveChanges();
                         }
+                        res.Message = ResMessage.ToString();
                         // Detail rows exist only for clients that succeeded, so res.Tag becomes 1
                         // only if at least one client succeeded. Otherwise Tag keeps its default.
                         if (BatchSingleDetailEntitys.IsNotEmptyList())
@@ -272,12 +273,15 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                         }
                         dbTrans.Commit();
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        // The exception is not rethrown, and res keeps whatever Tag and Message
-                        // were set before the failure. The version updates made inside the tasks
+                        // The exception is not rethrown; res reports the save failure instead.
+                        // The version updates made inside the tasks
                         // are not part of this transaction and stay in place.
                         dbTrans.Rollback();
+                        res.Tag = 0;
+                        res.Message = "保存批处理记录失败，" + ex.Message + ";<br />" + ResMessage.ToString();
+                        Utils.Info("BatchSubmitAudit", $"保存批处理记录失败；{ResMessage?.ToString()}；ErrMsg:{ex.Message}");
                     }
                 }
             }
@@ -370,26 +374,26 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                         {
                             if (APPVersion.IsEmpty())
                             {
-                                ResMessage.Append($"客户名称[{mainEntity.CustomerName}];模板未上传或状态不符，无法发布;<br />");
+                                lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];模板未上传或状态不符，无法发布;<br />");
                                 return ResMessage;
                             }
                             // This repeats the SQL filters per record, since a version may already
                             // be released or not yet passed.
                             if (APPVersion.SendMark == 1)
                             {
-                                ResMessage.Append($"客户名称[{mainEntity.CustomerName}];发布状态已通过;<br />");
+                                lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];发布状态已通过;<br />");
                                 return ResMessage;
                             }
                             if (APPVersion.CheckStatus != 2)
                             {
-                                ResMessage.Append($"客户名称[{mainEntity.CustomerName}];审核未通过;<br />");
+                                lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];审核未通过;<br />");
                                 return ResMessage;
                             }
                             string authorizerAccessToken = "";
                             TData<JObject> authorizerToken = RefreshAuthorizerToken(mainEntity, componentAccessToken);
                             if (authorizerToken.Tag == 0 || authorizerToken.Description.IsEmpty())
                             {
-                                ResMessage.Append(authorizerToken.Message + ";<br />");
+                                lock (ResMessage) ResMessage.Append(authorizerToken.Message + ";<br />");
                                 return ResMessage;
                             }
                             authorizerAccessToken = authorizerToken.Description;
@@ -400,43 +404,43 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                             {
                                 if (request.Data.errcode == 0)
                                 {
-                                    APPVersionEntity = new APPVersionEntity();
+                                    var editVersionEntity = new APPVersionEntity();
                                     // The new instance is thrown away right away, so the fields
                                     // below change the APPVersions list element itself. That same
                                     // object is what goes into EditAPPVersionEntitys for Update.
-                                    APPVersionEntity = APPVersion;
+                                    editVersionEntity = APPVersion;
                                     // The checked template and version become the running ones,
                                     // and the Check fields are emptied. With SendMark=1, the row
                                     // no longer matches the release query, because that query
                                     // needs SendMark null.
-                                    APPVersionEntity.NowTemplateId = APPVersion.CheckTemplateId;
-                                    APPVersionEntity.NowUserVersion = APPVersion.CheckUserVersion;
-                                    APPVersionEntity.CheckTemplateId = "";
-                                    APPVersionEntity.CheckUserVersion = "";
-                                    APPVersionEntity.SendMark = 1;
-                                    APPVersionEntity.SendDate = DateTime.Now;
+                                    editVersionEntity.NowTemplateId = APPVersion.CheckTemplateId;
+                                    editVersionEntity.NowUserVersion = APPVersion.CheckUserVersion;
+                                    editVersionEntity.CheckTemplateId = "";
+                                    editVersionEntity.CheckUserVersion = "";
+                                    editVersionEntity.SendMark = 1;
+                                    editVersionEntity.SendDate = DateTime.Now;
                                     // Version changes are collected here and written in the
                                     // transaction below, not inside the task.
                                     lock (EditAPPVersionEntitys)
                                     {
-                                        EditAPPVersionEntitys.Add(APPVersionEntity);
+                                        EditAPPVersionEntitys.Add(editVersionEntity);
                                     }
 
-                                    batchSingleDetailEntity = new BatchSingleDetailEntity();
-                                    batchSingleDetailEntity.BatchSingleDetailId = Guid.NewGuid().ToString();
-                                    batchSingleDetailEntity.BatchMainId = BatchMainId;
-                                    batchSingleDetailEntity.ParameterModel = 1;
-                                    batchSingleDetailEntity.ParameterKeyId = mainEntity.APPMainId;
-                                    batchSingleDetailEntity.ParameterNo = BatchMainId;
-                                    batchSingleDetailEntity.Note = $"成功发布小程序。";
+                                    var singleDetailEntity = new BatchSingleDetailEntity();
+                                    singleDetailEntity.BatchSingleDetailId = Guid.NewGuid().ToString();
+                                    singleDetailEntity.BatchMainId = BatchMainId;
+                                    singleDetailEntity.ParameterModel = 1;
+                                    singleDetailEntity.ParameterKeyId = mainEntity.APPMainId;
+                                    singleDetailEntity.ParameterNo = BatchMainId;
+                                    singleDetailEntity.Note = $"成功发布小程序。";
                                     lock (BatchSingleDetailEntitys)
                                     {
-                                        BatchSingleDetailEntitys.Add(batchSingleDetailEntity);
+                                        BatchSingleDetailEntitys.Add(singleDetailEntity);
                                     }
                                 }
                                 else
                                 {
-                                    ResMessage.Append($"客户名称[{mainEntity.CustomerName}];发布失败，{request.Data.errmsg}<br />");
+                                    lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];发布失败，{request.Data.errmsg}<br />");
                                 }
                             }
                             else
@@ -447,25 +451,25 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                                 // client is not counted for res.Tag.
                                 if ((int)request.Data.errcode == 85052)
                                 {
-                                    APPVersionEntity = new APPVersionEntity();
-                                    APPVersionEntity = APPVersion;
-                                    APPVersionEntity.NowTemplateId = APPVersion.CheckTemplateId;
-                                    APPVersionEntity.NowUserVersion = APPVersion.CheckUserVersion;
-                                    APPVersionEntity.CheckTemplateId = "";
-                                    APPVersionEntity.CheckUserVersion = "";
-                                    APPVersionEntity.SendMark = 1;
-                                    APPVersionEntity.SendDate = DateTime.Now;
+                                    var editVersionEntity = new APPVersionEntity();
+                                    editVersionEntity = APPVersion;
+                                    editVersionEntity.NowTemplateId = APPVersion.CheckTemplateId;
+                                    editVersionEntity.NowUserVersion = APPVersion.CheckUserVersion;
+                                    editVersionEntity.CheckTemplateId = "";
+                                    editVersionEntity.CheckUserVersion = "";
+                                    editVersionEntity.SendMark = 1;
+                                    editVersionEntity.SendDate = DateTime.Now;
                                     lock (EditAPPVersionEntitys)
                                     {
-                                        EditAPPVersionEntitys.Add(APPVersionEntity);
+                                        EditAPPVersionEntitys.Add(editVersionEntity);
                                     }
                                 }
-                                else ResMessage.Append($"客户名称[{mainEntity.CustomerName}];发布失败，{request.Message}<br />");
+                                else lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];发布失败，{request.Message}<br />");
                             }
                         }
                         catch (Exception ex)
                         {
-                            ResMessage.Append($"客户名称[{mainEntity.CustomerName}];异步执行失败，{ex.Message}<br />");
+                            lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];异步执行失败，{ex.Message}<br />");
                         }
                         return ResMessage;
                     };
@@ -515,8 +519,10 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                     {
                         dbTrans.Rollback();
                         // The log keeps both the per-client failures and the save exception,
-                        // because res is not changed here.
+                        // and res reports the save failure.
                         Utils.Info("BatchRelease", $"保存运行模板失败；部分失败账号：{ResMessage?.ToString()}；异常原因 ErrMsg:{ex.Message}");
+                        res.Tag = 0;
+                        res.Message = "保存运行模板失败，" + ex.Message + ";<br />" + ResMessage.ToString();
                     }
                 }
             }
