@@ -353,7 +353,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                         if (result.Tag == 1)
                         {
                             // Status writes below target the APPMainId of this version row.
-                            var appVersions = base.BaseRepository("WSDataLink").FindList<APPVersionEntity>("select top 1 * from WX_APPVersion where APPMainId=@APPMainId", new { APPMainId = appWxList[i].APPMainId }).ToList();
+                            var appVersions = base.BaseRepository("WSDataLink").FindList<APPVersionEntity>("select top 1 * from WX_APPVersion where APPMainId=@APPMainId and CheckResult=@CheckResult", new { APPMainId = appWxList[i].APPMainId, CheckResult = appWxList[i].VersionCheckResult }).ToList();
                             string app_access_token = result.Data.authorizer_access_token.ToString();
                             string refresh_token = result.Data.authorizer_refresh_token.ToString();
                             result.Data.expires_in.ToString();
