@@ -10,6 +10,7 @@ using Newtonsoft.Json.Linq;
 using WeChatThirdPartyService.Model;
 using WeChatThirdPartyService;
 using System.Data;
+using System.Threading;
 using System.Threading.Tasks;
 using Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore;
 
@@ -495,6 +496,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                     BatchMainEntitys.Add(BatchMainEntity);
 
                     var Tasks = new List<Task>();
+                    int successCount = 0;
                     foreach (var item in APPMains)
                     {
                         // Each account's authorizer token is refreshed on its own task. Since C#
@@ -548,9 +550,9 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                                             BatchSingleDetailEntitys.Add(batchSingleDetailEntity);
                                         }
                                     }
-                                    // getRes.Tag is written by every task without ordering, so its
-                                    // final value is the one set by whichever task wrote last.
-                                    getRes.Tag = 1;
+                                    // Successes are counted atomically. getRes.Tag is set from the
+                                    // count once all tasks have finished.
+                                    Interlocked.Increment(ref successCount);
                                     // ResMessage is shared by all tasks, so every append is made
                                     // under its lock.
                                     lock (ResMessage)
@@ -588,6 +590,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                     // All tasks must finish before the batch log is written, because the detail
                     // list and ResMessage are filled from inside the tasks.
                     Task.WaitAll(Tasks.ToArray());
+                    getRes.Tag = successCount > 0 ? 1 : 0;
                     var databaseTransaction = this.BaseRepository("WSDataLink");
                     // The batch header and its details are written together in one transaction.
                     // The token rows and Refreshtoken updates above were already written outside
