@@ -248,15 +248,14 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                             this.BaseRepository("WSDataLink").Update(app);
                         }
 
-                        // Reads listAPPMainEntity[0], so this needs the lookup above to have found
-                        // a row. Otherwise the outer catch returns Tag 0 with the exception
-                        // message, after nothing here is written.
+                        // Uses listAPPMainEntity[0] when the lookup above found a row, and
+                        // otherwise falls back to the raw AppId from verifyTicket.
                         CallBackBizEntity entity = new CallBackBizEntity()
                         {
                             CallBackBizId = Guid.NewGuid().ToString(),
                             Receivetime = DateTime.Now,
-                            Tousername = listAPPMainEntity[0].APPMainId,
-                            AppId = listAPPMainEntity[0].APPMainId,
+                            Tousername = (listAPPMainEntity.Count() > 0) ? listAPPMainEntity[0].APPMainId : tDatatemp.Data["verifyTicket"].ToString(),
+                            AppId = (listAPPMainEntity.Count() > 0) ? listAPPMainEntity[0].APPMainId : tDatatemp.Data["verifyTicket"].ToString(),
                             Msgtype = "授权成功回调",
                             Event = "授权成功回调",
                             PostBody = tDatatemp.ToJson(),
@@ -331,14 +330,14 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                             this.BaseRepository("WSDataLink").ExecuteBySql("update WX_APPMain set EnabledMark=0,AuthStatus=0,AuthDate=getdate(),ModifyDate=getdate(),ModifyUserId=@ModifyUserId,ModifyUserName=@ModifyUserName where APPMainId=@APPMainId", new { ModifyUserId = modifyUserId, ModifyUserName = modifyUserName, APPMainId = appinfoid });
                         }
 
-                        // Like the authorized branch, this reads listAPPMainEntity[0] and needs a
-                        // matching app row.
+                        // Like the authorized branch, this uses listAPPMainEntity[0] when a
+                        // matching app row exists, and otherwise the raw AppId.
                         CallBackBizEntity entity = new CallBackBizEntity()
                         {
                             CallBackBizId = Guid.NewGuid().ToString(),
                             Receivetime = DateTime.Now,
-                            Tousername = listAPPMainEntity[0].APPMainId,
-                            AppId = listAPPMainEntity[0].APPMainId,
+                            Tousername = (listAPPMainEntity.Count() > 0) ? listAPPMainEntity[0].APPMainId : tDatatemp.Data["verifyTicket"].ToString(),
+                            AppId = (listAPPMainEntity.Count() > 0) ? listAPPMainEntity[0].APPMainId : tDatatemp.Data["verifyTicket"].ToString(),
                             Msgtype = "取消授权回调",
                             Event = "取消授权回调",
                             PostBody = tDatatemp.ToJson(),
@@ -542,14 +541,14 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                                 #endregion
 
                                 #region 回调记录
-                                // Reads appentity.APPMainId, so this relies on the lookup above
-                                // having found a row. Otherwise the outer catch returns Tag 0.
+                                // Uses appentity.APPMainId when the lookup above found a row, and
+                                // otherwise the authorizer AppId.
                                 callBackBizEntity = new CallBackBizEntity()
                                 {
                                     CallBackBizId = Guid.NewGuid().ToString(),
                                     Receivetime = DateTime.Now,
-                                    Tousername = appentity.APPMainId,
-                                    AppId = appentity.APPMainId,
+                                    Tousername = appentity.IsNotEmpty() ? appentity.APPMainId : requestMessage.AuthorizerAppid,
+                                    AppId = appentity.IsNotEmpty() ? appentity.APPMainId : requestMessage.AuthorizerAppid,
                                     Msgtype = "取消授权回调",
                                     Event = "取消授权回调",
                                     PostBody = tDatatemp.ToJson(),
