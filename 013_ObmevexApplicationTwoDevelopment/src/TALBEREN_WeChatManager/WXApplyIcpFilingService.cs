@@ -185,10 +185,9 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                     }
                     if (!queryParam["keyword"].IsEmpty())
                     {
-                        // The keyword is bound exactly as supplied with no % added, so LIKE only
-                        // does a partial match if the caller includes wildcards.
+                        // The keyword is bound wrapped in %, so LIKE does a partial match.
                         string keyWord = queryParam["keyword"].ToString();
-                        dp.Add("keyword", keyWord, DbType.String);
+                        dp.Add("keyword", "%" + keyWord + "%", DbType.String);
                         strSql.Append(" AND (a.CustomerName Like @keyword or a.AppId Like @keyword or a.Principalname Like @keyword or a.NickName Like @keyword or b.EnCode  Like @keyword ) ");
                     }
                 }
