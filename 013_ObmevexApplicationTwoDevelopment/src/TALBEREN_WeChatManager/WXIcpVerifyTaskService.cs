@@ -55,10 +55,30 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                 StringBuilder strSql = new StringBuilder();
                 strSql.Append("SELECT ");
                 strSql.Append(fieldSql);
-                strSql.Append(" FROM WX_IcpVerifyTask t ");
+                strSql.Append(" FROM WX_IcpVerifyTask t where 1=1 ");
+                var dp = new DynamicParameters(new { });
+                if (queryJson.IsNotEmpty())
+                {
+                    var queryParam = queryJson.ToJObject();
+                    if (queryParam["APPMainId"].IsNotEmpty())
+                    {
+                        dp.Add("APPMainId", queryParam["APPMainId"].ToString());
+                        strSql.Append(" and t.APPMainId=@APPMainId ");
+                    }
+                    if (queryParam["VerifyTaskId"].IsNotEmpty())
+                    {
+                        dp.Add("VerifyTaskId", queryParam["VerifyTaskId"].ToString());
+                        strSql.Append(" and t.VerifyTaskId=@VerifyTaskId ");
+                    }
+                    if (queryParam["TaskId"].IsNotEmpty())
+                    {
+                        dp.Add("TaskId", queryParam["TaskId"].ToString());
+                        strSql.Append(" and t.TaskId=@TaskId ");
+                    }
+                }
                 // Plain list reads go through the WSDBRead connection. Key lookups and all writes
                 // use WSDataLink.
-                return this.BaseRepository("WSDBRead").FindList<IcpVerifyTaskEntity>(strSql.ToString());
+                return this.BaseRepository("WSDBRead").FindList<IcpVerifyTaskEntity>(strSql.ToString(), dp);
             }
             catch (Exception ex)
             {
