@@ -75,8 +75,16 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 strSql.Append("SELECT ");
                 strSql.Append(fieldSql);
                 strSql.Append(" FROM Client_Cart_Shop t ");
-                // queryJson is ignored here, so every cart row in the table is returned.
-                return this.BaseRepository("WSDataLink").FindList<CartShopEntity>(strSql.ToString());
+                strSql.Append(" WHERE 1=1 ");
+                // queryJson may narrow the rows to one customer's carts.
+                var queryParam = queryJson.ToJObject();
+                var dp = new DynamicParameters(new { });
+                if (queryParam != null && !queryParam["CustomerId"].IsEmpty())
+                {
+                    dp.Add("CustomerId", queryParam["CustomerId"].ToString(), DbType.String);
+                    strSql.Append(" AND t.CustomerId = @CustomerId ");
+                }
+                return this.BaseRepository("WSDataLink").FindList<CartShopEntity>(strSql.ToString(), dp);
             }
             catch (Exception ex)
             {
@@ -104,8 +112,16 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 strSql.Append("SELECT ");
                 strSql.Append(fieldSql);
                 strSql.Append(" FROM Client_Cart_Shop t ");
-                // Paging is applied by the repository to the bare select, with no filter.
-                return this.BaseRepository("WSDataLink").FindList<CartShopEntity>(strSql.ToString(), pagination);
+                strSql.Append(" WHERE 1=1 ");
+                // Paging is applied by the repository to the filtered select.
+                var queryParam = queryJson.ToJObject();
+                var dp = new DynamicParameters(new { });
+                if (queryParam != null && !queryParam["CustomerId"].IsEmpty())
+                {
+                    dp.Add("CustomerId", queryParam["CustomerId"].ToString(), DbType.String);
+                    strSql.Append(" AND t.CustomerId = @CustomerId ");
+                }
+                return this.BaseRepository("WSDataLink").FindList<CartShopEntity>(strSql.ToString(), dp, pagination);
             }
             catch (Exception ex)
             {
