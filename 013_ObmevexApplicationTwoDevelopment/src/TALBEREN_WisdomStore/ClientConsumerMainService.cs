@@ -741,10 +741,13 @@ where b.OpenId =@openId and a.ShowMark = 1";
                                 }
                                 catch (Exception)
                                 {
-                                    // Exceptions are swallowed here. After three failed attempts
-                                    // the method returns normally, and the entity may hold a
-                                    // number that was never stored.
+                                    // A failing statement counts as an attempt. Only the third
+                                    // failure is rethrown, so the earlier ones are retried.
                                     tryNum++;
+                                    if (tryNum >= 3)
+                                    {
+                                        throw;
+                                    }
                                 }
                             }
                         }
