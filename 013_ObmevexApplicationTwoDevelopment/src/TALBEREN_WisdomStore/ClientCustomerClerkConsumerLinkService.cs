@@ -107,10 +107,10 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 strSql2.Append(@" b.UniteId Con_UniteId, b.OpenId Con_OpenId, b.NickName Con_NickName,
                     b.City Con_City, b.Province Con_Province,
                     b.EnabledMark Con_EnabledMark, b.CreateDate Con_CreateDate, b.ModifyDate Con_ModifyDate, b.Mobile Con_Mobile, b.RealName Con_RealName,");
-                strSql2.Append(@" a.CustomerIntId OrgCus_CustomerIntId, a.EnCode OrgCus_EnCode, a.LoginName OrgCus_LoginName, 
-                    a.UserName OrgCus_UserName, a.Nickname OrgCus_Nickname,a.BrandName OrgCus_BrandName,
-                    a.Province OrgCus_Province, a.City OrgCus_City, a.County OrgCus_County, a.Street OrgCus_Street, a.Address OrgCus_Address, a.Contact OrgCus_Contact, 
-                    a.Mobile OrgCus_Mobile, a.SMSMobile OrgCus_SMSMobile, a.Tel OrgCus_Tel, a.Fax OrgCus_Fax, a.QQ OrgCus_QQ, a.Email OrgCus_Email ");
+                strSql2.Append(@" c.CustomerIntId OrgCus_CustomerIntId, c.EnCode OrgCus_EnCode, c.LoginName OrgCus_LoginName, 
+                    c.UserName OrgCus_UserName, c.Nickname OrgCus_Nickname,c.BrandName OrgCus_BrandName,
+                    c.Province OrgCus_Province, c.City OrgCus_City, c.County OrgCus_County, c.Street OrgCus_Street, c.Address OrgCus_Address, c.Contact OrgCus_Contact, 
+                    c.Mobile OrgCus_Mobile, c.SMSMobile OrgCus_SMSMobile, c.Tel OrgCus_Tel, c.Fax OrgCus_Fax, c.QQ OrgCus_QQ, c.Email OrgCus_Email ");
                 strSql2.Append(@" FROM Client_CustomerClerkConsumerLink t 
                                 left join Client_CustomerMain a on(t.CustomerId=a.CustomerId) 
                                 left join Client_ConsumerMain b on(t.ConsumerId=b.ConsumerMainId) 
