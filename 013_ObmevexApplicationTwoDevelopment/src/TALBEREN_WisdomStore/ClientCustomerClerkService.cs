@@ -594,6 +594,19 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                         ORDER BY ConfirmOrderCnt desc,CumulativeOrdersCnt DESC ");
                     }
                 }
+                if (strSql.Length == 0)
+                {
+                    strSql.Append(@" SELECT 
+	                            --累计下单金额
+	                            (SELECT ISNULL(SUM(a.TotalSellPrice),0) FROM dbo.Store_ClientOrder a(NOLOCK)
+	                            WHERE 1=1 AND a.EnabledMark=1 " + orderSql.ToString() + @"
+	                             ) CumulativeOrderAmount,
+                                --累计会员数量
+                                (SELECT COUNT(1) FROM dbo.Client_CustomerClerkConsumerLink c1(NOLOCK)  
+					             INNER JOIN dbo.Client_ConsumerMain d1(NOLOCK)  ON d1.ConsumerMainId=c1.ConsumerId
+                                 WHERE 1=1 " + consumerSql.ToString() + @"
+                                ) CumulativeConsumersCnt ");
+                }
                 return this.BaseRepository("WSDataLink").FindList<ResClerkStatisticalModel>(strSql.ToString(), dp).ToList();
             }
             catch (Exception ex)
