@@ -374,9 +374,8 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 }
                 if (pagination != null)
                 {
-                    // The paged branch calls BaseRepository() with no connection name, while the
-                    // other branch uses WSDataLink.
-                    return new RepositoryFactory().BaseRepository().FindList<ResCommonAPPSkin>(strSql.ToString(), pagination);
+                    // The paged branch uses the same WSDataLink connection as the other branch.
+                    return new RepositoryFactory().BaseRepository("WSDataLink").FindList<ResCommonAPPSkin>(strSql.ToString(), pagination);
                 }
                 return new RepositoryFactory().BaseRepository("WSDataLink").FindList<ResCommonAPPSkin>(strSql.ToString());
             }
