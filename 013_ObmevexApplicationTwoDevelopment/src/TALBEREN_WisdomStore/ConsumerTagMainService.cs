@@ -644,14 +644,14 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                         if (pagination != null)
                         {
                             string unionSql = "";
-                            // The paged query is built here only so it can be counted. The list
-                            // returned at the end still runs the unpaged orderSql, so every
-                            // matching row comes back while records holds the count.
+                            // The count runs over the unpaged orderSql, so records holds the total
+                            // number of matches while the returned list holds one page.
                             unionSql = SqlHelper.SqlPageSql(orderSql, SortField(pagination.sidx), pagination.sord.ToLower() == "asc", pagination.rows, pagination.page);
                             // The CTE text in strSql must come first, because the counted query
                             // refers to tmpA.
-                            var count = Convert.ToInt32(new RepositoryFactory().BaseRepository("WSDataLink").FindObject(strSql.ToString() + "Select Count(1) From (" + unionSql + ") As t"));
+                            var count = Convert.ToInt32(new RepositoryFactory().BaseRepository("WSDataLink").FindObject(strSql.ToString() + "Select Count(1) From (" + orderSql + ") As t"));
                             pagination.records = count;
+                            return this.BaseRepository("WSDataLink").FindList<ResConsumerMainModel>(strSql.Append(unionSql).ToString());
                         }
                     }
                 }
@@ -996,10 +996,11 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     StringBuilder sb = new StringBuilder();
                     var unionSql = SqlHelper.SqlPageSql(orderSql, SortField(pagination.sidx), pagination.sord.ToLower() == "asc", pagination.rows, pagination.page);
                     sb.Append(unionSql);
-                    // Here the count wraps the paged query, so records is at most one page of
-                    // rows, while the list below returns every unpaged row.
-                    var count = Convert.ToInt32(new RepositoryFactory().BaseRepository("WSDataLink").FindObject(strSql.ToString() + "Select Count(1) From (" + sb.ToString() + ") As t"));
+                    // The count runs over the unpaged query, so records is the total number of
+                    // matches while the returned list holds one page.
+                    var count = Convert.ToInt32(new RepositoryFactory().BaseRepository("WSDataLink").FindObject(strSql.ToString() + "Select Count(1) From (" + orderSql + ") As t"));
                     pagination.records = count;
+                    return this.BaseRepository("WSDataLink").FindList<ResConsumerMainModel>(strSql.Append(sb).ToString());
                 }
                 return this.BaseRepository("WSDataLink").FindList<ResConsumerMainModel>(strSql.Append(orderSql).ToString());
             }
@@ -1102,14 +1103,14 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         {
             var consumerTagMainId = data.ConsumerTagMainId;
             // An empty key gives an empty entity rather than null. An unknown or disabled key
-            // gives null, and the next check would then throw before any transaction opens.
+            // gives null, and then only the listed consumers are removed.
             var entity = GetEntity(data.ConsumerTagMainId);
             int DeleteMark = data.DeleteMark.ToInt();//是否删除
             string queryJson = "";
             // Whole-tag removal needs both an enabled tag row, because GetEntity only returns rows
             // with EnabledMark 1, and DeleteMark 1. Then every detail row of the tag for this
             // customer is selected. Otherwise only the listed consumers are selected.
-            if (entity.ConsumerTagMainId.IsNotEmpty() && DeleteMark == 1)
+            if (entity != null && entity.ConsumerTagMainId.IsNotEmpty() && DeleteMark == 1)
             {
                 queryJson = (new { ConsumerTagMainId = consumerTagMainId, CustomerId = data.CustomerId }).ToJson();
             }
@@ -1134,7 +1135,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 db.SaveChanges();
                 // The tag row goes only after its detail rows have been removed and flushed,
                 // inside the same transaction, so either all of them go or none do.
-                if (DeleteMark == 1)
+                if (DeleteMark == 1 && entity != null)
                 {
                     db.Delete(entity);
                 }
