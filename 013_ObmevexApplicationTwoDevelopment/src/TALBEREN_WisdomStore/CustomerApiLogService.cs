@@ -173,7 +173,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 if (data.StartDate.IsNotEmpty() && data.EndDate.IsNotEmpty())
                 {
                     strSql.Append($@"
- and  t.CreateDate<'{data.EndDate.ToDate():yyyy-MM-dd}' and t.CreateDate>'{data.StartDate.ToDate():yyyy-MM-dd}' ");
+ and  t.CreateDate<'{data.EndDate.ToDate().AddDays(1):yyyy-MM-dd}' and t.CreateDate>'{data.StartDate.ToDate():yyyy-MM-dd}' ");
                 }
                 else if (!data.DateType.IsEmpty())
                 {
@@ -467,7 +467,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 if (data.StartDate.IsNotEmpty() && data.EndDate.IsNotEmpty())
                 {
                     strSql2.Append($@"
- and  a.CreateDate<'{data.EndDate.ToDate():yyyy-MM-dd}' and a.CreateDate>'{data.StartDate.ToDate():yyyy-MM-dd}' ");
+ and  a.CreateDate<'{data.EndDate.ToDate().AddDays(1):yyyy-MM-dd}' and a.CreateDate>'{data.StartDate.ToDate():yyyy-MM-dd}' ");
                 }
                 else if (!data.DateType.IsEmpty())
                 {
@@ -573,7 +573,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 if (data.StartDate.IsNotEmpty() && data.EndDate.IsNotEmpty())
                 {
                     strSql.Append($@"
- and  a.CreateDate<'{data.EndDate.ToDate():yyyy-MM-dd}' and a.CreateDate>'{data.StartDate.ToDate():yyyy-MM-dd}' ");
+ and  a.CreateDate<'{data.EndDate.ToDate().AddDays(1):yyyy-MM-dd}' and a.CreateDate>'{data.StartDate.ToDate():yyyy-MM-dd}' ");
                 }
                 else if (!data.DateType.IsEmpty())
                 {
@@ -669,7 +669,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 if (data.StartDate.IsNotEmpty() && data.EndDate.IsNotEmpty())
                 {
                     strSql.Append($@"
- and  a.CreateDate<'{data.EndDate.ToDate():yyyy-MM-dd}' and a.CreateDate>'{data.StartDate.ToDate():yyyy-MM-dd}' ");
+ and  a.CreateDate<'{data.EndDate.ToDate().AddDays(1):yyyy-MM-dd}' and a.CreateDate>'{data.StartDate.ToDate():yyyy-MM-dd}' ");
                 }
                 else if (!data.DateType.IsEmpty())
                 {
