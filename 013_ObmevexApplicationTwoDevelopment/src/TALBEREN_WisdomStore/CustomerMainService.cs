@@ -328,7 +328,9 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 var dbFactory = new RepositoryFactory();
                 var repository = dbFactory.BaseRepository("WSDataLink");
 
-                return repository.FindList<ResStoreAccountInfo>(strSql.ToString(), dp);
+                return pagination == null
+                    ? repository.FindList<ResStoreAccountInfo>(strSql.ToString(), dp)
+                    : repository.FindList<ResStoreAccountInfo>(strSql.ToString(), dp, pagination);
 
             }
             catch (Exception ex)
