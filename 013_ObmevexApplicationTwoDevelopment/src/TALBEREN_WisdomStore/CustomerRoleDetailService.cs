@@ -85,14 +85,14 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     }
                     // 模块编号
                     if (!queryParam["CategoryId"].IsEmpty()) {
-                        // CategoryId, ChannelId and RoleName are filtered as columns of the role
-                        // detail table itself; the field list above selects none of them.
+                        // CategoryId and RoleName are filtered as columns of the role detail table
+                        // itself, ChannelId on the parent role; the field list above selects none of them.
                         strSql.Append(" and  t.CategoryId =@CategoryId ");
                         dp.Add("CategoryId", queryParam["CategoryId"].ToString(), DbType.String);
                     }
                     // 渠道编号
                     if (!queryParam["ChannelId"].IsEmpty()) {
-                        strSql.Append(" and  t.ChannelId =@ChannelId ");
+                        strSql.Append(" AND EXISTS (SELECT 1 FROM dbo.Store_CustomerRole a WITH(NOLOCK) WHERE 1=1 AND a.CustomerRoleId=t.CustomerRoleId AND a.ChannelId=@ChannelId )   ");
                         dp.Add("ChannelId", queryParam["ChannelId"].ToString(), DbType.String);
                     }
                     // 角色名
