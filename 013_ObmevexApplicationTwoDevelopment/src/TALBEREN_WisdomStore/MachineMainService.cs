@@ -384,7 +384,11 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     }
                     strSql.Append(" and t.MachineId in (" + string.Join(",", paramNames) + ") ");
                 }
-                return this.BaseRepository("WSDBRead").FindList<ResMachineMain>(strSql.ToString(), dp);
+                if (pagination == null)
+                {
+                    return this.BaseRepository("WSDBRead").FindList<ResMachineMain>(strSql.ToString(), dp);
+                }
+                return this.BaseRepository("WSDBRead").FindList<ResMachineMain>(strSql.ToString(), dp, pagination);
             }
             catch (Exception ex)
             {
