@@ -60,10 +60,10 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 if (!queryParam["keyword"].IsEmpty())
                 {
                     var strKeyword = queryParam["keyword"].ToString();
-                    strWhere += " and (t.ActCodeNo=@keyword or t.Title like @likeKeyword or t.SubTitle like @likeKeyword)";
+                    strWhere += " and (t.CategoryName=@keyword or t.CategoryName like @likeKeyword)";
                     dp.Add("keyword", strKeyword, DbType.String);
-                    // Keyword "bracelet" becomes "%bracelet%" for the Title and SubTitle LIKE
-                    // conditions.
+                    // Keyword "bracelet" becomes "%bracelet%" for the CategoryName LIKE
+                    // condition.
                     dp.Add("likeKeyword", "%" + strKeyword + "%", DbType.String);
                 }
                 if (!queryParam["StoreCustomers"].IsEmpty())
