@@ -62,10 +62,10 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 if (!queryParam["keyword"].IsEmpty())
                 {
                     var strKeyword = queryParam["keyword"].ToString();
-                    strWhere += " and (t.ActCodeNo=@keyword or t.Title like @likeKeyword or t.SubTitle like @likeKeyword)";
+                    strWhere += " and (t.PriceMechanismName like @likeKeyword)";
                     dp.Add("keyword", strKeyword, DbType.String);
-                    // Keyword "gold" becomes "%gold%" for the LIKE parameters, while ActCodeNo is
-                    // compared exactly.
+                    // Keyword "gold" becomes "%gold%" for the LIKE parameter on
+                    // PriceMechanismName.
                     dp.Add("likeKeyword", "%" + strKeyword + "%", DbType.String);
                 }
                 if (!queryParam["StoreCustomers"].IsEmpty())
