@@ -173,9 +173,8 @@ where b.CustomerId = @customerId and t.ActiveDataId = @specialMainId";
         {
             try
             {
-                // Rows are removed by ParamId matching keyValue, so every row sharing that ParamId
-                // goes.
-                this.BaseRepository("WSDataLink").Delete<ChannelDetailsExpandEntity>(t => t.ParamId == keyValue);
+                // The row whose primary key ChannelDetailsExpandId matches keyValue is removed.
+                this.BaseRepository("WSDataLink").Delete<ChannelDetailsExpandEntity>(t => t.ChannelDetailsExpandId == keyValue);
             }
             catch (Exception ex)
             {
