@@ -301,9 +301,13 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     }
                     #endregion
                 }
-                // The pagination argument is never passed on, so the full filtered list always
-                // comes back.
-                return this.BaseRepository("WSDataLink").FindList<ResClientAddPriceBatchEntity>(strSql.ToString(), dp);
+                // The pagination argument goes to the repository when given; without one the full
+                // filtered list comes back.
+                if (pagination == null)
+                {
+                    return this.BaseRepository("WSDataLink").FindList<ResClientAddPriceBatchEntity>(strSql.ToString(), dp);
+                }
+                return this.BaseRepository("WSDataLink").FindList<ResClientAddPriceBatchEntity>(strSql.ToString(), dp, pagination);
             }
             catch (Exception ex)
             {
