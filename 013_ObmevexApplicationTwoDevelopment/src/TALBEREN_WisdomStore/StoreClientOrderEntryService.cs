@@ -116,10 +116,30 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 StringBuilder strSql = new StringBuilder();
                 strSql.Append("SELECT ");
                 strSql.Append(this.fieldSql);
-                strSql.Append(" FROM Store_ClientOrderEntry t ");
-                // This reads every row with no filter and ignores queryJson, so the result grows
-                // with the whole table.
-                return this.BaseRepository("WSDataLink").FindList<ClientOrderEntryEntity>(strSql.ToString());
+                strSql.Append(" FROM Store_ClientOrderEntry t where 1=1 ");
+                var dp = new DynamicParameters(new { });
+                // The filters in queryJson are applied; with no query every row is returned.
+                if (queryJson.IsNotEmpty())
+                {
+                    JObject queryParam = queryJson.ToJObject();
+                    if (queryParam["CustomerId"].IsNotEmpty())
+                    {
+                        dp.Add("CustomerId", queryParam["CustomerId"].ToString(), DbType.String);
+                        strSql.Append(" AND t.CustomerId=@CustomerId ");
+                    }
+                    if (queryParam["OrderId"].IsNotEmpty())
+                    {
+                        dp.Add("OrderId", queryParam["OrderId"].ToString(), DbType.String);
+                        strSql.Append(" and t.OrderId =@OrderId ");
+                    }
+                    if (queryParam["OrderIds"].IsNotEmpty())
+                    {
+                        List<string> OrderIds = new List<string>(queryParam["OrderIds"].ToString().Split(','));
+                        dp.Add("OrderIds", OrderIds);
+                        strSql.Append(" and t.OrderId in @OrderIds ");
+                    }
+                }
+                return this.BaseRepository("WSDataLink").FindList<ClientOrderEntryEntity>(strSql.ToString(), dp);
             }
             catch (Exception ex)
             {
