@@ -457,10 +457,9 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     dynamicParam.Add("@CreateDateEnd", data.OrderSearch.CreateDateEnd);
                 }
                 strSql.Append(strSqlWhere.ToString());
-                // The count query has no alias t, but some filters use t.CreateDate and
-                // t.CustomerEmployeeId; this works only because the count query must reuse exactly
-                // the same WHERE text.
-                string strCountSql = @" select count(1) from dbo.Store_ClientOrderToc with(nolock) where 1=1 " + strSqlWhere.ToString();
+                // The count query declares the alias t, since some filters use t.CreateDate and
+                // t.CustomerEmployeeId, and it must reuse exactly the same WHERE text.
+                string strCountSql = @" select count(1) from dbo.Store_ClientOrderToc t with(nolock) where 1=1 " + strSqlWhere.ToString();
                 var list = this.BaseRepository("WSDataLink").FindList<ClientOrderTocEntity>(strSql.ToString(), dynamicParam, pagination, strCountSql).ToList();
                 return list;
             }
@@ -909,8 +908,8 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                         // 短期内：1完成时间在半小时内的已完成单，2.开启时间在半小时内的订单，3.半小时内新下单未完成的单子
                         strSql = new StringBuilder();
                         // ShortTerm replaces the base query rather than appending to it, so the
-                        // CustomerId filter added above is dropped; only the OrderId and OrderIds
-                        // filters below still apply.
+                        // CustomerId filter added above is dropped here and appended again below,
+                        // together with the OrderId and OrderIds filters.
                         strSql.Append(@"   SELECT t.OrderId ,t.OrderNo ,t.CustomerId ,t.ParentCustomerId ,t.UniqueId ,t.OrderFrom ,t.BusinessId ,t.AcceptName ,t.AcceptProvince ,t.AcceptCity ,t.AcceptCounty ,t.AcceptStreet ,t.AcceptAddress ,t.AcceptMobile ,t.Description ,t.Lettering ,t.Certificate ,t.GoldTag ,t.HotMark ,t.OrderState ,t.DeleteMark ,t.EnabledMark ,t.CommentState ,t.CommentStar ,t.CommentDate ,t.PaymentState ,t.PaymentMode ,t.DistributionState ,t.DistributionDate ,t.PaymentDate ,t.ExpressState ,t.ExpressName ,t.ExpressNo ,t.ExpressDate ,t.GoldPrice ,t.PLUSGoldPrice ,t.ShopGoldPrice ,t.TotalGoldWeight ,t.TotalQuantity ,t.TotalGoodsPrice ,t.TotalDiscountedPrice ,t.TotalCouponPrice ,t.TotalCostPrice ,t.TotalSellPrice ,t.EnabledDate ,t.DeleteDate ,t.ConfirmDate ,t.CompleteDate ,t.CreateDate ,t.CreateUserId ,t.CreateUserName ,t.ModifyDate ,t.ModifyUserId ,t.ModifyUserName ,t.ShopAddFee ,t.OrderMessage ,t.CustomerEmployeeId ,t.PaymentNo ,t.ParentCustomerEmployeeId ,t.OrderCategory,c.OrderNo PdradeViorderNo
                             FROM  Client_Order_Shop t WITH(NOLOCK) 
 				            LEFT JOIN Client_Order_Turn b WITH(NOLOCK) ON b.OrderShopId= t.OrderId AND  b.CreateDate >DATEADD(hh,-1,GETDATE())
@@ -960,6 +959,11 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                         List<string> OrderIds = queryParam["OrderIds"].ToString().Split(',').ToList<string>();
                         strSql.Append(@" and t.OrderId in @OrderIds ");
                         dynamicParam.Add("@OrderIds", OrderIds);
+                    }
+                    if (queryParam["CustomerId"].IsNotEmpty() && queryParam["OperatingEnvironment"].IsNotEmpty()
+                        && (queryParam["OperatingEnvironment"].ToString() == "ShortTerm" || queryParam["OperatingEnvironment"].ToString() == "PdradeViorderNoTerm"))
+                    {
+                        strSql.Append(@" AND t.CustomerId=@CustomerId ");
                     }
                 }
                 if (pagination.IsEmpty())
