@@ -170,8 +170,8 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         /// <returns></returns>
         public IEnumerable<ResOrderPayLogModel> GetPayLogPageList(ReqPlusOrderList data, Pagination pagination)
         {
-            // Returns each order's latest enabled payment record joined with its enabled order,
-            // optionally paged.
+            // Returns each order's latest enabled payment record joined with its enabled order
+            // (its disabled order for the cancelled state), optionally paged.
             try
             {
                 StringBuilder strSql = new StringBuilder();
@@ -181,7 +181,11 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     ,ROW_NUMBER() OVER(PARTITION BY t.OrderNo ORDER BY t.CreateDate DESC )  rw
                     FROM Store_ConsumerPayLog t WITH(NOLOCK) 
                     INNER JOIN dbo.Store_ClientOrderToc a WITH(NOLOCK) ON a.OrderId=t.OrderId 
-                    WHERE 1=1 AND t.EnabledMark=1 AND a.EnabledMark=1 ");
+                    WHERE 1=1 AND t.EnabledMark=1 ");
+                if (data.OrderSearch.OrderState != 4)
+                {
+                    strSql.Append(" AND a.EnabledMark=1 ");
+                }
                 // Filters must go inside the inner query so that rw is computed over the filtered
                 // rows only.
                 if (data.CustomerId.IsNotEmpty())//客户ID
@@ -207,8 +211,8 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 {
                     if (data.OrderSearch.OrderState == 4)//已取消
                     {
-                        // The inner WHERE already requires a.EnabledMark=1, so this added
-                        // a.EnabledMark=0 condition can match no rows.
+                        // For this state the inner WHERE does not require a.EnabledMark=1,
+                        // so cancelled (disabled) orders are selected here.
                         strSql.Append(" and a.OrderState=@OrderState and (a.EnabledMark=0 )");
                         dynamicParameters.Add("@OrderState", data.OrderSearch.OrderState);
                     }
