@@ -313,14 +313,14 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     else
                     {
                         // Without a merchant id, clerks of every merchant are listed, summaries
-                        // come from the connection's own database, and ConsumersNum counts joined
-                        // link rows.
-                        strSql.Append(@" SELECT t.CustomerClerkId,t.CustomerId,t.EnCode,t.Nickname,t.Contact,t.Mobile,t.SortCode,t.EnabledMark,t.CreateDate, ISNULL(COUNT(c.CustomerClerkId),0) ConsumersNum
+                        // come from the connection's own database, and ConsumersNum counts link
+                        // rows grouped by clerk.
+                        strSql.Append(@" SELECT t.CustomerClerkId,t.CustomerId,t.EnCode,t.Nickname,t.Contact,t.Mobile,t.SortCode,t.EnabledMark,t.CreateDate, ISNULL(c.ConsumersNum,0) ConsumersNum
                         ,SUM(b.OrderQty) OrderQty,SUM(b.OrderNum) OrderNum,SUM(b.OrderAmount) OrderAmount
                         FROM [DALVIRO_WisdomSore].dbo.Client_CustomerClerk t WITH(NOLOCK)
 	                        LEFT JOIN [DALVIRO_WisdomSore].dbo.Client_CustomerMain a WITH(NOLOCK) ON a.CustomerId=t.CustomerId
                          LEFT JOIN dbo.Store_Consumer_Summary b WITH(NOLOCK) ON b.CustomerClerkId = t.CustomerClerkId
-	                        LEFT JOIN [DALVIRO_WisdomSore].dbo.Client_CustomerClerkConsumerLink c WITH(NOLOCK) ON c.CustomerClerkId = t.CustomerClerkId
+	                        LEFT JOIN (SELECT CustomerClerkId,COUNT(1) ConsumersNum FROM [DALVIRO_WisdomSore].dbo.Client_CustomerClerkConsumerLink WITH(NOLOCK) GROUP BY CustomerClerkId) c ON c.CustomerClerkId = t.CustomerClerkId
                          WHERE 1=1 ");
                     }
 
@@ -340,7 +340,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     }
 
                     // The GROUP BY is appended last, after all filters, so the sums are per clerk;
-                    // it names c.ConsumersNum, a column only the merchant query's join provides.
+                    // it names c.ConsumersNum, a column both queries' grouped joins provide.
                     strWhere.Append(" GROUP BY ISNULL(c.ConsumersNum,0) ,t.CustomerClerkId ,t.CustomerId ,t.EnCode ,t.Nickname ,t.Contact ,t.Mobile ,t.SortCode ,t.EnabledMark ,t.CreateDate ");
                     strSql.Append(strWhere.ToString());
                 }
