@@ -468,8 +468,8 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     }
                     if (dp["CustomerId"].IsNotEmpty ())
                     {
-                        // This filter and SearchString below refer to columns through alias t,
-                        // which here is Store_ActivityCenter.
+                        // This filter refers to its column through alias t, which here is
+                        // Store_ActivityCenter.
                         strSql.Append ( " AND t.CustomerId=@CustomerId " );
                         dbParam.Add ( "CustomerId", dp["CustomerId"].ToString (), DbType.String );
                     }
@@ -488,7 +488,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     if (dp["SearchString"].IsNotEmpty ())
                     {
                         var _SearchString = dp["SearchString"].ToString ();
-                        strSql.Append ( " AND (t.CouponName like @SearchString OR t.Remark like @SearchString )" );
+                        strSql.Append ( " AND (a.CouponName like @SearchString OR t.Remark like @SearchString )" );
                         dbParam.Add ( "SearchString", "%" + _SearchString + "%", DbType.String );
                     }
                     if (dp["ConditionValue"].IsNotEmpty ())
