@@ -301,9 +301,10 @@ where t.SpecialMainId =@SpecialMainId";
                     entity.Modify(keyValue);
                     if (this.BaseRepository("WSDataLink").Update(entity) > 0)
                     {
-                        // This returns before db.Commit is reached, both here and on insert.
-                        // Commit runs only when the write affected zero rows, and then the method
-                        // returns an empty string.
+                        // This commits and returns the key, both here and on insert. When the
+                        // write affected zero rows, Commit still runs and the method returns an
+                        // empty string.
+                        db.Commit();
                         return entity.SpecialMainId;
                     }
                 }
@@ -313,6 +314,7 @@ where t.SpecialMainId =@SpecialMainId";
                     bool result = this.BaseRepository("WSDataLink").Insert(entity) > 0;
                     if (result)
                     {
+                        db.Commit();
                         return entity.SpecialMainId;
                     }
                 }
@@ -488,10 +490,9 @@ where t.SpecialMainId =@SpecialMainId";
             {
                 var strSql = new StringBuilder();
                 strSql.Append("SELECT ");
-                strSql.Append(fieldSql);
-                // The shared zone column list is used to read Store_ChannelDetails. Only columns
-                // with matching names fill ChannelDetailsEntity. The nolock hint allows
-                // uncommitted reads.
+                strSql.Append(" t.* ");
+                // All columns of Store_ChannelDetails are read into ChannelDetailsEntity. The
+                // nolock hint allows uncommitted reads.
                 strSql.Append(" FROM Store_ChannelDetails t with(nolock) where 1=1 and t.ChannelDetailId =@ChannelDetailId");
                 return this.BaseRepository("WSDataLink").FindList<ChannelDetailsEntity>(strSql.ToString(), new { ChannelDetailId = keyValue }).FirstOrDefault<ChannelDetailsEntity>();
             }
