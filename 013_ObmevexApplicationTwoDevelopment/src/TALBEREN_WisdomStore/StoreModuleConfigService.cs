@@ -315,20 +315,19 @@ from Store_ModuleConfig t LEFT JOIN Store_ModuleConfig a ON t.ParentId = a.Modul
                 if (queryJson.IsNotEmpty())
                 {
                     var queryParam = queryJson.ToJObject();
-                    // Unlike GetList, this calls ToString on the token before testing it. A key
-                    // missing from the JSON therefore gives a null token, and calling ToString on
-                    // it throws.
-                    if (!(queryParam["EnableMark"].ToString()).IsEmpty())
+                    // Like GetList, each token is tested before ToString is called, so a key
+                    // missing from the JSON simply skips its filter.
+                    if (!queryParam["EnableMark"].IsEmpty())
                     {
                         dp.Add("EnableMark", queryParam["EnableMark"].ToString(), DbType.String);
                         strSql.Append(" AND t.EnableMark=@EnableMark ");
                     }
-                    if ((queryParam["ParentId"].ToString()).IsNotEmpty())
+                    if (!queryParam["ParentId"].IsEmpty())
                     {
                         dp.Add("ParentId", queryParam["ParentId"].ToString(), DbType.String);
                         strSql.Append(" AND t.ParentId=@ParentId ");
                     }
-                    if ((queryParam["ParentIds"].ToString()).IsNotEmpty())
+                    if (!queryParam["ParentIds"].IsEmpty())
                     {
                         // ParentIds is a comma-separated list. Each item gets its own numbered
                         // parameter, so "a,b" becomes "in (@ParentIds0,@ParentIds1)".
@@ -341,7 +340,7 @@ from Store_ModuleConfig t LEFT JOIN Store_ModuleConfig a ON t.ParentId = a.Modul
                         }
                         strSql.Append($" AND t.ParentId in ({string.Join(",", parentNames)}) ");
                     }
-                    if ((queryParam["ModuleConfigId"].ToString()).IsNotEmpty())
+                    if (!queryParam["ModuleConfigId"].IsEmpty())
                     {
                         dp.Add("ModuleConfigId", queryParam["ModuleConfigId"].ToString(), DbType.String);
                         strSql.Append(" AND t.ModuleConfigId=@ModuleConfigId ");
