@@ -276,15 +276,16 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     entity.Shares = 0;
                 }
                 // The counts in data are added to the stored totals. For example, Likes 5 plus
-                // LikeCount 2 is saved as 7. This is a read-then-write, so two calls running at
-                // the same time can overwrite each other's increments.
-                entity.Likes += data.LikeCount;
-                entity.Shares += data.SharesCount;
-                entity.VP += data.BrowseCount;
+                // LikeCount 2 is saved as 7. This is done in one UPDATE on the write connection, so
+                // calls running at the same time each keep their increment.
+                var dp = new DynamicParameters(new { });
+                dp.Add("ShopAdDetailId", id, DbType.String);
+                dp.Add("LikeCount", data.LikeCount);
+                dp.Add("SharesCount", data.SharesCount);
+                dp.Add("BrowseCount", data.BrowseCount);
 
-                // The whole entity is written back, including the rewritten picture URLs and the
-                // ModifyDate-based CreateDate that GetEntity returned.
-                return this.BaseRepository("WSDataLink").Update(entity) > 0 ? true : false;
+                // Only the counter columns are written; other stored values stay as they are.
+                return this.BaseRepository("WSDataLink").FindList<ShopAdDetailEntity>(" UPDATE Store_ShopAdDetail SET Likes=ISNULL(Likes,0)+@LikeCount, Shares=ISNULL(Shares,0)+@SharesCount, VP=ISNULL(VP,0)+@BrowseCount OUTPUT inserted.ShopAdDetailId WHERE ShopAdDetailId=@ShopAdDetailId ", dp).Any();
                
             }
             catch (Exception ex)
