@@ -108,8 +108,8 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         }
 
         /// <summary>
-        /// Returns one page of activities. The DeleteMark filter is added only when queryJson is
-        /// not empty, so an empty query also returns deleted rows.
+        /// Returns one page of activities that are not deleted, with optional filters read from
+        /// queryJson.
         /// </summary>
         public IEnumerable<SpecialMainEntity> GetPageList(Pagination pagination, string queryJson)
         {
@@ -164,8 +164,8 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                         dp.Add("Keyword", "%" + queryParam["Keyword"].ToString() + "%", DbType.String);
                         strSql.Append(" and t.Title like @Keyword ");
                     }
-                    strSql.Append(" and t.DeleteMark != 1 ");
                 }
+                strSql.Append(" and t.DeleteMark != 1 ");
                 return this.BaseRepository("WSDataLink").FindList<SpecialMainEntity>(strSql.ToString(), dp, pagination);
             }
             catch (Exception ex)
@@ -263,10 +263,9 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
 		                    WHERE 1=1and b1.EnabledMark=1 AND b1.CategoryId=1 AND b1.ChannelCode=@ChannelCode  and b1.CustomerId ='' 
 		                    AND NOT EXISTS(SELECT * FROM  #tmp c WHERE a1.DataId=c.DataId)) d ON d.DataId=t.SpecialMainId 
                         where 1=1 and d.EnabledMark =1  and d.DeleteMark=0  ");
-                        // This reads CustomerId without checking that it is there. A ChannelCode
-                        // request with no CustomerId can therefore fail while the parameter is
-                        // being built.
-                        dp.Add("CustomerId", queryParam["CustomerId"].ToString(), DbType.String);
+                        // A ChannelCode request with no CustomerId passes a null CustomerId, so
+                        // only the shared channel rows are used.
+                        dp.Add("CustomerId", queryParam["CustomerId"]?.ToString(), DbType.String);
                         // #tmp holds the customer's own detail rows for this channel (CategoryId
                         // 11). The shared rows, which have an empty CustomerId, are added only for
                         // DataIds that are not already in #tmp, so the customer's entry wins on a
