@@ -37,6 +37,7 @@ namespace Obmevex.Application.Web.AppApi
         /// <param name="DrawingID"></param>
         /// <returns></returns>
         [HttpGet]
+        [Obmevex.Util.HandlerApiLoginAttribute(FilterMode.Enforce)]
         public IHttpActionResult GetAllUsersCanEditDrawing(string ProjectId, string DrawingID)
         {
             var data = new ec_accessBLL().GetAllUsersCanEditDrawing(ProjectId,DrawingID);
