@@ -28,7 +28,7 @@ namespace Obmevex.Application.Web.AppApi
         /// <param name="strEntity"></param>
         /// <returns></returns>
         [HttpPost]
-        [HandlerApiLogin(FilterMode.Ignore)]
+        [HandlerApiLogin(FilterMode.Enforce)]
         public IHttpActionResult SaveDetailForm(ec_dataitemdetailEntity strEntity, string ProjectId)
         {
             var tableName = ProjectSugar.TableName<ec_dataitemEntity>(ProjectId);
@@ -50,7 +50,7 @@ namespace Obmevex.Application.Web.AppApi
         /// <param name="DetailID">子节点的DataItemDetailID</param>
         /// <returns></returns>
         [HttpPost]
-        [HandlerApiLogin(FilterMode.Ignore)]
+        [HandlerApiLogin(FilterMode.Enforce)]
         public IHttpActionResult DeleteDetail(string DetailID, string ProjectId)
         {
             ec_dataitemIBLL.DeleteDetail(DetailID, ProjectId);
