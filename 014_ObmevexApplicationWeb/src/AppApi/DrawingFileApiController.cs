@@ -186,9 +186,8 @@ namespace Obmevex.Application.Web.AppApi
                     pub.PubDrawingName = pub.PubDrawingName.Replace(".dwg", "") + " - " + pub.FileVersion + ".dwg";
                     pub.FullPath = dirs.FirstOrDefault(x => x.DrawingCatalogueID == folderId)?.FullPath;
                 }
-                // The response is built from allPublishList, the filtered list from the branch
-                // above.
-                return Success(allPublishList);
+                // The response is built from the list filtered in the branch above.
+                return Success(dataItem == null ? allPublishList : pubList);
             }
             catch (Exception ex)
             {
@@ -493,7 +492,7 @@ namespace Obmevex.Application.Web.AppApi
                         // Any earlier publish whose revision contains the clean-version text
                         // requires at least one notified user before check-in. The Contains test
                         // already covers the exact match.
-                        if (Pubs.Any(x2 => x2.FileRevision == "清洁版" || x2.FileRevision.Contains("清洁")))
+                        if (Pubs.Any(x2 => x2.FileRevision == "清洁版" || (x2.FileRevision != null && x2.FileRevision.Contains("清洁"))))
                         {
                             if (string.IsNullOrEmpty(UsersNotified))
                             {
