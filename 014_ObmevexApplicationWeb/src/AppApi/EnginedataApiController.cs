@@ -542,9 +542,10 @@ namespace Obmevex.Application.Web.AppApi
                 // returns an empty array, not "".
                 if (TagIds != null)
                 {
-                    foreach (var TagId in TagIds)
+                    foreach (var pixel in pixels.GroupBy(x => x.PixelCode).Select(g => g.First()))
                     {
-                        string stringPixels = pixels.Where(x => x.EngineDataID == TagId).Select(x => x.PixelCode).ToList().ToList().FirstOrDefault();
+                        var TagId = pixel.EngineDataID;
+                        string stringPixels = pixel.PixelCode;
                         var desc = tagProps.FirstOrDefault(x => x.EngineDataID == TagId && x.PropertyName == "中文名称")?.PropertyValue;
                         var descEN = tagProps.FirstOrDefault(x => x.EngineDataID == TagId && x.PropertyName == "英文名称")?.PropertyValue;
                         var supplyBy = tagProps.FirstOrDefault(x => x.EngineDataID == TagId && x.PropertyName == "电缆供货类型")?.PropertyValue;
