@@ -49,7 +49,7 @@ namespace Obmevex.Application.Web.AppApi
         /// <param name="mode">是我收到的通知，还是我发出去的通知</param>
         /// <returns></returns>
         [HttpGet]
-        [Obmevex.Util.HandlerApiLogin(FilterMode.Ignore)]
+        [Obmevex.Util.HandlerApiLogin(FilterMode.Enforce)]
         public IHttpActionResult GetUserAllNotification(string ProjectId, string User,int mode=0)
         {
             if (mode == 0)
@@ -85,11 +85,12 @@ namespace Obmevex.Application.Web.AppApi
         /// <param name="projectId">项目Id</param>
         /// <returns></returns>
         [HttpGet]
+        [Obmevex.Util.HandlerApiLogin(FilterMode.Enforce)]
         public IHttpActionResult GetCheckInLogNeedApprove(string projectId)
         {
             try
             {
-                var queryParamObj = "{\"IsProcess\":\"1\",\"ProjectId\":\"" + projectId + "\"}";
+                var queryParamObj = "{\"IsProcess\":\"1\",\"ProjectId\":\"" + (projectId ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"}";
                 var entitys = new ec_drawing_synBLL().GetList(queryParamObj);
                 return Success(entitys.GroupBy(x => x.DrawingFileID).ToList());
             }
