@@ -131,7 +131,7 @@ namespace Obmevex.Application.Web.AppApi
                 string Prop_Frame = tagPoint.FirstOrDefault(x => x.PropertyName == "肋位号")?.PropertyValue;
                 // A stored property value may carry extra text after "||". Only the part before
                 // the first "||" is compared with the frame names.
-                Prop_Frame = Prop_Frame.Split(new string[] { "||" }, StringSplitOptions.None)[0]; // 去分隔符号
+                Prop_Frame = Prop_Frame?.Split(new string[] { "||" }, StringSplitOptions.None)[0]; // 去分隔符号
                 string Prop_FrameOff = tagPoint.FirstOrDefault(x => x.PropertyName == "肋位号偏移量(mm)")?.PropertyValue;
                 string Prop_ZZOff = tagPoint.FirstOrDefault(x => x.PropertyName == "纵骨偏移量(mm)")?.PropertyValue;
 
@@ -144,7 +144,7 @@ namespace Obmevex.Application.Web.AppApi
                     FileId = "",
                     PixelOnDwg = pointsOnDwg.FirstOrDefault(x => x.EngineDataID == pointTag.EngineDataID)?.PixelCode,
                     TagNumber = pointTag.TagNumber,
-                    X = lsAllFrame.FirstOrDefault(X => X.Num == Prop_Frame).Value,
+                    X = lsAllFrame.FirstOrDefault(X => X.Num == Prop_Frame)?.Value ?? 0,
                     XOff = Prop_FrameOff,
                     YOff = Prop_ZZOff,
                     deck = deck,
@@ -174,7 +174,7 @@ namespace Obmevex.Application.Web.AppApi
             // followed by "||". For example, with keyValue "A", both "A" and "A||x" match, but
             // "AB" does not. keyOperator is not used in this method.
             List<string> matchedTagIds = lsProps
-                .Where(x => x.PropertyName == keyProp && (x.PropertyValue == keyValue || x.PropertyValue.StartsWith(keyValue + "||"))).Select(X=>X.EngineDataID)
+                .Where(x => x.PropertyName == keyProp && (x.PropertyValue == keyValue || (x.PropertyValue != null && x.PropertyValue.StartsWith(keyValue + "||")))).Select(X=>X.EngineDataID)
                 .Distinct().ToList(); 
 
             // 获取匹配的标签以及它们的对象类型
@@ -207,7 +207,7 @@ namespace Obmevex.Application.Web.AppApi
                     var matchedProperty = allMatchedProps.Where(x => x.EngineDataID == matchPointTagId).ToList();
                     string Prop_Frame =
                         matchedProperty.FirstOrDefault(x => x.PropertyName == "肋位号")?.PropertyValue;
-                    Prop_Frame = Prop_Frame.Split(new string[] { "||" }, StringSplitOptions.None)[0]; // 去分隔符号
+                    Prop_Frame = Prop_Frame?.Split(new string[] { "||" }, StringSplitOptions.None)[0]; // 去分隔符号
                     string Prop_FrameOff = matchedProperty.FirstOrDefault(x => x.PropertyName == "肋位号偏移量(mm)")?.PropertyValue;
                     string Prop_ZZOff = matchedProperty.FirstOrDefault(x => x.PropertyName == "纵骨偏移量(mm)")?.PropertyValue;
 
@@ -260,12 +260,6 @@ namespace Obmevex.Application.Web.AppApi
                                 }
                             }
                         }
-                        // Once a filter has been walked, endFlag is set, so only the first filter
-                        // for this object type is ever evaluated.
-                        endFlag = true;
-                        // The template is set back to the object type's default after the filter
-                        // is walked.
-                        LibFileIdRecalc = tagInfo.DefaultLayoutLibFileID;
                     }
                     #endregion
 
@@ -275,7 +269,7 @@ namespace Obmevex.Application.Web.AppApi
                         FileId = LibFileIdRecalc,
                         PixelOnDwg = "",
                         TagNumber = tagInfo.TagNumber,
-                        X = lsAllFrame.FirstOrDefault(X => X.Num == Prop_Frame).Value,
+                        X = lsAllFrame.FirstOrDefault(X => X.Num == Prop_Frame)?.Value ?? 0,
                         XOff = Prop_FrameOff,
                         YOff = Prop_ZZOff,
                         deck = basePoint.deck,
