@@ -447,8 +447,9 @@ namespace Obmevex.Application.Web.AppApi
                                 all.OPCPixel = pairData.First().TagPixelID;
                                 SqlSugarHelper.Db.Insertable(all).AS(tableName).ExecuteCommand();
                             }
-                            // Both ends can be connectors. In that case both blocks run, and each
-                            // replaces only the rows marked with its own connector handle.
+                            // Both ends can be connectors. In that case this block only clears the
+                            // rows marked with its own connector handle, as the first block has
+                            // already written the pair.
                             if (Second.ObjectTypeID == OPC.ObjectTypeID)
                             {
                                 flag = true;
@@ -457,6 +458,10 @@ namespace Obmevex.Application.Web.AppApi
                                 var ss = SqlSugarHelper.Db.Queryable<ec_enginedata_relEntity>().AS(tableName1).
                                     Where(x => x.RelTypeID == RelTypeID && x.OPCPixel == pairData.Last().TagPixelID).ToList();
                                 SqlSugarHelper.Db.Deleteable(ss).AS(tableName).ExecuteCommand();
+                                if (first.ObjectTypeID == OPC.ObjectTypeID)
+                                {
+                                    continue;
+                                }
                                 ec_enginedata_relEntity add = new ec_enginedata_relEntity();
                                 add.Create();
                                 add.RelTypeID = RelTypeID;
