@@ -103,6 +103,7 @@ namespace Obmevex.Application.Web.AppApi
                 ICSharpCode.SharpZipLib.Zip.ZipEntry theEntry = null;
                 using (ICSharpCode.SharpZipLib.Zip.ZipInputStream s = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(fs))
                 {
+                    s.IsStreamOwner = false;
                     while ((theEntry = s.GetNextEntry()) != null)
                     {
                         if (theEntry.IsDirectory)
