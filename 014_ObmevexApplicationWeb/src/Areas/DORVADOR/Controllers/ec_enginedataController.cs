@@ -90,6 +90,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
         #endregion
         #region  提交数据
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [AjaxOnly]
         public ActionResult DeleteForm(string strEntity, string ProjectId)
         {
@@ -166,6 +167,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [AjaxOnly]
         public ActionResult UpdateDataStatus(string strEntity, string ProjectId)
         {
