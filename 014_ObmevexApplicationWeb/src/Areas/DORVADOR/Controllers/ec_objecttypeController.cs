@@ -235,7 +235,6 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
         {
             List<ec_objTypeLayoutFilterP> list = RulesJson.ToObject<List<ec_objTypeLayoutFilterP>>();
             string TableName = ProjectSugar.TableName<ec_objTypeLayoutFilterP>(projId);
-            SqlSugarHelper.Db.Deleteable<ec_objTypeLayoutFilterP>().Where(x => x.FilterID == spid).AS(TableName).ExecuteCommand();
             if (list.Count() != list.Select(x => x.PropertyName).Distinct().Count())
             {
                 return Fail($"属性名称不要重复。");
@@ -265,6 +264,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
                         FILTERPROP.Create();
                     }
                 }
+                SqlSugarHelper.Db.Deleteable<ec_objTypeLayoutFilterP>().Where(x => x.FilterID == spid).AS(TableName).ExecuteCommand();
                 SqlSugarHelper.Db.Insertable<ec_objTypeLayoutFilterP>(list).AS(TableName).ExecuteCommand(); 
 
                 return Success("保存成功。");
@@ -402,7 +402,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
                 List<ec_objecttypepEntity> forCreates = new List<ec_objecttypepEntity>();
                 List<ec_objecttypepEntity> forModifys = new List<ec_objecttypepEntity>();
                 #endregion
-                for (int row = fixedStartRow; row < maxRowNum; row++)
+                for (int row = fixedStartRow; row <= maxRowNum; row++)
                 {
                     var cell1 = sheet.Cell(row, 1);
                     string levelcell = cell1.IsEmpty() ? cell1.MergedRange()?.FirstCell().GetString() : cell1.GetString();
@@ -423,7 +423,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
                     if (matchType != null)
                     {
                         System.Console.WriteLine("");
-                        for (int col = fixedStartCol; col < maxColNum; col++)
+                        for (int col = fixedStartCol; col <= maxColNum; col++)
                         {
                             var matchProp = propertyAll.FirstOrDefault(x => x.PropertyName == sheet.Cell(3, col)?.GetString());
                             if (matchProp != null)
@@ -1033,7 +1033,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
                     {
                         continue;
                     }
-                    if (sheet.SheetName == "sheetName4enum")
+                    if (sheet.SheetName == sheetName4enum)
                     {
                         continue;
                     }
