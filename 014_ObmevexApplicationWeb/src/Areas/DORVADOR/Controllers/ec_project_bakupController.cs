@@ -100,12 +100,13 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
             //获取表
             List<string> list_tblName = BackupTable.GetBackupTableList();
             list_tblName.Add("lr_base_annexesfile");
-            string backName = ProjectName + "_备份_" + DateTime.Now.ToString("yyyyMMddHHmmss");
+            string backName = string.Join("_", (ProjectName + "_备份_" + DateTime.Now.ToString("yyyyMMddHHmmss")).Split(Path.GetInvalidFileNameChars()));
             string filePath = string.Format("{0}/{1}/{2}/{3}/{4}/{5}",
                 Config.GetValue("AnnexesFile"), "Backup", LoginUserInfo.Get().userId, DateTime.Now.ToString("yyyyMMdd"),
                 Guid.NewGuid().ToString("D"), backName);
             string ZipFilesPath = filePath + ".zip";
             long fileSize = 0;
+            bool backupOk = false;
             TaskFactory factory = new TaskFactory();
             factory.StartNew(() =>
             {
@@ -157,6 +158,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
                     fileSize = ZipOut.Length;
                     ZipOut.Finish();
                     ZipOut.Close();
+                    backupOk = true;
                 }
                 catch (Exception ex)
                 {
@@ -166,6 +168,10 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
                 }
             }).ContinueWith(t =>
             {
+                if (!backupOk)
+                {
+                    return;
+                }
                 //保存备份信息
                 ec_project_bakupIBLL.SaveEntity(ProjectId,
                     ProjectName,
