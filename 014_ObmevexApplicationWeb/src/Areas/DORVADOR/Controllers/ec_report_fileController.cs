@@ -103,6 +103,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
         #region 提交数据
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [AjaxOnly(false)]
         public ActionResult DeleteForm(string ProjectId, string keyValue)
         {
@@ -458,6 +459,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
             }
             return true;
         }
+        [NonAction]
         public string GetDrawingFileName(string strDwgFileID, string drawingfileEntityTableName)
         {
             try
