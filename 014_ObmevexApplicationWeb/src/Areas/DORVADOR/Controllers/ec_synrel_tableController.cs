@@ -38,6 +38,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
             return Success(JsonData);
         }
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [AjaxOnly]
         public ActionResult SaveForm(string mainBusinessTableID, string strEntityList)
         {
