@@ -80,12 +80,13 @@ namespace Obmevex.Application.Web.Common
                     catch (Exception)
                     {
                         SqliteHelper.Close();
+                        throw;
                     }
                 }).ContinueWith(delegate (Task t) {
-                    // Runs whether or not the backup task failed, so an entry is recorded even
-                    // when the zip is incomplete; size stays 0 if zipping never finished.
+                    // Runs only when the backup task completed, so no entry is recorded for a
+                    // failed backup.
                     bakupIBLL.SaveEntity(x.ProjectId, x.ProjectName, ZipFilesPath, "System", "超级管理员", fileSize);
-                });
+                }, TaskContinuationOptions.OnlyOnRanToCompletion);
             });
         }
     }
