@@ -19,6 +19,7 @@ namespace Obmevex.Application.Web.Hubs
     {
         NWFProcessIBLL nWFProcessIBLL = new NWFProcessBLL();
         public ICache cache = CacheFactory.CaChe();
+        private static readonly object connectLock = new object();
 
         IMMsgIBLL iMMsgIBLL = new IMMsgBLL();
 
@@ -231,6 +232,8 @@ namespace Obmevex.Application.Web.Hubs
             string userId = Context.Request.QueryString["userId"];
 
 
+            lock (connectLock)
+            {
             List<SinglaRConnect> login = cache.Read<List<SinglaRConnect>>("SinglaRConnect");
             if (login == null)
             {
@@ -242,6 +245,7 @@ namespace Obmevex.Application.Web.Hubs
                 ConnectionId = Context.ConnectionId
             });
             cache.Write<List<SinglaRConnect>>("SinglaRConnect", login);
+            }
 
             return base.OnConnected();
         }
@@ -256,6 +260,8 @@ namespace Obmevex.Application.Web.Hubs
         {
 
 
+            lock (connectLock)
+            {
             List<SinglaRConnect> data = cache.Read<List<SinglaRConnect>>("SinglaRConnect");
             if (data != null && data.Count > 0)
             {
@@ -266,6 +272,7 @@ namespace Obmevex.Application.Web.Hubs
                     data.Remove(model);
                 }
                 cache.Write<List<SinglaRConnect>>("SinglaRConnect", data);
+            }
             }
 
 
