@@ -92,7 +92,10 @@ namespace Obmevex.Application.WorkFlow
                 strSql.Append(" FROM SELREREX_BIMCD_CapitalRaising t ");
                 // The page number and row count come straight from pagination; there is no ORDER
                 // BY, so the row order between pages depends on the database.
-                return SqlSugarHelper.Db.SqlQueryable<SELREREX_BIMCD_CapitalRaisingEntity>(strSql.ToString()).ToPageList(pagination.page, pagination.rows);
+                int total = 0;
+                var list = SqlSugarHelper.Db.SqlQueryable<SELREREX_BIMCD_CapitalRaisingEntity>(strSql.ToString()).ToPageList(pagination.page, pagination.rows, ref total);
+                pagination.records = total;
+                return list;
             }
             catch (Exception ex)
             {
