@@ -34,7 +34,7 @@ namespace obmevex.appdev
                 // 关键词查询
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    var searchWhere = queryParam["searchWhere"].ToString();
+                    var searchWhere = SearchWhere.Check(queryParam["searchWhere"].ToString(), strSql.ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql + ") t WHERE " + searchWhere);
                     dp.AddDynamicParams(JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString()));
                 }
@@ -62,7 +62,7 @@ namespace obmevex.appdev
                 // 关键词查询
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    var searchWhere = queryParam["searchWhere"].ToString();
+                    var searchWhere = SearchWhere.Check(queryParam["searchWhere"].ToString(), strSql.ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql + ") t WHERE " + searchWhere);
                     dp.AddDynamicParams(JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString()));
                 }
