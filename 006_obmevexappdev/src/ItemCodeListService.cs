@@ -35,7 +35,7 @@ namespace obmevex.appdev
                 var queryParam = queryJson.ToJObject();
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    var search = queryParam["searchWhere"].ToString();
+                    var search = SearchWhere.Check(queryParam["searchWhere"].ToString(), strSql.ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + search);
                     dynamic expandoObj = JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(expandoObj);
@@ -65,7 +65,7 @@ namespace obmevex.appdev
                 var queryParam = queryJson.ToJObject();
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    var search = queryParam["searchWhere"].ToString();
+                    var search = SearchWhere.Check(queryParam["searchWhere"].ToString(), strSql.ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + search);
                     dynamic expandoObj = JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(expandoObj);
