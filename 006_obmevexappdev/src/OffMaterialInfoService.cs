@@ -38,7 +38,7 @@ namespace obmevex.appdev
                 var queryParam = queryJson.ToJObject();
                 if (!queryParam["searchWhere"].IsEmpty())  //解析查询语句
                 {
-                    string searchWhere = queryParam["searchWhere"].ToString(); // 查询条件  
+                    string searchWhere = SearchWhere.Check(queryParam["searchWhere"].ToString(), strSql.ToString()); // 查询条件  
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + searchWhere);
                     var outputParameters = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Dynamic.ExpandoObject>(queryParam["searchParams"].ToString()); // 参数值
                     parameter.AddDynamicParams(outputParameters);
@@ -69,7 +69,7 @@ namespace obmevex.appdev
                 var queryParam = queryJson.ToJObject();
                 if (!queryParam["searchWhere"].IsEmpty())  //解析查询语句
                 {
-                    string searchWhere = queryParam["searchWhere"].ToString(); // 查询条件  
+                    string searchWhere = SearchWhere.Check(queryParam["searchWhere"].ToString(), strSql.ToString()); // 查询条件  
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + searchWhere);
                     var outputParameters = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Dynamic.ExpandoObject>(queryParam["searchParams"].ToString()); // 参数值
                     parameter.AddDynamicParams(outputParameters);
