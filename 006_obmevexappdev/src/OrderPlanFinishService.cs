@@ -33,7 +33,7 @@ namespace obmevex.appdev
                 JObject queryParam = queryJson.ToJObject();
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    string searchWhere = queryParam["searchWhere"].ToString();
+                    string searchWhere = SearchWhere.Check(queryParam["searchWhere"].ToString(), strSql.ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + searchWhere);
                     dynamic searchParams = JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(searchParams);
@@ -55,7 +55,7 @@ namespace obmevex.appdev
                 JObject queryParam = queryJson.ToJObject();
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    string searchWhere = queryParam["searchWhere"].ToString();
+                    string searchWhere = SearchWhere.Check(queryParam["searchWhere"].ToString(), strSql.ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + searchWhere);
                     dynamic searchParams = JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(searchParams);
