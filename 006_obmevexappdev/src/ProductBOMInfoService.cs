@@ -32,7 +32,7 @@ namespace obmevex.appdev
                 var queryParam = queryJson.ToJObject();
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    strSql = "SELECT * FROM (" + strSql + ") t WHERE " + queryParam["searchWhere"].ToString();
+                    strSql = "SELECT * FROM (" + strSql + ") t WHERE " + SearchWhere.Check(queryParam["searchWhere"].ToString(), strSql);
                     dp.AddDynamicParams(JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString()));
                 }
             }
