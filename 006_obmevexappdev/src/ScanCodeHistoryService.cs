@@ -31,7 +31,7 @@ namespace obmevex.appdev
                 if ( !queryParam["searchWhere"].IsEmpty() )
                 {
                     // 在指定位置插入查询语句（自己根据查询语句的位置进行微调）
-                    string whereSql = queryParam["searchWhere"].ToString();
+                    string whereSql = SearchWhere.Check(queryParam["searchWhere"].ToString(), strSql.ToString());
                     strSql = new StringBuilder( "SELECT * FROM (" + strSql.ToString() + ") t WHERE " + whereSql );
                     dynamic searchParam = JsonConvert.DeserializeObject<System.Dynamic.ExpandoObject>( queryParam["searchParams"].ToString() );
                     dp.AddDynamicParams( searchParam );
