@@ -37,7 +37,7 @@ namespace obmevex.appdev
                 // 查询条件
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    string where = queryParam["searchWhere"].ToString();
+                    string where = SearchWhere.Check(queryParam["searchWhere"].ToString(), strSql.ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + where);
                     var parameter = JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(parameter);
@@ -68,7 +68,7 @@ namespace obmevex.appdev
                 // 查询条件
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    string where = queryParam["searchWhere"].ToString();
+                    string where = SearchWhere.Check(queryParam["searchWhere"].ToString(), strSql.ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + where);
                     var parameter = JsonConvert.DeserializeObject<ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(parameter);
