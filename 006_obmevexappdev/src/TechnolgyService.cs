@@ -30,7 +30,7 @@ namespace obmevex.appdev
                 var queryParam = queryJson.ToJObject();
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    var searchWhere = queryParam["searchWhere"].ToString();
+                    var searchWhere = SearchWhere.Check(queryParam["searchWhere"].ToString(), sqlBuilder.ToString());
                     sqlBuilder = new StringBuilder("SELECT * FROM (" + sqlBuilder.ToString() + ") t WHERE " + searchWhere);
                     dynamic searchJson = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Dynamic.ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(searchJson);
@@ -53,7 +53,7 @@ namespace obmevex.appdev
                 var queryParam = queryJson.ToJObject();
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    var searchWhere = queryParam["searchWhere"].ToString();
+                    var searchWhere = SearchWhere.Check(queryParam["searchWhere"].ToString(), sqlBuilder.ToString());
                     sqlBuilder = new StringBuilder("SELECT * FROM (" + sqlBuilder.ToString() + ") t WHERE " + searchWhere);
                     dynamic searchJson = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Dynamic.ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(searchJson);
