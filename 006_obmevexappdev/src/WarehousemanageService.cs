@@ -60,7 +60,7 @@ namespace obmevex.appdev
                 // 虚拟参数 
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    string sWhere = queryParam["searchWhere"].ToString();
+                    string sWhere = SearchWhere.Check(queryParam["searchWhere"].ToString(), strSql.ToString());
                     strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + sWhere);
                     var filterStruct = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Dynamic.ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(filterStruct);
