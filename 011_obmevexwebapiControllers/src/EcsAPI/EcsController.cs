@@ -100,6 +100,10 @@ namespace obmevex.webapi.Controllers.EcsAPI
                 searchParams = new { m_operationIdFK = input.DeviceName }
             };
             var stationMangeEnt = (await _mESStationManageBLL.GetList(JsonConvert.SerializeObject(query))).FirstOrDefault();
+            if (stationMangeEnt == null)
+            {
+                return Fail("不存在当前工站");
+            }
             var stationCode = "";
             if (input.DeviceName.Contains("ZP40") && orderPlan.ProductType.Contains("B"))
             {
@@ -255,6 +259,10 @@ namespace obmevex.webapi.Controllers.EcsAPI
                 searchParams = new { ProductCode = gSEntity.productCode }
             };
             var orderPlan = (await _orderPlanBLL.GetList(JsonConvert.SerializeObject(query))).FirstOrDefault();
+            if (orderPlan == null)
+            {
+                return Fail("没有当前的订单信息，请检查");
+            }
             var realDatas = await GetStationBomList(gSEntity, orderPlan);
             List<OnlineMatrtialInfoController.InstructionMaterial> materialLst = new List<OnlineMatrtialInfoController.InstructionMaterial>();
             foreach (var item in realDatas)
@@ -435,6 +443,10 @@ namespace obmevex.webapi.Controllers.EcsAPI
                 searchParams = new { m_operationIdFK = input.stationName }
             };
             var stationMangeEnt = (await _mESStationManageBLL.GetList(JsonConvert.SerializeObject(query))).FirstOrDefault();
+            if (stationMangeEnt == null)
+            {
+                return new List<Dl_bm_productbominfoEntity>();
+            }
             var stationCode = "";
             if (input.stationName.Contains("ZP40") && orderPlan.ProductType.Contains("B"))
             {
