@@ -65,6 +65,18 @@ namespace ProgramA.Tests
             Assert.Equal("keep", Assert.Single(left).w_wareHouseName);
         }
 
+        [Fact]
+        public async Task ASecondTransactionOnTheSameRepositoryRollsBack()
+        {
+            db.BeginTrans();
+            await Rows("kept");
+            db.Commit();
+            db.BeginTrans();
+            await Rows("undone");
+            db.Rollback();
+            Assert.Equal("kept", Assert.Single(await db.FindList<Dl_bm_warehouseinfoEntity>(new { w_param1 = mark })).w_wareHouseName);
+        }
+
         public void Dispose()
         {
             db.DeleteAny<Dl_bm_warehouseinfoEntity>(new { w_param1 = mark }).Wait();
