@@ -118,7 +118,7 @@ namespace Obmevex.Util.Common
                             // is excluded.
                             foreach (var y in targetType.GetProperties())
                             {
-                                if (!y.PropertyType.FullName.Contains("[]") && y.Name == x.Name && y.Name != "Error" && y.Name != "Item")
+                                if (y.CanWrite && !y.PropertyType.FullName.Contains("[]") && y.Name == x.Name && y.Name != "Error" && y.Name != "Item")
                                 {
                                     // First matching branch wins; FullName containment lets int
                                     // and int? copy directly.
