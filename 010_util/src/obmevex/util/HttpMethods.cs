@@ -95,7 +95,9 @@ namespace obmevex.util
             // An empty body is still sent with a JSON content type.
             var theContent = new StringContent("");
             theContent.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
-            var result_class = _httpclient.PostAsync(url, theContent).Result.Content.ReadAsStringAsync();
+            var response = _httpclient.PostAsync(url, theContent).Result;
+            var result_class = response.Content.ReadAsStringAsync();
+            result_class.ContinueWith(t => { response.Dispose(); theContent.Dispose(); _httpclient.Dispose(); });
             return result_class;
         }
 
@@ -104,7 +106,9 @@ namespace obmevex.util
             var _httpclient = CreateHttpClient(url, TimeSpan.FromSeconds(100));
             var theContent = new StringContent("");
             theContent.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
-            var result_class = _httpclient.PostAsync(url, theContent).Result.Content.ReadAsStringAsync();
+            var response = _httpclient.PostAsync(url, theContent).Result;
+            var result_class = response.Content.ReadAsStringAsync();
+            result_class.ContinueWith(t => { response.Dispose(); theContent.Dispose(); _httpclient.Dispose(); });
             return result_class;
         }
 
@@ -117,7 +121,9 @@ namespace obmevex.util
             var _httpclient = CreateHttpClient(url, timeout);
             // No content type is set for byte bodies, and req must not be null.
             var theContent = new ByteArrayContent(req);
-            var result_class = _httpclient.PostAsync(url, theContent).Result.Content.ReadAsStringAsync();
+            var response = _httpclient.PostAsync(url, theContent).Result;
+            var result_class = response.Content.ReadAsStringAsync();
+            result_class.ContinueWith(t => { response.Dispose(); theContent.Dispose(); _httpclient.Dispose(); });
             return result_class;
         }
 
@@ -126,7 +132,9 @@ namespace obmevex.util
         {
             var _httpclient = CreateHttpClient(url, TimeSpan.FromSeconds(100));
             var theContent = new ByteArrayContent(req);
-            var result_class = _httpclient.PostAsync(url, theContent).Result.Content.ReadAsStringAsync();
+            var response = _httpclient.PostAsync(url, theContent).Result;
+            var result_class = response.Content.ReadAsStringAsync();
+            result_class.ContinueWith(t => { response.Dispose(); theContent.Dispose(); _httpclient.Dispose(); });
             return result_class;
         }
 
@@ -206,7 +214,9 @@ namespace obmevex.util
             // ContentType must be a valid media type string. An invalid one makes Parse throw
             // FormatException before any request is sent.
             theContent.Headers.ContentType = MediaTypeHeaderValue.Parse(ContentType);
-            var result_class = _httpclient.PostAsync(url, theContent).Result.Content.ReadAsStringAsync();
+            var response = _httpclient.PostAsync(url, theContent).Result;
+            var result_class = response.Content.ReadAsStringAsync();
+            result_class.ContinueWith(t => { response.Dispose(); theContent.Dispose(); _httpclient.Dispose(); });
             return result_class;
         }
 
@@ -222,7 +232,9 @@ namespace obmevex.util
             }
             var theContent = new StringContent(jsonData);
             theContent.Headers.ContentType = MediaTypeHeaderValue.Parse(ContentType);
-            var result_class = _httpclient.PostAsync(url, theContent).Result.Content.ReadAsStringAsync();
+            var response = _httpclient.PostAsync(url, theContent).Result;
+            var result_class = response.Content.ReadAsStringAsync();
+            result_class.ContinueWith(t => { response.Dispose(); theContent.Dispose(); _httpclient.Dispose(); });
             return result_class;
         }
 
