@@ -97,5 +97,38 @@ namespace ProgramB.Tests
             Assert.Same(inner, ex.InnerException);
             Assert.Equal("x", ExceptionEx.ThrowBusinessException(inner, "x").Message);
         }
+
+        public class Stamp { public DateTime When { get; set; } public int Count { get; set; } public string Name { get; set; } }
+        public class StampText { public string When { get; set; } public int Count => 7; public string Name { get; set; } }
+
+        [Fact]
+        public void Mappers_write_dates_in_the_fixed_format_and_pass_over_read_only_targets()
+        {
+            var src = new Stamp { When = new DateTime(2024, 1, 2, 3, 4, 5), Count = 3, Name = "n" };
+            var a = new StampText();
+            Obmevex.Util.Common.CommonMethod.Mapper(src, ref a);
+            var b = new StampText();
+            Obmevex.Util.Common.CommonMethod.MapperV2(src, ref b);
+            Assert.Equal("2024-01-02 03:04:05", a.When);
+            Assert.Equal("2024-01-02 03:04:05", b.When);
+            Assert.Equal("n", a.Name);
+            Assert.Equal("n", b.Name);
+        }
+
+        [Fact]
+        public void CompareType_takes_the_new_int_value()
+        {
+            var old = Obmevex.Util.Common.CommonMethod.CompareType(new Stamp { Count = 1, Name = "a" }, new Stamp { Count = 5, Name = "b" });
+            Assert.Equal(5, old.Count);
+            Assert.Equal("b", old.Name);
+        }
+
+        [Fact]
+        public void Mars2Baidu_gives_the_bd09_point()
+        {
+            var p = Utils.Mars2Baidu(new Point { longitude = 116.397128, latitude = 39.916527 });
+            Assert.Equal(116.4035, p.longitude, 4);
+            Assert.Equal(39.9229, p.latitude, 4);
+        }
     }
 }
