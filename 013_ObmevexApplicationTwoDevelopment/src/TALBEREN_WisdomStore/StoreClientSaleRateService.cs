@@ -403,9 +403,8 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         /// <returns></returns>
         public ClientSaleRateEntity GetSaleRateModel(string CustomerId, int CategoryId, int UnitGoldPriceMode, string GoldTypeFeeId,int  SaleRateType)
         {
-            // Uses the default connection, unlike the rest of this class; FindEntity returns one
-            // row even if several enabled templates match the five keys.
-            var data = this.BaseRepository().FindEntity<ClientSaleRateEntity>(x => x.StoreCustomerId == CustomerId && x.CategoryId == CategoryId 
+            // FindEntity returns one row even if several enabled templates match the five keys.
+            var data = this.BaseRepository("WSDataLink").FindEntity<ClientSaleRateEntity>(x => x.StoreCustomerId == CustomerId && x.CategoryId == CategoryId 
             && x.UnitGoldPriceMode == UnitGoldPriceMode && x.GoldTypeFeeId == GoldTypeFeeId && x.SaleRateType == SaleRateType && x.EnabledMark==1);
             return data;
         }
@@ -417,9 +416,8 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
         /// <returns></returns>
         public void SaveSaleRate(string keyValue, ClientSaleRateEntity entity)
         {
-            // Same insert-or-update rule as SaveEntity, but on the default connection inside a
-            // transaction.
-            var db = new RepositoryFactory().BaseRepository().BeginTrans();
+            // Same insert-or-update rule as SaveEntity, but inside a transaction.
+            var db = new RepositoryFactory().BaseRepository("WSDataLink").BeginTrans();
             try
             {
                 if (!string.IsNullOrEmpty(keyValue))
