@@ -482,7 +482,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                             // uploaded again.
                             if (APPVersion.IsNotEmpty())
                             {
-                                ResMessage.Append($"客户名称[{mainEntity.CustomerName}];模板上传已上传，无需重新上传;<br />");
+                                lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];模板上传已上传，无需重新上传;<br />");
                                 return ResMessage;
                             }
 
@@ -491,12 +491,12 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                             // config.
                             if (mainEntity.InitMark != 3)
                             {
-                                ResMessage.Append($"客户名称[{mainEntity.CustomerName}];未初始化完成;<br />");
+                                lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];未初始化完成;<br />");
                                 return ResMessage;
                             }
                             if (mainEntity.ParameterA.IsEmpty())
                             {
-                                ResMessage.Append($"客户名称[{mainEntity.CustomerName}];请设置ext_json参数;<br />");
+                                lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];请设置ext_json参数;<br />");
                                 return ResMessage;
                             }
 
@@ -508,7 +508,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                             var refreshAuthorizerTokenRes = RefreshAuthorizerToken(mainEntity, componentAccessToken);
                             if (refreshAuthorizerTokenRes.Tag == 0 || refreshAuthorizerTokenRes.Description.IsEmpty())
                             {
-                                ResMessage.Append(refreshAuthorizerTokenRes.Message + $";<br />");
+                                lock (ResMessage) ResMessage.Append(refreshAuthorizerTokenRes.Message + $";<br />");
                                 return ResMessage;
                             }
                             else
@@ -559,17 +559,17 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
                                 }
                                 else
                                 {
-                                    ResMessage.Append($"客户名称[{mainEntity.CustomerName}];上传小程序代码失败，errcode不为0，{res.Message};<br />");
+                                    lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];上传小程序代码失败，errcode不为0，{res.Message};<br />");
                                 }
                             }
                             else
                             {
-                                ResMessage.Append($"客户名称[{mainEntity.CustomerName}];上传小程序代码失败，Tag不为1，{res.Message};<br />");
+                                lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];上传小程序代码失败，Tag不为1，{res.Message};<br />");
                             }
                         }
                         catch (Exception ex)
                         {
-                            ResMessage.Append($"客户名称[{mainEntity.CustomerName}];异步执行失败，{ex.Message}<br />");
+                            lock (ResMessage) ResMessage.Append($"客户名称[{mainEntity.CustomerName}];异步执行失败，{ex.Message}<br />");
                         }
                         return ResMessage;
                     };
