@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager;
 using Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore;
 using Obmevex.DataBase.Repository;
 using Obmevex.Util;
@@ -19,13 +20,13 @@ namespace ProgramB.Tests
 
         public TwoDevelopmentTests()
         {
-            db.ExecuteBySql("DROP TABLE IF EXISTS Store_ActivityCenter");
+            db.ExecuteBySql("DROP TABLE IF EXISTS Store_ActivityCenter, Store_CommonOSS, WX_IcpVerifyTask, Store_ActivityContent");
             db.ExecuteBySql(@"CREATE TABLE Store_ActivityCenter (ActivityCenterId varchar(50) PRIMARY KEY, CouponMainId varchar(50), ActiveName varchar(100),
                 CustomerId varchar(50), ActivityStartDate datetime, ActivityEndDate datetime, LastState int, ActiveStatus int, Remark varchar(200),
                 DeleteMark int, EnabledMark int, SortCode int, CreateDate datetime, CreateUserId varchar(50), CreateUserName varchar(50))");
         }
 
-        public void Dispose() { db.ExecuteBySql("DROP TABLE IF EXISTS Store_ActivityCenter"); }
+        public void Dispose() { db.ExecuteBySql("DROP TABLE IF EXISTS Store_ActivityCenter, Store_CommonOSS, WX_IcpVerifyTask, Store_ActivityContent"); }
 
         [Fact]
         public void Activity_centre_is_inserted_paged_updated_and_deleted()
@@ -64,6 +65,19 @@ namespace ProgramB.Tests
             Assert.Equal("z", db.FindEntity<ActivityCenterEntity>("c").ActiveName);
             Assert.Equal(0, db.Delete<ActivityCenterEntity>(t => t.ActivityCenterId == "c" && t.SortCode > 3));
             Assert.Equal(1, db.Delete<ActivityCenterEntity>(t => t.ActivityCenterId == "c" && t.Remark == null));
+        }
+
+        [Fact]
+        public void Oss_batch_updates_a_record_saved_before_and_inserts_a_new_one()
+        {
+            db.ExecuteBySql(@"CREATE TABLE Store_CommonOSS (OSSID varchar(50) PRIMARY KEY, FILETYPE varchar(20), FILEPATH varchar(200), STATE int,
+                ERRORCODE varchar(50), ERRORMESSAGE varchar(200), MANAGEID varchar(50), MANAGETYPE int, USERID varchar(50), CREATEDATE datetime, MODIFYDATE datetime)");
+            var bll = new CommonOSSBLL();
+            var saved = new CommonOSSEntity { FilePath = "a.jpg", State = 0 };
+            bll.SaveBatch(new List<CommonOSSEntity> { saved });
+            saved.State = 1;
+            bll.SaveBatch(new List<CommonOSSEntity> { saved, new CommonOSSEntity { FilePath = "b.jpg", State = 0 } });
+            Assert.Equal(new[] { "a.jpg:1", "b.jpg:0" }, db.FindList<CommonOSSEntity>().Select(x => x.FilePath + ":" + x.State).OrderBy(x => x));
         }
     }
 }
