@@ -79,5 +79,15 @@ namespace ProgramB.Tests
             bll.SaveBatch(new List<CommonOSSEntity> { saved, new CommonOSSEntity { FilePath = "b.jpg", State = 0 } });
             Assert.Equal(new[] { "a.jpg:1", "b.jpg:0" }, db.FindList<CommonOSSEntity>().Select(x => x.FilePath + ":" + x.State).OrderBy(x => x));
         }
+
+        [Fact]
+        public void Icp_verify_tasks_are_listed_for_the_app_asked_for()
+        {
+            db.ExecuteBySql(@"CREATE TABLE WX_IcpVerifyTask (VerifyTaskId varchar(50) PRIMARY KEY, APPMainId varchar(50), TaskId varchar(50), IsFinish varchar(10),
+                FaceStatus int, ErrMsg varchar(200), CreateDate datetime, ModifyDate datetime)");
+            db.Insert(new List<IcpVerifyTaskEntity> { new IcpVerifyTaskEntity { VerifyTaskId = "v1", APPMainId = "app1", TaskId = "t1" },
+                new IcpVerifyTaskEntity { VerifyTaskId = "v2", APPMainId = "app2", TaskId = "t2" } });
+            Assert.Equal(new[] { "v1" }, new WXIcpVerifyTaskService().GetList("{\"APPMainId\":\"app1\"}").Select(x => x.VerifyTaskId));
+        }
     }
 }
