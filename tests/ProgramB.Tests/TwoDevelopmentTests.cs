@@ -89,5 +89,16 @@ namespace ProgramB.Tests
                 new IcpVerifyTaskEntity { VerifyTaskId = "v2", APPMainId = "app2", TaskId = "t2" } });
             Assert.Equal(new[] { "v1" }, new WXIcpVerifyTaskService().GetList("{\"APPMainId\":\"app1\"}").Select(x => x.VerifyTaskId));
         }
+
+        [Fact]
+        public void Activity_content_keeps_the_sort_order_chosen_on_insert()
+        {
+            db.ExecuteBySql(@"CREATE TABLE Store_ActivityContent (CONTENTID varchar(50) PRIMARY KEY, CODENO varchar(50), CATEGORYID varchar(50), TITLE varchar(100),
+                COVERPICTURE varchar(200), COVERWEBPICTURE varchar(200), CONTENTAPP text, CONTENTAPPWEB text, ENABLEDMARK int, DELETEMARK int, SORTCODE int,
+                CREATEDATE datetime, CREATEUSERID varchar(50), CREATEUSERNAME varchar(50), MODIFYDATE datetime, MODIFYUSERID varchar(50), MODIFYUSERNAME varchar(50))");
+            var content = new ActivityContentEntity { Title = "新品上市", SortCode = 3 };
+            new StoreActivityContentBLL().SaveEntity("", content);
+            Assert.Equal(3, db.FindEntity<ActivityContentEntity>(content.ContentId).SortCode);
+        }
     }
 }
