@@ -60,10 +60,9 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 if (!queryParam["keyword"].IsEmpty())
                 {
                     var strKeyword = queryParam["keyword"].ToString();
-                    strWhere += " and (t.ActCodeNo=@keyword or t.Title like @likeKeyword or t.SubTitle like @likeKeyword)";
+                    strWhere += " and (t.GoldTypeName like @likeKeyword)";
                     dp.Add("keyword", strKeyword, DbType.String);
-                    // The keyword is matched exactly against ActCodeNo and as a "%keyword%"
-                    // substring against Title and SubTitle.
+                    // The keyword is matched as a "%keyword%" substring against GoldTypeName.
                     dp.Add("likeKeyword", "%" + strKeyword + "%", DbType.String);
                 }
                 if (!queryParam["StoreCustomers"].IsEmpty())
