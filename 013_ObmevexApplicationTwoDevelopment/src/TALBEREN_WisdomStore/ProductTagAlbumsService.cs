@@ -72,10 +72,10 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 if (!queryParam["keyword"].IsEmpty())
                 {
                     var strKeyword = queryParam["keyword"].ToString();
-                    strWhere += " and (t.ActCodeNo=@keyword or t.Title like @likeKeyword or t.SubTitle like @likeKeyword)";
+                    strWhere += " and (t.TagItemName like @likeKeyword)";
                     dp.Add("keyword", strKeyword, DbType.String);
-                    // For keyword "ring", ActCodeNo must equal "ring", or Title or SubTitle must
-                    // contain it via "%ring%". Values go in as parameters, not as SQL text.
+                    // For keyword "ring", TagItemName must contain it via "%ring%". Values go in
+                    // as parameters, not as SQL text.
                     dp.Add("likeKeyword", "%" + strKeyword + "%", DbType.String);
                 }
                 if (!queryParam["StoreCustomers"].IsEmpty())
