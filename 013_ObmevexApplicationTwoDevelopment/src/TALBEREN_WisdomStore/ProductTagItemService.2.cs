@@ -76,11 +76,11 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 if (!queryParam["keyword"].IsEmpty())//搜索
                 {
                     string keyword = queryParam["keyword"].ToString();
-                    // The plain keyword matches ActCodeNo exactly, while the wrapped form, for
-                    // example "ring" becoming "%ring%", matches anywhere in Title or SubTitle.
+                    // The wrapped form, for example "ring" becoming "%ring%", matches anywhere
+                    // in TagItemName.
                     dp.Add("keyword", keyword, DbType.String);
                     dp.Add("likeKeyword", "%" + keyword + "%", DbType.String);
-                    sqlWhere += " and (t.ActCodeNo=@keyword or t.Title like @likeKeyword or t.SubTitle like @likeKeyword)";
+                    sqlWhere += " and (t.TagItemName like @likeKeyword)";
                 }
                 // This filters on a single StoreCustomerId: the whole value is compared as one
                 // string, not split into a list.
