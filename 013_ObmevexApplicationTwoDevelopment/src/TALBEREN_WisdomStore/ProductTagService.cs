@@ -62,10 +62,9 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 if (!queryParam["keyword"].IsEmpty())
                 {
                     var strKeyword = queryParam["keyword"].ToString();
-                    strWhere += " and (t.ActCodeNo=@keyword or t.Title like @likeKeyword or t.SubTitle like @likeKeyword)";
+                    strWhere += " and (t.TagName like @likeKeyword)";
                     dp.Add("keyword", strKeyword, DbType.String);
-                    // The like parameter wraps the keyword in % so it matches anywhere in Title or
-                    // SubTitle.
+                    // The like parameter wraps the keyword in % so it matches anywhere in TagName.
                     dp.Add("likeKeyword", "%" + strKeyword + "%", DbType.String);
                 }
                 if (!queryParam["StoreCustomers"].IsEmpty())
