@@ -61,10 +61,9 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 if (!queryParam["keyword"].IsEmpty())
                 {
                     var strKeyword = queryParam["keyword"].ToString();
-                    strWhere += " and (t.ActCodeNo=@keyword or t.Title like @likeKeyword or t.SubTitle like @likeKeyword)";
+                    strWhere += " and (t.Title like @likeKeyword)";
                     dp.Add("keyword", strKeyword, DbType.String);
-                    // "%" on both sides makes Title and SubTitle matches substring matches.
-                    // ActCodeNo still needs an exact match.
+                    // "%" on both sides makes the Title match a substring match.
                     dp.Add("likeKeyword", "%" + strKeyword + "%", DbType.String);
                 }
                 if (!queryParam["StoreCustomers"].IsEmpty())
