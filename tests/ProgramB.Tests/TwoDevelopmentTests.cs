@@ -53,6 +53,25 @@ namespace ProgramB.Tests
         }
 
         [Fact]
+        public void Channel_detail_expand_is_deleted_by_its_key()
+        {
+            db.ExecuteBySql("DROP TABLE IF EXISTS Store_ChannelDetailsExpand");
+            db.ExecuteBySql(@"CREATE TABLE Store_ChannelDetailsExpand (ChannelDetailsExpandId varchar(50) PRIMARY KEY, ActiveDataId varchar(50),
+                ChannelDetailId varchar(50), ParamId varchar(50), ParamKey varchar(50), ParamValue varchar(200), CreateDate datetime)");
+            try
+            {
+                var bll = new StoreChannelDetailsExpandBLL();
+                var row = new ChannelDetailsExpandEntity { ChannelDetailId = "d1", ParamId = "p1", ParamKey = "k", ParamValue = "v" };
+                bll.SaveEntity("", row);
+                bll.SaveEntity("", new ChannelDetailsExpandEntity { ChannelDetailId = "d1", ParamId = "p2", ParamKey = "k", ParamValue = "w" });
+
+                bll.DeleteEntity(row.ChannelDetailsExpandId);
+                Assert.Equal(new[] { "p2" }, db.FindList<ChannelDetailsExpandEntity>().Select(x => x.ParamId));
+            }
+            finally { db.ExecuteBySql("DROP TABLE IF EXISTS Store_ChannelDetailsExpand"); }
+        }
+
+        [Fact]
         public void Rolled_back_writes_are_gone_and_conditions_become_sql()
         {
             IRepository tran = new RepositoryFactory().BaseRepository("WSDataLink").BeginTrans();
