@@ -20,7 +20,7 @@ namespace Obmevex.Application.Web.Common
                 // iterations.
                 List<string> list_tblName = BackupTable.GetBackupTableList();
                 list_tblName.Add("lr_base_annexesfile");
-                string name = x.ProjectName + "_备份_" + DateTime.Now.ToString("yyyyMMddHHmmss");
+                string name = string.Join("_", (x.ProjectName + "_备份_" + DateTime.Now.ToString("yyyyMMddHHmmss")).Split(Path.GetInvalidFileNameChars()));
                 // A new GUID folder per run keeps two backups of the same project in one second
                 // from colliding.
                 string filePath = $"{Config.GetValue("AnnexesFile")}/{"Backup"}/{"System"}/{DateTime.Now.ToString("yyyyMMdd")}/{Guid.NewGuid().ToString("D")}/{name}";
