@@ -103,6 +103,24 @@ namespace ProgramB.Tests
             Assert.Empty(fx.GetJson(client, "DORVADOR/ec_" + kind + "_file/GetPageList?pagination=" + Q(new { rows = 10, page = 1 }) + "&queryJson=" + Q(new { ProjectId = p }))["data"]["rows"]);
         }
 
+        [Fact]
+        public void Published_list_keeps_the_stage_revisions_and_check_in_passes_a_publish_without_revision()
+        {
+            HttpClient client = fx.LoggedInClient();
+            string p = NewProject(fx, client);
+            Save(client, "ec_drawing_catalogue", p, new { DrawingCatalogueName = "电气", UpDrawingCatalogueID = "" });
+            string folder = (string)fx.GetJson(client, "DORVADOR/ec_drawing_catalogue/GetTreeData?ProjectId=" + p)["data"].Single()["id"];
+            var form = new MultipartFormDataContent { { new ByteArrayContent(Encoding.UTF8.GetBytes("DWG")), "file", "A.dwg" } };
+            string folderId = client.PostAsync("api/AnnexesApi/UploadFile", form).Result.Content.ReadAsStringAsync().Result.Trim('"');
+            string dwg = (string)PostJson(client, "api/DrawingFileApi/AddDrawingFile?projectId=" + p, new { DrawingFileName = "A.dwg", DrawingCatalogueID = folder, FolderId = folderId, IsEngineDWG = 1 })["data"]["DrawingFileID"];
+            // 详细设计 is a drawing stage (Be_DrawingStage) that lists published drawings, X is not one
+            foreach (string revision in new[] { "详细设计", "X", "" })
+                Assert.Equal(200, (int)PostJson(client, "api/DrawingFileApi/PublishDrawingFile?projectId=" + p + "&drawingFileID=" + dwg + "&revision=" + Uri.EscapeDataString(revision) + "&version=1&remark=r", null)["code"]);
+            JToken pub = fx.GetJson(client, "api/DrawingFileApi/GetPublishedDwg?projectId=" + p)["data"].Single();
+            Assert.Equal("A - 1.dwg", (string)pub["PubDrawingName"]);
+            Assert.Equal(200, (int)PostJson(client, "api/DrawingFileApi/CheckInDrawingMsg?projectId=" + p + "&drawingFileID=" + dwg + "&folderId=" + folderId + "&fileMD5=md5&UsersNotified=", new { data = new { Remark = "r" } })["code"]);
+        }
+
         /// <summary>Saves the object type 电机 (M) in the project; returns its id.</summary>
         private string NewObjectType(HttpClient client, string p, string page)
         {
