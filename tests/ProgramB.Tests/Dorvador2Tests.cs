@@ -48,6 +48,17 @@ namespace ProgramB.Tests
         }
 
         [Fact]
+        public void Layout_filter_rules_stay_when_a_new_set_is_refused()
+        {
+            Setup();
+            Func<string, JObject> saveRules = json => JObject.Parse(client.PostAsync("DORVADOR/ec_objecttype/SaveFilterRules", new FormUrlEncodedContent(new Dictionary<string, string>
+                { { "spid", "f1" }, { "Operator", "OR" }, { "projId", pid }, { "RulesJson", json } })).Result.Content.ReadAsStringAsync().Result);
+            Assert.Equal(200, (int)saveRules("[{\"PropertyName\":\"额定电流\",\"Value\":\"10\"}]")["code"]);
+            Assert.Equal(400, (int)saveRules("[{\"PropertyName\":\"中文名称\"},{\"PropertyName\":\"中文名称\"}]")["code"]);
+            Assert.Equal("额定电流", (string)Get("DORVADOR/ec_objecttype/GetFilterRules?projId=" + pid + "&spid=f1").Single()["PropertyName"]);
+        }
+
+        [Fact]
         public void Object_types_get_paths_and_their_properties()
         {
             string motor = Setup();
