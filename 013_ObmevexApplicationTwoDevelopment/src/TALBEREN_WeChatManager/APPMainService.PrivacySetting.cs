@@ -22,7 +22,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
     /// platform token, then swaps the stored refresh token for an authoriser token, and only then
     /// calls the privacy API.
     /// </summary>
-    public class APPMainService : RepositoryFactory
+    public partial class APPMainService : RepositoryFactory
     {
         /// <summary>
         /// 保存时设置隐私

@@ -19,7 +19,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager
     /// <summary>
     /// 描 述：APP管理
     /// </summary>
-    public class APPMainService : RepositoryFactory
+    public partial class APPMainService : RepositoryFactory
     {
         #region 构造函数和属性
 
