@@ -1,4 +1,4 @@
--- Program A (MES web API) schema, part 1: the tables of the CRUD controllers (issue 4),
+-- Program A (MES web API) schema, part 1: the tables of the CRUD controllers,
 -- one per 009 entity, columns as the entity declares them ([NotWrited] members are not columns).
 -- Loaded into obmevex_mes by scripts/db.sh (sql/*.sql in name order) and by run.sh.
 

@@ -1,7 +1,7 @@
--- Program A (MES web API) schema, part 2: the tables of issue 5's BLLs and services (order plans,
+-- Program A (MES web API) schema, part 2: the tables of the BLLs and services (order plans,
 -- traces, markings, material traces, run model, station history, store item codes, alarm types,
 -- the App_Test demo tables), the sign-in tables lr_base_user and lr_base_log, and the tables of
--- issue 5's controllers that part 1 does not make. Columns as the 009 entities declare them.
+-- the other controllers that part 1 does not make. Columns as the 009 entities declare them.
 
 CREATE TABLE IF NOT EXISTS `dl_om_orderplanmanage` (
   `OrderPlanId` varchar(50) NOT NULL,
