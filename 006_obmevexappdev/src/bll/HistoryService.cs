@@ -30,9 +30,7 @@ namespace bll
 
                 if (!queryParam["searchWhere"].IsEmpty())
                 {
-                    var SearchWhere_T = obmevex.appdev.SearchWhere.Check(queryParam["searchWhere"].ToString(), strSql.ToString());
-
-                    strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + SearchWhere_T);
+                    strSql = new StringBuilder("SELECT * FROM (" + strSql.ToString() + ") t WHERE " + obmevex.appdev.SearchWhere.Check(queryParam["searchWhere"].ToString(), strSql.ToString()));
                     dynamic SearchParams = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Dynamic.ExpandoObject>(queryParam["searchParams"].ToString());
                     dp.AddDynamicParams(SearchParams);
                 }
