@@ -142,19 +142,19 @@ namespace Obmevex.Application.TwoDevelopment.DORVADOR
         /// </summary>
         internal static void Upsert(string projectId, ec_enginedata_pixelEntity pixel)
         {
-            var tmp = ProjectDb.Query<ec_enginedata_pixelEntity>(projectId).First(x => x.DrawingFileID == pixel.DrawingFileID && x.PixelCode == pixel.PixelCode);
+            var existing = ProjectDb.Query<ec_enginedata_pixelEntity>(projectId).First(x => x.DrawingFileID == pixel.DrawingFileID && x.PixelCode == pixel.PixelCode);
             pixel.DeleteFlg = 0;
-            if (tmp == null)
+            if (existing == null)
             {
                 pixel.Create();
                 ProjectDb.Insert(projectId, pixel);
             }
             else
             {
-                pixel.Modify(tmp.EngineDataPixelID);
-                pixel.CreateTime = tmp.CreateTime;
-                pixel.CreateUserID = tmp.CreateUserID;
-                pixel.LibraryFileID = pixel.LibraryFileID ?? tmp.LibraryFileID;
+                pixel.Modify(existing.EngineDataPixelID);
+                pixel.CreateTime = existing.CreateTime;
+                pixel.CreateUserID = existing.CreateUserID;
+                pixel.LibraryFileID = pixel.LibraryFileID ?? existing.LibraryFileID;
                 ProjectDb.Update(projectId, pixel);
             }
         }
