@@ -11,11 +11,11 @@ namespace ProgramB.Tests
 {
     /// <summary>DORVADOR part 2 (object types, properties, engineering data, relations, export/import) on a running program B.</summary>
     [Collection("ProgramB")]
-    public class Dorvador2Tests : IDisposable
+    public class DorvadorEngineeringDataTests : IDisposable
     {
         private readonly ProgramBFixture fx;
-        public Dorvador2Tests(ProgramBFixture fx) { this.fx = fx; }
-        public void Dispose() { Dorvador1Tests.DeleteProjects(fx); }
+        public DorvadorEngineeringDataTests(ProgramBFixture fx) { this.fx = fx; }
+        public void Dispose() { DorvadorProjectTests.DeleteProjects(fx); }
 
         private HttpClient client;
         private string pid;
@@ -34,7 +34,7 @@ namespace ProgramB.Tests
         private string Setup()
         {
             client = fx.LoggedInClient();
-            pid = (string)Dorvador1Tests.NewProject(fx, client)["ProjectId"];
+            pid = (string)DorvadorProjectTests.NewProject(fx, client)["ProjectId"];
             Save("ec_objecttype", "SaveForm", new { ObjectTypeName = "设备", ObjectTypeNameEN = "EQ" });
             Save("ec_objecttype", "SaveForm", new { ObjectTypeName = "电机", ObjectTypeNameEN = "M", UpObjectTypeID = Id("ec_objecttype", "ObjectTypeName", "设备", "ObjectTypeID"), IsSerialNumber = 1 });
             Save("ec_propertyg", "SaveForm", new { PropertyGroupName = "电气参数" });
@@ -135,7 +135,7 @@ namespace ProgramB.Tests
         {
             string motor = Setup();
             Save("ec_enginedata", "SaveForm", new { TagNumber = "M9", ObjectTypeID = motor, ObjectTypeNameEN = "M" });
-            Assert.Equal(200, (int)Dorvador3Tests.PostJson(client, "api/ObjectTypeApi/UpdateTagNumber?projectId=" + pid + "&oldTagNumber=M9&newTagNumber=M11&isCover=0", null)["code"]);
+            Assert.Equal(200, (int)DorvadorDrawingTests.PostJson(client, "api/ObjectTypeApi/UpdateTagNumber?projectId=" + pid + "&oldTagNumber=M9&newTagNumber=M11&isCover=0", null)["code"]);
             Assert.Equal("M12", (string)Get("api/ObjectTypeApi/GetLatestSerialNumber?projectId=" + pid + "&objectTypeID=" + motor));
         }
 
@@ -145,7 +145,7 @@ namespace ProgramB.Tests
             string motor = Setup();
             Save("ec_enginedata", "SaveForm", new { TagNumber = "M1", ObjectTypeID = motor });
             string tag = Id("ec_enginedata", "TagNumber", "M1", "EngineDataID");
-            Dorvador3Tests.PostJson(client, "api/EnginedataApi/LockTag?projectId=" + pid + "&Enginedataids=" + tag + "&action=lock", null);
+            DorvadorDrawingTests.PostJson(client, "api/EnginedataApi/LockTag?projectId=" + pid + "&Enginedataids=" + tag + "&action=lock", null);
             Assert.Equal(200, (int)Save("ec_enginedata", "SaveForm", new { TagNumber = "M1", ObjectTypeID = motor, ObjectTypeNameEN = "M", Remark = "备注" }, new Dictionary<string, string> { { "keyValue", tag } })["code"]);
             JToken saved = Get("DORVADOR/ec_enginedata/GetFormData?keyValue=" + tag + "&ProjectId=" + pid)["entity"];
             Assert.Equal(new[] { "1", "00001", "备注" }, new[] { (string)saved["Locked"], (string)saved["DataStatus"], (string)saved["Remark"] });
@@ -158,13 +158,13 @@ namespace ProgramB.Tests
             foreach (var t in new[] { "P1", "P2" })
             {
                 Save("ec_enginedata", "SaveForm", new { TagNumber = t, ObjectTypeID = motor });
-                Dorvador3Tests.PostJson(client, "api/IOModuleApi/SavePanel?projId=" + pid, new { EngineerDataID = Id("ec_enginedata", "TagNumber", t, "EngineDataID"), systempanel = "Panel" });
+                DorvadorDrawingTests.PostJson(client, "api/IOModuleApi/SavePanel?projId=" + pid, new { EngineerDataID = Id("ec_enginedata", "TagNumber", t, "EngineDataID"), systempanel = "Panel" });
             }
             string panel = Id("ec_Panel", "EngineerDataID", Id("ec_enginedata", "TagNumber", "P1", "EngineDataID"), "PanelID");
-            Dorvador3Tests.PostJson(client, "api/IOModuleApi/SavePanelStrip?projId=" + pid, new { PanelID = panel, StripName = "DI-1" });
-            Assert.Equal("删除成功！", (string)Dorvador3Tests.PostJson(client, "api/IOModuleApi/DeletePanel?PanelID=" + panel + "&ProjectId=" + pid, null)["info"]);
-            Dorvador3Tests.PostJson(client, "api/IOModuleApi/DeletePanel?PanelID=" + Id("ec_enginedata", "TagNumber", "P2", "EngineDataID") + "&ProjectId=" + pid, null);
-            Assert.Empty(Get("DORVADOR/ec_panel/GetList?queryJson=" + Dorvador3Tests.Q(new { ProjectId = pid })));
+            DorvadorDrawingTests.PostJson(client, "api/IOModuleApi/SavePanelStrip?projId=" + pid, new { PanelID = panel, StripName = "DI-1" });
+            Assert.Equal("删除成功！", (string)DorvadorDrawingTests.PostJson(client, "api/IOModuleApi/DeletePanel?PanelID=" + panel + "&ProjectId=" + pid, null)["info"]);
+            DorvadorDrawingTests.PostJson(client, "api/IOModuleApi/DeletePanel?PanelID=" + Id("ec_enginedata", "TagNumber", "P2", "EngineDataID") + "&ProjectId=" + pid, null);
+            Assert.Empty(Get("DORVADOR/ec_panel/GetList?queryJson=" + DorvadorDrawingTests.Q(new { ProjectId = pid })));
             Assert.Null(Id("ec_Panel_Strip", "PanelID", panel, "StripID"));
             Assert.Null(Id("ec_enginedata", "TagNumber", "P1", "EngineDataID") ?? Id("ec_enginedata", "TagNumber", "P2", "EngineDataID"));
         }

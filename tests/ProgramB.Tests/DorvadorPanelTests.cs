@@ -5,16 +5,16 @@ using System.Net.Http;
 using MySqlConnector;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using static ProgramB.Tests.Dorvador3Tests;
+using static ProgramB.Tests.DorvadorDrawingTests;
 
 namespace ProgramB.Tests
 {
     /// <summary>DORVADOR panels, strips, channels, terminals, signals and cables on a running program B.</summary>
     [Collection("ProgramB")]
-    public class Dorvador4Tests
+    public class DorvadorPanelTests
     {
         private readonly ProgramBFixture fx;
-        public Dorvador4Tests(ProgramBFixture fx) { this.fx = fx; }
+        public DorvadorPanelTests(ProgramBFixture fx) { this.fx = fx; }
 
         private string NewPanel(HttpClient client, string p, string tag)
         {

@@ -10,10 +10,10 @@ namespace ProgramB.Tests
 {
     /// <summary>DORVADOR part 1 (projects, data dictionary, units, cases, export, backup) on a running program B.</summary>
     [Collection("ProgramB")]
-    public class Dorvador1Tests : IDisposable
+    public class DorvadorProjectTests : IDisposable
     {
         private readonly ProgramBFixture fx;
-        public Dorvador1Tests(ProgramBFixture fx) { this.fx = fx; }
+        public DorvadorProjectTests(ProgramBFixture fx) { this.fx = fx; }
         private static readonly List<JToken> Created = new List<JToken>();
 
         /// <summary>Deletes the projects the tests made (their tables go with them).</summary>

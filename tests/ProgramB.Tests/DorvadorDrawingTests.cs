@@ -11,10 +11,10 @@ namespace ProgramB.Tests
 {
     /// <summary>DORVADOR drawings, libraries, templates and reports on a running program B.</summary>
     [Collection("ProgramB")]
-    public class Dorvador3Tests
+    public class DorvadorDrawingTests
     {
         private readonly ProgramBFixture fx;
-        public Dorvador3Tests(ProgramBFixture fx) { this.fx = fx; }
+        public DorvadorDrawingTests(ProgramBFixture fx) { this.fx = fx; }
 
         /// <summary>A new project made through ec_project/SaveForm (which makes its tables); returns its id.</summary>
         internal static string NewProject(ProgramBFixture fx, HttpClient client)
