@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Starts MariaDB on 127.0.0.1 if it is not running, makes the databases and the user the programs use,
-# and loads each program's schema (011_obmevexwebapiControllers/sql/*.sql -> obmevex_mes,
-# 014_ObmevexApplicationWeb/sql/*.sql -> obmevex_web) once; with --fresh it drops and loads them anew.
+# and loads each program's schema (obmevex.webapi/sql/*.sql -> obmevex_mes,
+# Obmevex.Application.Web/sql/*.sql -> obmevex_web) once; with --fresh it drops and loads them anew.
 set -e
 cd "$(dirname "$0")/.."
 FRESH=0; [ "${1:-}" = "--fresh" ] && FRESH=1
@@ -20,6 +20,6 @@ load() { # database, folder
   fi
   return 0
 }
-load obmevex_mes 011_obmevexwebapiControllers/sql
-load obmevex_web 014_ObmevexApplicationWeb/sql
+load obmevex_mes obmevex.webapi/sql
+load obmevex_web Obmevex.Application.Web/sql
 load sugartest /nonexistent

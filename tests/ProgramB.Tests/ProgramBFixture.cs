@@ -10,7 +10,7 @@ using Xunit;
 namespace ProgramB.Tests
 {
     /// <summary>
-    /// Talks to a running program B (014_ObmevexApplicationWeb/run.sh) at PROGRAMB_URL,
+    /// Talks to a running program B (Obmevex.Application.Web/run.sh) at PROGRAMB_URL,
     /// default http://127.0.0.1:8088. The seeded user is admin / 000000 (sql/01_framework.sql).
     /// </summary>
     public class ProgramBFixture

@@ -14,7 +14,7 @@ using Xunit;
 namespace ProgramB.Tests
 {
     /// <summary>
-    /// The scheduler (003) over obmevex_web's Job_Schedule: BaseScheduler.Start() schedules the running rows
+    /// The scheduler (Obmevex.Application.Scheduler) over obmevex_web's Job_Schedule: BaseScheduler.Start() schedules the running rows
     /// as DumbJobs carrying their task class, each on its cron; other rows are left out. The task here is the
     /// program's own ProjectBakupJob (its row is seeded in sql/04_scheduler.sql): when it runs, every project
     /// gets a backup record. Backups go under the test settings' AnnexesFile; the test removes what it made.

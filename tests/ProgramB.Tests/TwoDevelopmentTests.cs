@@ -10,7 +10,7 @@ using Xunit;
 namespace ProgramB.Tests
 {
     /// <summary>
-    /// 013's business modules on the repository (Obmevex.DataBase.Repository over the connection names of
+    /// Obmevex.Application.TwoDevelopment's business modules on the repository (Obmevex.DataBase.Repository over the connection names of
     /// the settings, here MariaDB obmevex_web): the activity centre's save/page/update/delete, and a transaction.
     /// The table is made for the test and dropped after it.
     /// </summary>

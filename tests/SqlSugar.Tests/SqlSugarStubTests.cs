@@ -28,7 +28,7 @@ namespace SqlSugar.Tests
         public string KindName { get; set; }
     }
 
-    /// <summary>The stand-in against MariaDB, called the way 008/014 call SqlSugar. Needs SUGAR_TEST_CONN or the sugartest database.</summary>
+    /// <summary>The stand-in against MariaDB, called the way obmevex.database and Obmevex.Application.Web call SqlSugar. Needs SUGAR_TEST_CONN or the sugartest database.</summary>
     public class SqlSugarStubTests
     {
         static SqlSugarClient NewDb()
