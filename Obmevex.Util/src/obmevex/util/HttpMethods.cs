@@ -59,6 +59,17 @@ namespace obmevex.util
         }
 
         /// <summary>
+        /// Posts content and returns the reading of the body; client, content and response are disposed once it is read.
+        /// </summary>
+        private static Task<string> PostAndRead(HttpClient client, string url, HttpContent content)
+        {
+            var response = client.PostAsync(url, content).Result;
+            var result = response.Content.ReadAsStringAsync();
+            result.ContinueWith(t => { response.Dispose(); content.Dispose(); client.Dispose(); });
+            return result;
+        }
+
+        /// <summary>
         /// Post 请求
         /// </summary>
         /// <param name="url">url</param>
@@ -71,9 +82,7 @@ namespace obmevex.util
             // drops the charset parameter, but the body stays UTF-8.
             var theContent = new StringContent(jsonData);
             theContent.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
-            var response = _httpclient.PostAsync(url, theContent).Result;
-            var result_class = response.Content.ReadAsStringAsync();
-            result_class.ContinueWith(t => { response.Dispose(); theContent.Dispose(); _httpclient.Dispose(); });
+            var result_class = PostAndRead(_httpclient, url, theContent);
             return result_class;
         }
 
@@ -95,9 +104,7 @@ namespace obmevex.util
             // An empty body is still sent with a JSON content type.
             var theContent = new StringContent("");
             theContent.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
-            var response = _httpclient.PostAsync(url, theContent).Result;
-            var result_class = response.Content.ReadAsStringAsync();
-            result_class.ContinueWith(t => { response.Dispose(); theContent.Dispose(); _httpclient.Dispose(); });
+            var result_class = PostAndRead(_httpclient, url, theContent);
             return result_class;
         }
 
@@ -106,9 +113,7 @@ namespace obmevex.util
             var _httpclient = CreateHttpClient(url, TimeSpan.FromSeconds(100));
             var theContent = new StringContent("");
             theContent.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
-            var response = _httpclient.PostAsync(url, theContent).Result;
-            var result_class = response.Content.ReadAsStringAsync();
-            result_class.ContinueWith(t => { response.Dispose(); theContent.Dispose(); _httpclient.Dispose(); });
+            var result_class = PostAndRead(_httpclient, url, theContent);
             return result_class;
         }
 
@@ -121,9 +126,7 @@ namespace obmevex.util
             var _httpclient = CreateHttpClient(url, timeout);
             // No content type is set for byte bodies, and req must not be null.
             var theContent = new ByteArrayContent(req);
-            var response = _httpclient.PostAsync(url, theContent).Result;
-            var result_class = response.Content.ReadAsStringAsync();
-            result_class.ContinueWith(t => { response.Dispose(); theContent.Dispose(); _httpclient.Dispose(); });
+            var result_class = PostAndRead(_httpclient, url, theContent);
             return result_class;
         }
 
@@ -132,9 +135,7 @@ namespace obmevex.util
         {
             var _httpclient = CreateHttpClient(url, TimeSpan.FromSeconds(100));
             var theContent = new ByteArrayContent(req);
-            var response = _httpclient.PostAsync(url, theContent).Result;
-            var result_class = response.Content.ReadAsStringAsync();
-            result_class.ContinueWith(t => { response.Dispose(); theContent.Dispose(); _httpclient.Dispose(); });
+            var result_class = PostAndRead(_httpclient, url, theContent);
             return result_class;
         }
 
@@ -214,9 +215,7 @@ namespace obmevex.util
             // ContentType must be a valid media type string. An invalid one makes Parse throw
             // FormatException before any request is sent.
             theContent.Headers.ContentType = MediaTypeHeaderValue.Parse(ContentType);
-            var response = _httpclient.PostAsync(url, theContent).Result;
-            var result_class = response.Content.ReadAsStringAsync();
-            result_class.ContinueWith(t => { response.Dispose(); theContent.Dispose(); _httpclient.Dispose(); });
+            var result_class = PostAndRead(_httpclient, url, theContent);
             return result_class;
         }
 
@@ -232,9 +231,7 @@ namespace obmevex.util
             }
             var theContent = new StringContent(jsonData);
             theContent.Headers.ContentType = MediaTypeHeaderValue.Parse(ContentType);
-            var response = _httpclient.PostAsync(url, theContent).Result;
-            var result_class = response.Content.ReadAsStringAsync();
-            result_class.ContinueWith(t => { response.Dispose(); theContent.Dispose(); _httpclient.Dispose(); });
+            var result_class = PostAndRead(_httpclient, url, theContent);
             return result_class;
         }
 
