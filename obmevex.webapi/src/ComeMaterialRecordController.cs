@@ -119,9 +119,9 @@ namespace obmevex.webapi.Controllers
         }
 
 
-        [HttpGet]
+        [HttpPost]
         [AllowAnonymous]
-        public async Task<IActionResult> ConfirmUserInfo(string account, string password)
+        public async Task<IActionResult> ConfirmUserInfo([FromForm] string account, [FromForm] string password)
          {
             LogEntity logEntity = new LogEntity();
             logEntity.F_CategoryId = 1;

@@ -567,7 +567,6 @@ namespace obmevex.webapi.Controllers
         /// </summary>
         /// <returns></returns>
         [HttpGet]
-        [AllowAnonymous]
         public async Task<IActionResult> EditQuantity()
         {
             string[] OP50list = new string[] { "LD3590328", "LD6793432412",
@@ -844,7 +843,6 @@ namespace obmevex.webapi.Controllers
         /// </summary>
         /// <returns></returns>
         [HttpGet]
-        [AllowAnonymous]
         public async Task<IActionResult> EditQuantityXC(string productCode, string stationId)
         {
             var productMaterialList = await _IProductBOMInfoBLL.GetList("");

@@ -22,7 +22,8 @@ namespace ProgramA.Tests
         public static HttpClient SignedIn(WebApplicationFactory<Program> factory)
         {
             var client = factory.CreateClient();
-            var answer = JObject.Parse(client.GetStringAsync("DL_MaterialRackManagement/ComeMaterialRecord/ConfirmUserInfo?account=admin&password=admin").Result);
+            var form = new FormUrlEncodedContent(new Dictionary<string, string> { ["account"] = "admin", ["password"] = "admin" });
+            var answer = JObject.Parse(client.PostAsync("DL_MaterialRackManagement/ComeMaterialRecord/ConfirmUserInfo", form).Result.Content.ReadAsStringAsync().Result);
             client.DefaultRequestHeaders.Add("token", (string)answer["data"]);
             return client;
         }

@@ -40,7 +40,8 @@ namespace ProgramB.Tests
         /// </summary>
         public JObject Login(HttpClient client, string account = Account, string password = Password)
         {
-            JObject res = GetJson(client, "api/LoginApi/CheckLogin?username=" + Uri.EscapeDataString(account) + "&password=" + Uri.EscapeDataString(password));
+            var form = new FormUrlEncodedContent(new Dictionary<string, string> { ["username"] = account, ["password"] = password });
+            JObject res = JObject.Parse(client.PostAsync("api/LoginApi/CheckLogin", form).Result.Content.ReadAsStringAsync().Result);
             if ((int)res["code"] == 200)
             {
                 client.DefaultRequestHeaders.Remove("logintoken");

@@ -19,6 +19,8 @@ namespace ProgramB.Tests
             JObject res = fx.Login(client);
             Assert.Equal(200, (int)res["code"]);
             Assert.Equal(ProgramBFixture.Account, (string)res["data"]["Account"]);
+            // the password goes in the posted form, not in a URL that logs keep
+            Assert.Equal(HttpStatusCode.MethodNotAllowed, fx.NewClient().GetAsync("api/LoginApi/CheckLogin?username=admin&password=000000").Result.StatusCode);
             JObject users = fx.GetJson(client, "api/UserApi/GetList");
             Assert.Equal(200, (int)users["code"]);
             JObject valid = fx.GetJson(client, "api/LoginApi/ValidateLogin?token=" + res["data"]["Token"] + "&loginkey=" + res["data"]["LoginMark"]);

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
+using Obmevex.Application.TwoDevelopment.TALBEREN_V1;
 using Obmevex.Application.TwoDevelopment.TALBEREN_WeChatManager;
 using Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore;
 using Obmevex.DataBase.Repository;
@@ -50,6 +52,49 @@ namespace ProgramB.Tests
 
             bll.DeleteEntity(row.ActivityCenterId);
             Assert.Equal(new[] { "秋季活动" }, bll.GetPageList(new Pagination(), "{}").Select(x => x.ActiveName));
+        }
+
+        /// <summary>
+        /// A table with a column for each mapped property of the entity, for services whose SQL names them all.
+        /// </summary>
+        private void CreateTableFor<T>(string table)
+        {
+            var columns = typeof(T).GetProperties().Where(p => !p.IsDefined(typeof(NotMappedAttribute), true)).Select(p =>
+            {
+                var type = Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType;
+                return p.Name + (type == typeof(string) ? " text" : type == typeof(DateTime) ? " datetime" : type == typeof(decimal) ? " decimal(18,4)" : " int");
+            });
+            db.ExecuteBySql("DROP TABLE IF EXISTS " + table);
+            db.ExecuteBySql("CREATE TABLE " + table + " (" + string.Join(", ", columns) + ")");
+        }
+
+        [Fact]
+        public void A_new_customer_keeps_a_hash_of_the_password_and_not_the_password()
+        {
+            CreateTableFor<ClientCustomerMainEntity>("Client_CustomerMain");
+            try
+            {
+                new ClientCustomerMainService().SaveEntity("", new ClientCustomerMainEntity { LoginName = "shop1", LoginPassword = "abc123" });
+                var row = db.FindList<ClientCustomerMainEntity>().Single();
+                Assert.Equal(Md5Helper.Encrypt(DESEncrypt.Encrypt("abc123", "JBH_" + row.PassKey).ToLower(), 32).ToLower(), row.LoginPassword);
+            }
+            finally { db.ExecuteBySql("DROP TABLE IF EXISTS Client_CustomerMain"); }
+        }
+
+        [Fact]
+        public void Order_detail_lists_keep_to_the_order_asked_for()
+        {
+            CreateTableFor<OrderThirdUnionDetailEntity>("Client_OrderThirdUnionDetail");
+            try
+            {
+                db.Insert(new OrderThirdUnionDetailEntity { OrderThirdUnionDetailId = "d1", OrderThirdUnionMainId = "o1" });
+                db.Insert(new OrderThirdUnionDetailEntity { OrderThirdUnionDetailId = "d2", OrderThirdUnionMainId = "o2" });
+                var bll = new V1OrderThirdUnionDetailBLL();
+                Assert.Equal(new[] { "d1" }, bll.GetList("{\"OrderThirdUnionMainId\":\"o1\"}").Select(x => x.OrderThirdUnionDetailId));
+                Assert.Equal(new[] { "d2" }, bll.GetPageList(new Pagination(), "{\"OrderThirdUnionMainId\":\"o2\"}").Select(x => x.OrderThirdUnionDetailId));
+                Assert.Equal(2, bll.GetList("").Count());
+            }
+            finally { db.ExecuteBySql("DROP TABLE IF EXISTS Client_OrderThirdUnionDetail"); }
         }
 
         [Fact]

@@ -795,7 +795,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     entity.CustomerIntId = customerIntId;
                     //密码
                     entity.PassKey = Md5Helper.Encrypt(CommonHelper.CreateNo(), 16).ToLower();
-                    entity.LoginPassword = DESEncrypt.Encrypt(entity.LoginPassword, "JBH_" + entity.PassKey);
+                    entity.LoginPassword = Md5Helper.Encrypt(DESEncrypt.Encrypt(entity.LoginPassword, "JBH_" + entity.PassKey).ToLower(), 32).ToLower();
 
                     entity.GrandParentId = "";
                     entity.ParentId = entity.ParentId == null ? "" : entity.ParentId;

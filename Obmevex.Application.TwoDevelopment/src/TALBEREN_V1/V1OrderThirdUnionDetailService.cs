@@ -102,6 +102,20 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_V1
 
         #region 获取数据
         /// <summary>
+        /// 查询条件：OrderThirdUnionMainId 取一个订单的明细
+        /// </summary>
+        private DynamicParameters QueryCondition(string queryJson, StringBuilder strSql)
+        {
+            var queryParam = queryJson.ToJObject();
+            var dp = new DynamicParameters(new { });
+            if (queryParam["OrderThirdUnionMainId"].IsNotEmpty())
+            {
+                dp.Add("OrderThirdUnionMainId", queryParam["OrderThirdUnionMainId"].ToString());
+                strSql.Append(" AND t.OrderThirdUnionMainId = @OrderThirdUnionMainId ");
+            }
+            return dp;
+        }
+        /// <summary>
         /// 获取列表数据
         /// </summary>
         /// <param name="queryJson">查询条件</param>
@@ -110,15 +124,16 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_V1
         {
             try
             {
-                // The SQL is the fixed column list plus the table name, with no WHERE or ORDER BY,
-                // so every detail row of every order is returned.
+                // The SQL is the fixed column list plus the table name, with no ORDER BY; the
+                // OrderThirdUnionMainId condition keeps to one order's detail rows.
                 StringBuilder strSql = new StringBuilder();
                 strSql.Append("SELECT ");
                 strSql.Append(this.fieldSql);
-                strSql.Append(" FROM Client_OrderThirdUnionDetail t ");
+                strSql.Append(" FROM Client_OrderThirdUnionDetail t WHERE 1=1 ");
+                var dp = QueryCondition(queryJson, strSql);
                 // Results are read through the "KFBaseDataLink" connection, the same one the main
                 // order service uses.
-                return this.BaseRepository("KFBaseDataLink").FindList<OrderThirdUnionDetailEntity>(strSql.ToString());
+                return this.BaseRepository("KFBaseDataLink").FindList<OrderThirdUnionDetailEntity>(strSql.ToString(), dp);
             }
             catch (Exception ex)
             {
@@ -145,16 +160,16 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_V1
         {
             try
             {
-                // The same unfiltered SQL as GetList is built; paging comes only from the
+                // The same SQL and condition as GetList are built; paging comes only from the
                 // pagination argument.
                 StringBuilder strSql = new StringBuilder();
                 strSql.Append("SELECT ");
                 strSql.Append(this.fieldSql);
-                strSql.Append(" FROM Client_OrderThirdUnionDetail t ");
-                
+                strSql.Append(" FROM Client_OrderThirdUnionDetail t WHERE 1=1 ");
+                var dp = QueryCondition(queryJson, strSql);
                 // Row limits and any total count are left to the repository overload that takes
                 // pagination.
-                return this.BaseRepository("KFBaseDataLink").FindList<OrderThirdUnionDetailEntity>(strSql.ToString(), pagination);
+                return this.BaseRepository("KFBaseDataLink").FindList<OrderThirdUnionDetailEntity>(strSql.ToString(), dp, pagination);
             }
             catch (Exception ex)
             {

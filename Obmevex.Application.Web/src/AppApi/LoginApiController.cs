@@ -7,6 +7,7 @@ using Obmevex.Util.Operat;
 using System;
 using System.Data;
 using System.Linq;
+using System.Net.Http.Formatting;
 using System.Text;
 using System.Web;
 using System.Web.Http;
@@ -40,15 +41,15 @@ namespace Obmevex.Application.Web.AppApi
         /// <summary>
         /// 验证用户登陆合法性
         /// </summary>
-        /// <param name="username"></param>
-        /// <param name="password"></param>
+        /// <param name="form">posted username and password</param>
         /// <returns></returns>
-        [HttpGet]
+        [HttpPost]
         [HandlerApiLogin(FilterMode.Ignore)]
-        public IHttpActionResult CheckLogin(string username, string password)
+        public IHttpActionResult CheckLogin(FormDataCollection form)
         {
             try
             {
+                string username = form.Get("username"), password = form.Get("password");
 
                 System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create();
                 byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(password));
