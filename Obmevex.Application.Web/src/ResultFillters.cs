@@ -9,10 +9,10 @@ namespace Obmevex.Application.Web
     public class ResultFillters : FilterAttribute, IResultFilter
     {
         /// <summary>
-        /// 结果执行后
+        /// 结果执行前
         /// </summary>
         /// <param name="filterContext"></param>
-        public void OnResultExecuted(ResultExecutedContext filterContext)
+        public void OnResultExecuting(ResultExecutingContext filterContext)
         {
             // Only ViewResult is handled. Other results such as JSON or redirects pass through
             // unchanged.
@@ -25,7 +25,7 @@ namespace Obmevex.Application.Web
                 IView iview = ViewEngines.Engines.FindView(filterContext, view.ViewName, string.Empty).View;
                 using (StringWriter output = new StringWriter())
                 {
-                    // The view is rendered again into a StringWriter, using the same ViewData and
+                    // The view is rendered into a StringWriter, using the same ViewData and
                     // TempData as the original result.
                     ViewContext viewContext = new ViewContext(filterContext, iview, view.ViewData, view.TempData, output);
                     viewContext.View.Render(viewContext, output);
@@ -33,15 +33,16 @@ namespace Obmevex.Application.Web
                 }
                 ContentResult result = new ContentResult();
                 result.Content = html;
-                // The result is replaced with a ContentResult holding the HTML rendered above.
+                // The result is replaced, before it runs, with a ContentResult holding the HTML
+                // rendered above.
                 filterContext.Result = result;
             }
         }
         /// <summary>
-        /// 结果执行前
+        /// 结果执行后
         /// </summary>
         /// <param name="filterContext"></param>
-        public void OnResultExecuting(ResultExecutingContext filterContext)
+        public void OnResultExecuted(ResultExecutedContext filterContext)
         {
         }
     }

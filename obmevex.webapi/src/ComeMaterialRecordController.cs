@@ -182,6 +182,10 @@ namespace obmevex.webapi.Controllers
             }
             //料码转换
             ScanProductInfo ModelInfo=this.CovertScanCode(MaterialCode);
+            if(ModelInfo==null)
+            {
+                return Fail("当前扫码的数据无法识别！请重新扫描");
+            }
             var CurrentOrderInfo=(await _iOrderPlanBLL.GetList("")).Where(x=> x.ProductCode==ModelInfo.productCode&&x.itemCode==ModelInfo.itemCode).FirstOrDefault();
                      //订单不存在
             if(CurrentOrderInfo==null)
@@ -292,6 +296,7 @@ namespace obmevex.webapi.Controllers
             ScanProductInfo scanProductInfo=new ScanProductInfo();
             int StarIndex=scanCode.IndexOf("_") + 1;                          //获取规则产品型号开始
             int EndIndex = scanCode.IndexOf("LD");                             //获取规则产品型号结束
+            if (EndIndex < StarIndex) return null;                              //料码中没有型号
             scanProductInfo.productCode =scanCode.Substring(StarIndex,EndIndex-StarIndex);               //截取product 产品型号          
             scanProductInfo.itemCode=scanCode.Substring(EndIndex);
 

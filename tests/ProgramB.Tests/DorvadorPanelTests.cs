@@ -103,6 +103,25 @@ namespace ProgramB.Tests
         }
 
         [Fact]
+        public void Monitoring_table_import_tells_what_it_did()
+        {
+            HttpClient client = fx.LoggedInClient();
+            string p = NewProject(fx, client);
+            var book = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            var sheet = book.CreateSheet("监测系统分配表");
+            sheet.CreateRow(0).CreateCell(0).SetCellValue("盘柜");
+            var row = sheet.CreateRow(1);
+            string[] cells = { "P9", "DI-1", "CH1", "TE-101" }; // a panel the project does not have
+            for (int i = 0; i < cells.Length; i++) row.CreateCell(i).SetCellValue(cells[i]);
+            var file = new System.IO.MemoryStream();
+            book.Write(file);
+            var form = new MultipartFormDataContent();
+            form.Add(new ByteArrayContent(file.ToArray()), "file", "io.xlsx");
+            string fileId = JToken.Parse(client.PostAsync("api/AnnexesApi/UploadFile", form).Result.Content.ReadAsStringAsync().Result).ToString();
+            Assert.Contains("未找到1", (string)fx.GetJson(client, "DORVADOR/ec_Wire_Group/IOModuleImportExcel?ProjId=" + p + "&keyValue=" + fileId)["info"]);
+        }
+
+        [Fact]
         public void New_channel_carries_the_terminals_saved_with_it()
         {
             HttpClient client = fx.LoggedInClient();

@@ -98,6 +98,39 @@ namespace ProgramB.Tests
         }
 
         [Fact]
+        public void Coupons_are_found_by_the_name_of_their_campaign()
+        {
+            CreateTableFor<CouponMainEntity>("Store_CouponMain");
+            try
+            {
+                db.Insert(new CouponMainEntity { CouponMainId = "k1", CouponName = "满100减10" });
+                db.Insert(new CouponMainEntity { CouponMainId = "k2", CouponName = "满200减30" });
+                db.Insert(new ActivityCenterEntity { ActivityCenterId = "a1", CouponMainId = "k2", ActiveName = "春季活动" });
+                Assert.Equal(new[] { "k2" }, new StoreCouponMainBLL().GetPageList(null, "{\"ActiveName\":\"春季\"}").Select(x => x.CouponMainId));
+            }
+            finally { db.ExecuteBySql("DROP TABLE IF EXISTS Store_CouponMain"); }
+        }
+
+        [Fact]
+        public void Activity_contents_leave_out_deleted_ones_and_keep_to_the_store_asked_for()
+        {
+            CreateTableFor<ActivityContentMainEntity>("Store_ActivityContentMain");
+            try
+            {
+                var bll = new ActivityContentMainBLL();
+                var kept = new ActivityContentMainEntity { Title = "新品", StoreCustomerId = "s1" };
+                var deleted = new ActivityContentMainEntity { Title = "旧品", StoreCustomerId = "s1" };
+                bll.SaveEntity("", kept);
+                bll.SaveEntity("", deleted);
+                bll.SaveEntity("", new ActivityContentMainEntity { Title = "别家", StoreCustomerId = "s2" });
+                bll.DeleteEntity(deleted.ActivityContentMainId);
+                Assert.Equal(new[] { "新品" }, bll.GetList("{\"StoreCustomers\":\"s1\"}").Select(x => x.Title));
+                Assert.Equal(new[] { "别家", "新品" }, bll.GetPageList(new Pagination(), "{}").Select(x => x.Title).OrderBy(x => x));
+            }
+            finally { db.ExecuteBySql("DROP TABLE IF EXISTS Store_ActivityContentMain"); }
+        }
+
+        [Fact]
         public void Channel_detail_expand_is_deleted_by_its_key()
         {
             db.ExecuteBySql("DROP TABLE IF EXISTS Store_ChannelDetailsExpand");

@@ -9,6 +9,23 @@ namespace ProgramB.Tests
     public class UtilTests
     {
         [Fact]
+        public void A_barcode_is_taken_by_one_order_only()
+        {
+            string cache = "OrderBarcode" + Guid.NewGuid().ToString("N");
+            int taken = 0;
+            var start = new System.Threading.Barrier(8);
+            var orders = Enumerable.Range(0, 8).Select(i => new System.Threading.Thread(() =>
+            {
+                start.SignalAndWait();
+                try { Utils.AddOrderBarocdeCache(new List<string> { "6901234567892" }, cache); System.Threading.Interlocked.Increment(ref taken); }
+                catch (InvalidCastException) { }
+            })).ToList();
+            orders.ForEach(t => t.Start());
+            orders.ForEach(t => t.Join());
+            Assert.Equal(1, taken);
+        }
+
+        [Fact]
         public void Pagination_total_is_counted_from_records()
         {
             var p = "{\"rows\":10,\"page\":2,\"total\":0}".ToObject<Pagination>();

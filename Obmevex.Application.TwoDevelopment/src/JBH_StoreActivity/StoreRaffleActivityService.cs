@@ -275,17 +275,17 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_StoreActivity
                             strSql.Append(" AND t.EndDate<=DATEADD(MINUTE,1,GETDATE())  ");
                     }
                     // These numbers do not match the ActivityStatus codes computed in the select
-                    // above. For instance, 3 here also matches activities that are already
-                    // running. Values outside 1 to 5, or text that does not parse, add no filter.
+                    // above, but running (1) and scheduled (3) take the same conditions as there.
+                    // Values outside 1 to 5, or text that does not parse, add no filter.
                     if (!queryParam["ActivityStatus"].IsEmpty())
                     {
                         int activityStatus = queryParam["ActivityStatus"].ToString().ToInt();
                         if (activityStatus == 1)//运行中
-                            strSql.Append(" AND t.EnabledMark=1 AND t.EndDate>GETDATE()  ");
+                            strSql.Append(" AND t.EnabledMark=1 AND t.OnLineMark=1 AND t.StartDate<=GETDATE() AND t.EndDate>GETDATE()  ");
                         else if (activityStatus == 2)//已过期
                             strSql.Append(" AND t.EnabledMark=1 AND t.OnLineMark=1 AND t.EndDate<GETDATE() ");
                         else if (activityStatus == 3)//已定时
-                            strSql.Append(" AND t.EnabledMark=1 AND t.OnLineMark=1 AND t.EndDate>GETDATE() ");
+                            strSql.Append(" AND t.EnabledMark=1 AND t.OnLineMark=1 AND t.StartDate>GETDATE() AND t.EndDate>GETDATE() ");
                         else if (activityStatus == 4)//已失效
                             strSql.Append(" AND t.EnabledMark=1 AND t.EndDate<GETDATE() ");
                         else if (activityStatus == 5)//已禁用

@@ -213,7 +213,6 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     }
                 }
                 #endregion
-                strSql.Replace("@strWhere", strWhere.ToString());
                 if (!queryJson.IsEmpty())
                 {
                     //queryParam 解析
@@ -221,25 +220,27 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     if (!queryParam["LoginName"].IsEmpty())
                     {
                         dp.Add("LoginName", queryParam["LoginName"].ToString(), DbType.String);
-                        strSql.Append(" and t.LoginName=@LoginName ");
+                        strWhere.Append(" and t.LoginName=@LoginName ");
                     }
                     if (!queryParam["EnabledMark"].IsEmpty())
                     {
                         dp.Add("EnabledMark", queryParam["EnabledMark"].ToString(), DbType.String);
-                        strSql.Append(" and t.EnabledMark=@EnabledMark ");
+                        strWhere.Append(" and t.EnabledMark=@EnabledMark ");
                     }
 
                     if (!queryParam["EnCode"].IsEmpty())
                     {
                         dp.Add("EnCode", queryParam["EnCode"].ToString(), DbType.String);
-                        strSql.Append(" and EnCode=@EnCode");
+                        strWhere.Append(" and EnCode=@EnCode");
                     }
                     if (!queryParam["CustomerId"].IsEmpty())
                     {
                         dp.Add("CustomerId", queryParam["CustomerId"].ToString(), DbType.String);
-                        strSql.Append(" and CustomerId=@CustomerId");
+                        strWhere.Append(" and CustomerId=@CustomerId");
                     }
                 }
+                // The conditions filter the machines in the WITH part, not the counted rows.
+                strSql.Replace("@strWhere", strWhere.ToString());
                 return this.BaseRepository("WSCDB").FindList<BIChartModel>(strSql.ToString(), dp);
                 #endregion
             }

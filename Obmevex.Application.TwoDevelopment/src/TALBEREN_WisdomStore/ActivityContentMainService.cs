@@ -68,12 +68,18 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
             try
             {
                 StringBuilder strSql = new StringBuilder();
+                var dp = new DynamicParameters(new { });
                 strSql.Append("SELECT ");
                 strSql.Append(fieldSql);
-                strSql.Append(" FROM Store_ActivityContentMain t ");
-                // No filters and no parameters; queryJson is ignored and every row comes back,
-                // soft-deleted ones included.
-                return this.BaseRepository("WSDBRead").FindList<ActivityContentMainEntity>(strSql.ToString());
+                // Soft-deleted rows are left out; "StoreCustomers" in queryJson keeps to one
+                // store customer, as in GetPageList.
+                strSql.Append(" FROM Store_ActivityContentMain t where COALESCE(t.DeleteMark,0)<>1 ");
+                if (!queryJson.IsEmpty() && !queryJson.ToJObject()["StoreCustomers"].IsEmpty())
+                {
+                    strSql.Append(" and (t.StoreCustomerId=@StoreCustomerId)");
+                    dp.Add("StoreCustomerId", queryJson.ToJObject()["StoreCustomers"].ToString(), DbType.String);
+                }
+                return this.BaseRepository("WSDBRead").FindList<ActivityContentMainEntity>(strSql.ToString(), dp);
             }
             catch (Exception ex)
             {
@@ -101,8 +107,8 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 var queryParam = queryJson.ToJObject();
                 StringBuilder strSql = new StringBuilder();
                 var dp = new DynamicParameters(new { });
-                // "1=1" lets each optional filter start with " and".
-                string sqlWhere = " 1=1 ";
+                // Soft-deleted rows are left out, and each optional filter starts with " and".
+                string sqlWhere = " COALESCE(t.DeleteMark,0)<>1 ";
                 if (!queryParam["keyword"].IsEmpty())
                 {
                     string keyword = queryParam["keyword"].ToString();
@@ -121,7 +127,6 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 }
                 strSql.Append("SELECT ");
                 strSql.Append(fieldSql);
-                // No DeleteMark condition, so soft-deleted rows are listed as well.
                 strSql.Append(" FROM Store_ActivityContentMain t where " + sqlWhere);
                 return this.BaseRepository("WSDBRead").FindList<ActivityContentMainEntity>(strSql.ToString(), dp, pagination);
             }

@@ -610,10 +610,15 @@ where b.OpenId =@openId and a.ShowMark = 1";
                                     num = this.BaseRepository("WSDataLink").ExecuteBySql(@" INSERT INTO dbo.Client_ConsumerMain ( ConsumerMainId , CustomerAPPExpandId , UniteId , OpenId , NickName , EnabledMark , SortCode , CreateDate , ModifyDate , Mobile , RealName , ConsumerIntId , ConsumerCode  ) SELECT TOP 1 @ConsumerMainId, @CustomerAPPExpandId, NULL, @OpenId, @NickName, 1, 99, GETDATE(), null, @Mobile, @RealName, @ConsumerIntId, @ConsumerCode from Client_ConsumerMain WHERE @ConsumerIntId>(select MAX( ConsumerIntId) from Client_ConsumerMain ) ", dp);
                                 }
                                 // num == 1 means the guard held and the row was written. Setting
-                                // tryNum to 3 ends the loop.
+                                // tryNum to 3 ends the loop; an edited member then saves its other
+                                // fields too.
                                 if (num == 1)
                                 {
                                     tryNum = 3;
+                                    if (keyValue.IsNotEmpty())
+                                    {
+                                        this.BaseRepository("WSDataLink").Update(entity);
+                                    }
                                 }
                                 else
                                 {

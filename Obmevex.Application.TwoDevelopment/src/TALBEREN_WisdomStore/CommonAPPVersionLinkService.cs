@@ -52,12 +52,12 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 if (!queryJson.IsEmpty())
                 {
                     var queryParam = queryJson.ToJObject();
-                    // The EnCode filter is an EXISTS against Store_MachineMain and only matches
-                    // machines whose EnabledMark is 1.
+                    // The EnCode filter is an EXISTS against Store_MachineMain, through the store
+                    // customer's enabled machine links, and only matches machines whose EnabledMark is 1.
                     if (!queryParam["EnCode"].IsEmpty())
                     {
                         string enCode = queryParam["EnCode"].ToString();
-                        strSql.Append(" AND EXISTS (SELECT * FROM Store_MachineMain(nolock) a WHERE a.EnCode=@EnCode AND a.MachineId=t.MachineId and  a.EnabledMark=1 ) ");
+                        strSql.Append(" AND EXISTS (SELECT * FROM Store_MachineMain(nolock) a JOIN Store_CustomerMachineLink(nolock) l ON l.MachineId=a.MachineId WHERE a.EnCode=@EnCode AND l.StoreCustomerId=t.StoreCustomerId and  a.EnabledMark=1 AND l.EnabledMark=1 ) ");
                         dp.Add("EnCode", enCode);
                     }
                     if (!queryParam["StoreCustomerId"].IsEmpty())

@@ -298,9 +298,9 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     string getContractFileAddUrl = entity.ContractFileAddUrl.ToString();
                     // On upload, an attachment is stored with F_FolderId set to the value the form
                     // sent in ContractFileUrl or ContractFileAddUrl. Here the contract takes the
-                    // real file path, and the attachment row's F_FolderId is rewritten to that
-                    // path. On the next save the field already holds the path, so the same row
-                    // matches again and the values do not change.
+                    // real file path, and once the contract is saved the attachment row's
+                    // F_FolderId is rewritten to that path. On the next save the field already
+                    // holds the path, so the same row matches again and the values do not change.
                     List<Obmevex.Application.Base.SystemModule.AnnexesFileEntity> annexesFileList = this.BaseRepository("BaseDb").FindList<Obmevex.Application.Base.SystemModule.AnnexesFileEntity>(a => a.F_FolderId == getAPPFileUrl || a.F_FolderId == getContractFileAddUrl).ToList();
                     if (annexesFileList != null)
                     {
@@ -309,15 +309,10 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                             if (annexesFileList[i].F_FolderId == getAPPFileUrl)
                             {
                                 entity.ContractFileUrl = annexesFileList[i].F_FilePath;
-                                // These attachment writes run before the checks below, on a
-                                // separate connection. A save that is rejected later still leaves
-                                // them applied.
-                                this.BaseRepository("BaseDb").ExecuteBySql(@"update LR_Base_AnnexesFile set F_FolderId=@FilePath where F_Id=@Id", new { FilePath = annexesFileList[i].F_FilePath, Id = annexesFileList[i].F_Id });
                             }
                             if (annexesFileList[i].F_FolderId == getContractFileAddUrl)
                             {
                                 entity.ContractFileAddUrl = annexesFileList[i].F_FilePath;
-                                this.BaseRepository("BaseDb").ExecuteBySql(@"update LR_Base_AnnexesFile set F_FolderId=@FilePath where F_Id=@Id", new { FilePath = annexesFileList[i].F_FilePath, Id = annexesFileList[i].F_Id });
                             }
                         }
                     }
@@ -459,6 +454,12 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     // transaction.
                     this.BaseRepository("WSDataLink").Update(entity);
                     this.BaseRepository("WSDataLink").Update(listClientCustomerMainEntity);
+                    // The attachment rows are rewritten only now, on a separate connection, so a
+                    // save rejected above leaves them as uploaded.
+                    foreach (var annexesFile in annexesFileList)
+                    {
+                        this.BaseRepository("BaseDb").ExecuteBySql(@"update LR_Base_AnnexesFile set F_FolderId=@FilePath where F_Id=@Id", new { FilePath = annexesFile.F_FilePath, Id = annexesFile.F_Id });
+                    }
                     result.Tag = 1;
                     result.Message = "保存成功。";
                     #endregion

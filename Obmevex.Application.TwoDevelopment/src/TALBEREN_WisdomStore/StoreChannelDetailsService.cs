@@ -418,7 +418,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     // 存在自动生成的数据
                     if (list.IsNotEmptyList())
                     {
-                        this.BaseRepository("WSDataLink").ExecuteBySql(" update t set t.EnabledMark=0,t.DeleteMark=1 FROM Store_ChannelDetails t with(nolock) where DataId='" + SqlText(entity.DataId) + "' AND EXISTS(SELECT 1 FROM dbo.Store_ActiveChannels a WHERE 1=1 AND a.ActiveChannelId=t.ActiveChannelId AND ChannelCode='" + SqlText(activeChannelsEntity.ChannelCode) + "') ");
+                        this.BaseRepository("WSDataLink").ExecuteBySql(" update t set t.EnabledMark=0,t.DeleteMark=1 FROM Store_ChannelDetails t where DataId='" + SqlText(entity.DataId) + "' AND EXISTS(SELECT 1 FROM dbo.Store_ActiveChannels a WHERE 1=1 AND a.ActiveChannelId=t.ActiveChannelId AND ChannelCode='" + SqlText(activeChannelsEntity.ChannelCode) + "') ");
                     }
                 }
                 else
@@ -477,7 +477,7 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                                 var activeChannelsEntity = storeActiveChannelsService.GetEntity(entity.ActiveChannelId);
 
                                 // 更新已添加的客户频道信息
-                                string sqlTxt = string.Format(@" update t set t.DataId='{0}',t.DataCategory={1},t.EnabledMark={2},t.DeleteMark={3} FROM Store_ChannelDetails t with(nolock) where DataId='{4}' AND EXISTS(SELECT 1 FROM dbo.Store_ActiveChannels a WHERE 1=1 AND a.ActiveChannelId=t.ActiveChannelId AND ChannelCode='{5}'); ", SqlText(entity.DataId), DataCategory, entity.EnabledMark, DeleteMark == 1 ? 1 : 0, SqlText(DataId), SqlText(activeChannelsEntity.ChannelCode));
+                                string sqlTxt = string.Format(@" update t set t.DataId='{0}',t.DataCategory={1},t.EnabledMark={2},t.DeleteMark={3} FROM Store_ChannelDetails t where DataId='{4}' AND EXISTS(SELECT 1 FROM dbo.Store_ActiveChannels a WHERE 1=1 AND a.ActiveChannelId=t.ActiveChannelId AND ChannelCode='{5}'); ", SqlText(entity.DataId), DataCategory, entity.EnabledMark, DeleteMark == 1 ? 1 : 0, SqlText(DataId), SqlText(activeChannelsEntity.ChannelCode));
                                 this.BaseRepository("WSDataLink").ExecuteBySql(sqlTxt);
                                 //1.2 若是 状态启用 将给该门店已自定义的频道 也添加该活动主频道ID
                                 if (DeleteMark != 1)

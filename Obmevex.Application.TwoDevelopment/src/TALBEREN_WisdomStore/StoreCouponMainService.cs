@@ -126,9 +126,10 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                     }
                     if (dp["ActiveName"].IsNotEmpty ())
                     {
-                        strSql.Append ( " AND t.ActiveName " + " LIKE @ActiveName " );
-                        // Wildcards go into the value, not the SQL, so the name matches anywhere
-                        // in the column. A user's own % or _ still acts as a wildcard.
+                        // ActiveName is the name of a campaign (Store_ActivityCenter) that hands out
+                        // the coupon. Wildcards go into the value, not the SQL, so the name matches
+                        // anywhere in the column. A user's own % or _ still acts as a wildcard.
+                        strSql.Append ( " AND EXISTS (SELECT 1 FROM Store_ActivityCenter a WHERE a.CouponMainId=t.CouponMainId AND a.ActiveName LIKE @ActiveName) " );
                         dbParam.Add ( "ActiveName", "%" + dp["ActiveName"].ToString () + "%", DbType.String );
                     }
                 }

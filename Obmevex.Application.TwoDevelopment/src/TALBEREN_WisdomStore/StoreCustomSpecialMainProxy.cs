@@ -551,7 +551,7 @@ where t.SpecialMainId =@SpecialMainId";
                                 // still points at the old product. This includes other customers'
                                 // copies and this entry itself. A DeleteMark other than 1 is
                                 // normalised to 0.
-                                this.BaseRepository("WSDataLink").ExecuteBySql(@" update t set t.DataId=@DataId,t.DataCategory=@DataCategory,t.EnabledMark=@EnabledMark,t.DeleteMark=@DeleteMark FROM Store_ChannelDetails t with(nolock) where DataId=@OldDataId AND EXISTS(SELECT 1 FROM dbo.Store_ActiveChannels a WHERE 1=1 AND a.ActiveChannelId=t.ActiveChannelId AND ChannelCode=@ChannelCode); ",
+                                this.BaseRepository("WSDataLink").ExecuteBySql(@" update t set t.DataId=@DataId,t.DataCategory=@DataCategory,t.EnabledMark=@EnabledMark,t.DeleteMark=@DeleteMark FROM Store_ChannelDetails t where DataId=@OldDataId AND EXISTS(SELECT 1 FROM dbo.Store_ActiveChannels a WHERE 1=1 AND a.ActiveChannelId=t.ActiveChannelId AND ChannelCode=@ChannelCode); ",
                                     new { DataId = entity.DataId, DataCategory = entityDataCategory, EnabledMark = channel.EnabledMark, DeleteMark = (entity.DeleteMark == 1 ? 1 : 0), OldDataId = 原商品Id, ChannelCode = activeChannelsEntity.ChannelCode });
 
 

@@ -1313,17 +1313,17 @@ namespace Obmevex.Util
             }
             foreach (string barcode in barcodes)
             {
-                // The hash named CacheName holds one entry per barcode. If any barcode is already
-                // present, the method throws and reports it as sold. Barcodes earlier in the list
-                // that were set before the throw stay in the cache.
-                if (StackRedisCache.Hash_Exist<string>(CacheName, barcode))
+                // The hash named CacheName holds one entry per barcode. Hash_Set is false when the
+                // barcode was already present, so of two orders setting it at once only one passes;
+                // the other throws and reports it as sold. Barcodes earlier in the list that were
+                // set before the throw stay in the cache.
+                if (!StackRedisCache.Hash_Set<string>(CacheName, barcode, barcode))
                 {
                     error += "此商品（" + barcode + "）已售||";
                     // The exception type is InvalidCastException; callers catch this type to
                     // detect an already-sold item.
                     throw new InvalidCastException(error);
                 }
-                StackRedisCache.Hash_Set<string>(CacheName, barcode, barcode);
 
             }
             // The expiry is reset on each successful call, so the whole hash, including entries

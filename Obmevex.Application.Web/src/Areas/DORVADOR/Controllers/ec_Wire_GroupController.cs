@@ -297,7 +297,7 @@ namespace Obmevex.Application.Web.Areas.DORVADOR.Controllers
 
             ec_PanelChannelBLL serv = new ec_PanelChannelBLL();
             var createUpdateDeleteNumString = serv.IOModuleImportExcel(ProjId, filePath);
-            return Success($"导入成功！合计新建【{successNum}】个，删除【{deleteNum}】个");
+            return Success($"导入成功！{createUpdateDeleteNumString}");
         }
 
         [HttpPost]
