@@ -74,10 +74,11 @@ namespace Obmevex.Application.TwoDevelopment.TALBEREN_WisdomStore
                 // Soft-deleted rows are left out; "StoreCustomers" in queryJson keeps to one
                 // store customer, as in GetPageList.
                 strSql.Append(" FROM Store_ActivityContentMain t where COALESCE(t.DeleteMark,0)<>1 ");
-                if (!queryJson.IsEmpty() && !queryJson.ToJObject()["StoreCustomers"].IsEmpty())
+                var storeCustomers = queryJson.IsEmpty() ? null : queryJson.ToJObject()["StoreCustomers"];
+                if (!storeCustomers.IsEmpty())
                 {
                     strSql.Append(" and (t.StoreCustomerId=@StoreCustomerId)");
-                    dp.Add("StoreCustomerId", queryJson.ToJObject()["StoreCustomers"].ToString(), DbType.String);
+                    dp.Add("StoreCustomerId", storeCustomers.ToString(), DbType.String);
                 }
                 return this.BaseRepository("WSDBRead").FindList<ActivityContentMainEntity>(strSql.ToString(), dp);
             }
